@@ -1,0 +1,366 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Globalization;
+using Rhino.Geometry;
+using System.Drawing;
+
+namespace ElviDex.Public.Rhino.Import
+{
+    /// <summary>
+    /// Reads mesh text with v, vn, vt and f lines into Rhino meshes. Unknown line types are
+    /// ignored.
+    /// </summary>
+    public class ObjLoaderSingleton : IObjLoader
+    {
+        public bool LoadMultiple(string data, out List<Mesh> meshes, out List<string> names)
+        {
+            meshes = null;
+            names = null;
+            // The whole text is lower-cased before parsing, so keywords and group names come out
+            // lower case. Splitting on each newline character leaves empty lines between \r and
+            // \n, and those are skipped.
+            return LoadMultiple(data.ToLower().Split(Environment.NewLine.ToCharArray()), out meshes, out names);
+        }
+
+        /// <summary>
+        /// Loads the obj groups into rhino meshes.
+        /// </summary>
+        /// <param name="lineData"></param>
+        /// <returns></returns>
+        public bool LoadMultiple(IEnumerable<string> lineData, out List<Mesh> meshes, out List<string> names)
+        {
+            // Splits the input into one mesh per g line that follows vertices. Faces use global
+            // 1-based indices, which are shifted by the count of vertices held in earlier meshes.
+            meshes = new List<Mesh>();
+            names = new List<string>();
+
+            var objMesh = new Mesh();
+            var nextName = "";
+
+            int vertexCounter = 0;
+            int vertexIndexOffset = 0;
+            // Vertex colours are kept only while every vertex so far carried a valid colour.
+            var addColors = true;
+            foreach (var line in lineData)
+            {
+                var parts = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+
+                if (parts.Length < 1)
+                    continue;
+
+                switch (parts[0])
+                {
+                    case ("g"):
+                        // A new mesh starts only when the current one has vertices, so consecutive
+                        // g lines just replace the pending name.
+                        if(vertexIndexOffset < vertexCounter)
+                        {
+                            meshes.Add(objMesh);
+                            names.Add(nextName);
+                            objMesh = new Mesh();
+                            nextName = "";
+                            vertexIndexOffset = vertexCounter;
+                            addColors = true;
+                        }
+                        // A g line without a name leaves nextName empty, or keeps the earlier name
+                        // if no mesh was closed.
+                        if (parts.Length <= 1)
+                            continue;
+                        nextName = parts[1];
+                        break;
+                    case ("v"):
+                        if (parts.Length < 4)
+                            throw new ArgumentException("Input array for vertices must be of minimum length 4", "data");
+
+                        double x, y, z;
+                        if (!Double.TryParse(parts[1], NumberStyles.Any, CultureInfo.InvariantCulture, out x))
+                            throw new ArgumentException("Could not parse X parameter as double");
+
+                        if (!Double.TryParse(parts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out y))
+                            throw new ArgumentException("Could not parse Y parameter as double");
+
+                        if (!Double.TryParse(parts[3], NumberStyles.Any, CultureInfo.InvariantCulture, out z))
+                            throw new ArgumentException("Could not parse Z parameter as double");
+
+                        objMesh.Vertices.Add(new Point3d(x, y, z));
+
+                        Color color;
+                        // One vertex without a colour clears all colours gathered so far and stops
+                        // colour collection for the rest of this mesh.
+                        if (parts.Length >= 7 & addColors) {
+                            if (ParseColor(parts, out color))
+                                objMesh.VertexColors.Add(color);
+                            else
+                            {
+                                objMesh.VertexColors.Clear();
+                                addColors = false;
+                            }
+                        }
+                        else
+                        {
+                            objMesh.VertexColors.Clear();
+                            addColors = false;
+                        }
+
+                        vertexCounter++;
+                        break;
+                    case ("vn"):
+                        if (parts.Length < 4)
+                            throw new ArgumentException("Input array for vertex normals must be of minimum length 4", "data");
+
+                        if (!Double.TryParse(parts[1], NumberStyles.Any, CultureInfo.InvariantCulture, out x))
+                            throw new ArgumentException("Could not parse X parameter as double");
+
+                        if (!Double.TryParse(parts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out y))
+                            throw new ArgumentException("Could not parse Y parameter as double");
+
+                        if (!Double.TryParse(parts[3], NumberStyles.Any, CultureInfo.InvariantCulture, out z))
+                            throw new ArgumentException("Could not parse Z parameter as double");
+
+                        objMesh.Normals.Add(new Vector3d(x, y, z));
+                        break;
+                    case ("f"):
+                        if (parts.Length < 4)
+                            throw new ArgumentException("Input array for faces must be of minimum length 4", "data");
+
+                        // The uvs and normals arrays are filled in but never passed to the mesh.
+                        var indexCount = parts.Count() - 1;
+                        var indices = new int[indexCount];
+                        var uvs = new int[indexCount];
+                        var normals = new int[indexCount];
+
+                        for (int i = 0; i < indexCount; i++)
+                        {
+                            var subparts = parts[i + 1].Split(new char[] { '/' });
+
+                            int result;
+                            // NumberStyles.Any accepts a sign, so a negative relative index parses
+                            // but is then offset like an absolute one.
+                            if (!Int32.TryParse(subparts[0], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
+                                throw new ArgumentException("Could not parse parameter as int");
+                            else
+                                indices[i] = result - 1 - vertexIndexOffset;
+
+                            if (subparts.Count() > 1)
+                            {
+                                if(Int32.TryParse(subparts[1], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
+                                    uvs[i] = result - 1 - vertexIndexOffset;
+
+                                if (subparts.Count() > 2 && Int32.TryParse(subparts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
+                                    normals[i] = result - 1 - vertexIndexOffset;
+                            }
+                        }
+
+                        // Only triangles and quads are added; faces with five or more corners are
+                        // dropped silently.
+                        if (indexCount == 3)
+                            objMesh.Faces.AddFace(indices[0], indices[1], indices[2]);
+                        else if (indexCount == 4)
+                            objMesh.Faces.AddFace(indices[0], indices[1], indices[2], indices[3]);
+                        break;
+                    case ("vt"):
+                        if (parts.Length < 3)
+                            throw new ArgumentException("Input array for vertex texture coordinates must be of minimum length 3", "data");
+
+                        double u, v;
+                        if (!Double.TryParse(parts[1], NumberStyles.Any, CultureInfo.InvariantCulture, out u))
+                            throw new ArgumentException("Could not parse U parameter as double");
+
+                        if (!Double.TryParse(parts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out v))
+                            throw new ArgumentException("Could not parse V parameter as double");
+
+                        // Texture coordinates are not offset per group and are appended to the
+                        // current mesh in file order.
+                        objMesh.TextureCoordinates.Add(u, v);
+                        break;
+                }
+            }
+
+            // The trailing mesh is kept only when it has vertices, so an input with no vertices
+            // gives empty lists and still returns true.
+            if(vertexIndexOffset < vertexCounter)
+            {
+                meshes.Add(objMesh);
+                names.Add(nextName);
+            }
+
+
+
+            return true;
+        }
+
+        /// <summary>
+        /// Loads one obj group into a rhino mesh.
+        /// </summary>
+        /// <param name="data"></param>
+        /// <returns></returns>
+        public Mesh Load(string data)
+        {
+            return Load(data.ToLower().Split(Environment.NewLine.ToCharArray()));
+        }
+
+        /// <summary>
+        /// Parse the parts starting at index 4 into a color.
+        /// </summary>
+        /// <param name="parts"></param>
+        /// <returns>True, if it worked</returns>
+        /// <exception cref="ArgumentException"/>
+        private bool ParseColor(string[] parts, out Color color)
+        {
+            // The colour values follow x y z at indices 4 to 6; anything beyond them is ignored.
+            color = Color.Black;
+            if (parts.Length < 7)
+                return false;
+
+            var colors = new int[3];
+            var success = true;
+            for (int i = 4; i < 7; i++)
+            {
+                int result;
+                success = Int32.TryParse(parts[i], NumberStyles.Integer, CultureInfo.InvariantCulture, out result);
+                if (!success)
+                    throw new ArgumentException("Could not parse parameter as color coordinate");
+                // An unparsable value or one outside 0 to 255 throws rather than returning false,
+                // so the whole load fails.
+                if (result < 0 || result > 255)
+                    throw new ArgumentException("Color coordinate must be between 0 and 255");
+                colors[i - 4] = result;
+            }
+            color = Color.FromArgb(colors[0], colors[1], colors[2]);
+            // When this line is reached all three parses succeeded, so the result is always true
+            // here.
+            return success;
+        }
+
+        /// <summary>
+        /// Loads one obj group into a rhino mesh.
+        /// </summary>
+        /// <param name="lineData"></param>
+        /// <returns></returns>
+        public Mesh Load(IEnumerable<string> lineData)
+        {
+            // Reads every line into one mesh with no group splitting; face indices are global
+            // 1-based and simply shifted down by one.
+            var objMesh = new Mesh();
+            var addColors = true;
+            foreach (var line in lineData)
+            {
+                var parts = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+
+                if (parts.Length < 1)
+                    continue;
+
+                switch (parts[0])
+                {
+                    case ("v"):
+
+                        if (parts.Length < 4)
+                            throw new ArgumentException("Input array for vertices must be of minimum length 4", "data");
+
+                        double x, y, z;
+                        if (!Double.TryParse(parts[1], NumberStyles.Any, CultureInfo.InvariantCulture, out x))
+                            throw new ArgumentException("Could not parse X parameter as double");
+
+                        if (!Double.TryParse(parts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out y))
+                            throw new ArgumentException("Could not parse Y parameter as double");
+
+                        if (!Double.TryParse(parts[3], NumberStyles.Any, CultureInfo.InvariantCulture, out z))
+                            throw new ArgumentException("Could not parse Z parameter as double");
+
+                        objMesh.Vertices.Add(new Point3d(x, y, z));
+
+                        Color color;
+                        // we need at least 7 parameters (x y z r g b), to parse colors
+                        if (parts.Length >= 7 & addColors)
+                        {
+                            // try parsing the colors
+                            if (ParseColor(parts, out color))
+                                objMesh.VertexColors.Add(color);
+                            else
+                            {
+                                // if parsing colors fails, this and all following colors are invalid
+                                objMesh.VertexColors.Clear();
+                                addColors = false;
+                            }
+                        }
+                        else
+                        {
+                            objMesh.VertexColors.Clear();
+                            addColors = false;
+                        }
+                        break;
+                    case ("vn"):
+                        if (parts.Length < 4)
+                            throw new ArgumentException("Input array for vertex normals must be of minimum length 4", "data");
+
+                        if (!Double.TryParse(parts[1], NumberStyles.Any, CultureInfo.InvariantCulture, out x))
+                            throw new ArgumentException("Could not parse X parameter as double");
+
+                        if (!Double.TryParse(parts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out y))
+                            throw new ArgumentException("Could not parse Y parameter as double");
+
+                        if (!Double.TryParse(parts[3], NumberStyles.Any, CultureInfo.InvariantCulture, out z))
+                            throw new ArgumentException("Could not parse Z parameter as double");
+
+                        objMesh.Normals.Add(new Vector3d(x, y, z));
+                        break;
+                    case ("f"):
+                        if (parts.Length < 4)
+                            throw new ArgumentException("Input array for faces must be of minimum length 4", "data");
+
+                        var indexCount = parts.Count() - 1;
+                        var indices = new int[indexCount];
+                        var uvs = new int[indexCount];
+                        var normals = new int[indexCount];
+
+                        for (int i = 0; i < indexCount; i++)
+                        {
+                            var subparts = parts[i + 1].Split(new char[] { '/' });
+
+                            int result;
+                            if (!Int32.TryParse(subparts[0], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
+                                throw new ArgumentException("Could not parse parameter as int");
+                            else
+                                indices[i] = result - 1;
+
+                            if (subparts.Count() > 1)
+                            {
+                                if (Int32.TryParse(subparts[1], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
+                                    uvs[i] = result - 1;
+
+                                if (subparts.Count() > 2 && Int32.TryParse(subparts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
+                                    normals[i] = result - 1;
+                            }
+                        }
+
+                        if (indexCount == 3)
+                            objMesh.Faces.AddFace(indices[0], indices[1], indices[2]);
+                        else if (indexCount == 4)
+                            objMesh.Faces.AddFace(indices[0], indices[1], indices[2], indices[3]);
+                        break;
+                    case ("vt"):
+                        if (parts.Length < 3)
+                            throw new ArgumentException("Input array for vertex texture coordinates must be of minimum length 3", "data");
+
+                        double u, v;
+                        if (!Double.TryParse(parts[1], NumberStyles.Any, CultureInfo.InvariantCulture, out u))
+                            throw new ArgumentException("Could not parse U parameter as double");
+
+                        if (!Double.TryParse(parts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out v))
+                            throw new ArgumentException("Could not parse V parameter as double");
+
+                        objMesh.TextureCoordinates.Add(u, v);
+                        break;
+                    // Material lines are named explicitly but have no effect, the same as any
+                    // other unknown keyword.
+                    case ("usemtl"):
+                    case ("mtllib"):
+                        break;
+                }
+            }
+
+            return objMesh;
+        }
+    }
+}

@@ -1,0 +1,37 @@
+namespace LanroVio.UI
+{
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Input;
+
+    using LanroVio.ViewModels;
+
+    /// <summary>
+    /// Interaction logic for AppEditor.xaml
+    /// </summary>
+    public partial class AppEditor : Window, IAppEditor
+    {
+        public IEditorInstance EditorInstance
+        {
+            // Null when DataContext has been replaced with something that is not an
+            // IEditorInstance.
+            get => DataContext as IEditorInstance;
+        }
+
+        public AppEditor(IEditorInstance editor)
+        {
+            InitializeComponent();
+
+            this.DataContext = editor;
+        }
+
+        private void Grid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonDown(e);
+
+            // DragMove requires the left button to be pressed, so it is only called from this
+            // handler.
+            this.DragMove();
+        }
+    }
+}
