@@ -70,6 +70,11 @@ namespace ElviDex.Common.Container
             return Container;
         }
 
+        public void SetContainer(object container)
+        {
+            Container = (IWindsorContainer)container;
+        }
+
         public void Release(object obj)
         {
             Container.Release(obj);
@@ -106,7 +111,7 @@ namespace ElviDex.Common.Container
 
         public T Resolve<T>(object o)
         {
-            return Container.Resolve<T>(o);
+            return Container.Resolve<T>(Arguments.FromProperties(o));
         }
 
         public object Resolve(Type type)
@@ -116,7 +121,7 @@ namespace ElviDex.Common.Container
 
         public object Resolve(Type type, object o)
         {
-            return Container.Resolve(type, o);
+            return Container.Resolve(type, Arguments.FromProperties(o));
         }
 
         public void ReleaseAll(System.Collections.IEnumerable objs)
@@ -147,7 +152,7 @@ namespace ElviDex.Common.Container
 
         public Array ResolveAll(Type type, object arguments)
         {
-            return Container.ResolveAll(type, arguments);
+            return Container.ResolveAll(type, Arguments.FromProperties(arguments));
         }
 
         private List<string> InstalledAssemblyNames { get; set; }
@@ -253,8 +258,8 @@ namespace ElviDex.Common.Container
             }
             catch (ReflectionTypeLoadException e)
             {
-                // Keeps the types that did load; the array holds null where a type failed.
-                return e.Types;
+                // Keeps the types that did load.
+                return e.Types.Where(t => t != null);
             }
             catch { }
 
