@@ -1,0 +1,20 @@
+using System;
+using System.Linq;
+
+namespace ElviDex.Examples
+{
+    /// <summary>Runs the example named by the first argument; the rest of the arguments go to it.</summary>
+    static class Program
+    {
+        static int Main(string[] args)
+        {
+            var rest = args.Skip(1).ToArray();
+            switch (args.Length > 0 ? args[0] : "")
+            {
+                default:
+                    Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");
+                    return 1;
+            }
+        }
+    }
+}
