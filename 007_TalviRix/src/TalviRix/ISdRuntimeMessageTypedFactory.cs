@@ -12,6 +12,6 @@ namespace TalviRix {
         /// <param name="componentName">Represented by the message.</param>
         /// <param name="valOne">Value to overwrite a template value, if any.</param>
         /// <param name="valTwo">Value to overwrite a template value, if any.</param>
-        ISdRuntimeMessage CreateSdRuntimeMessage(SdGhRuntimeMessageCodes code, string componentName, string valOne = "", string valTwo = "");
+        ISdRuntimeMessage CreateSdRuntimeMessage(SdGhRuntimeMessageCodes code, string componentName = "", string valOne = "", string valTwo = "");
     }
 }

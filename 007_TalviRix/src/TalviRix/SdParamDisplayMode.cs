@@ -17,6 +17,11 @@ public enum SdParamDisplayMode {
     /// <summary>
     /// Disable SdParam.
     /// </summary>
-    Disabled
+    Disabled,
+
+    /// <summary>
+    /// Show SdParam everywhere.
+    /// </summary>
+    Always
 }
 }

@@ -38,19 +38,19 @@ namespace TalviRix.Enums
 		{
 			switch (status)
 			{
-				case ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum.unknown:
+				case ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum.Unknown:
 					return SdModelStatus.Unknown;
-				case ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum.not_uploaded:
+				case ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum.NotUploaded:
 					return SdModelStatus.NotUploaded;
-				case ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum.uploaded:
+				case ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum.Uploaded:
 					return SdModelStatus.Uploaded;
-				case ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum.pending:
+				case ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum.Pending:
 					return SdModelStatus.Pending;
-				case ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum.confirmed:
+				case ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum.Confirmed:
 					return SdModelStatus.Confirmed;
-				case ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum.denied:
+				case ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum.Denied:
 					return SdModelStatus.Denied;
-				case ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum.deleted:
+				case ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum.Deleted:
 					return SdModelStatus.Deleted;
 				default:
 					return SdModelStatus.Unknown;

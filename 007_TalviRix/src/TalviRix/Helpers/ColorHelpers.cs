@@ -76,7 +76,7 @@ namespace TalviRix.Helpers
 				return Color.FromArgb(int.Parse(split[0]), int.Parse(split[1]), int.Parse(split[2]));
 
 			else
-				return Color.FromArgb(int.Parse(split[0]), int.Parse(split[1]), int.Parse(split[2]), int.Parse(split[3]));
+				return Color.FromArgb(int.Parse(split[3]), int.Parse(split[0]), int.Parse(split[1]), int.Parse(split[2]));
 		}
 	}
 }

@@ -22,7 +22,7 @@ public interface IPlatformPipeline {
     /// Returns data of any type as an untyped collection; callers can narrow it with TryCastTo.
     /// </summary>
     IPlatformPipelineDataCollectionUntyped Get(IPlatformPipelineDataContext context);
-    IPlatformPipelineDataCollectionGeneric<T> Get<T>(IPlatformPipelineDataContext context);
+    IPlatformPipelineDataCollectionGeneric<T> Get<T>(IPlatformPipelineDataContext context = null);
 
     bool IsTypeSupportedForBake(IPlatformPipelineDataContext context);
     bool IsTypeSupportedForBake<T>(IPlatformPipelineDataContext context = null);

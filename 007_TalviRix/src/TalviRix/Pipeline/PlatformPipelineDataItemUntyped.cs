@@ -11,5 +11,17 @@ namespace TalviRix.Pipeline
 			: base(value, attributes)
 		{
 		}
+
+		public bool TryCastTo<T>(out IPlatformPipelineDataItemGeneric<T> typedItem)
+		{
+			if (Value is T value)
+			{
+				typedItem = new PlatformPipelineDataItemGeneric<T>(value, Attributes);
+				return true;
+			}
+
+			typedItem = null;
+			return false;
+		}
 	}
 }
