@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using ElviDex.Public.SdDtf.PrimitiveConverter;
 using ElviDex.Public.SdDtf.Reader;
 using ElviDex.Public.SdDtf.Writer;
-using ElviDex.Public.SdDtf.Collections;
 
 #endregion
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using ElviDex.Public.SdDtf.Collections;
 using ElviDex.Public.SdDtf.Reader;
 using ElviDex.Public.SdDtf.Writer;
 
