@@ -45,7 +45,7 @@ namespace ElviDex.Public.SdDtf
             var jToken = PrimitiveConverter.CreateJTokenFromObject(Value);
 
             // -1 means no attribute set; a serial when assigned, otherwise position in the asset.
-            // A negative result drops the "attribute" key.
+            // A negative result drops the "attributes" key.
             var attributeIndex = Attributes == null ? -1 :
                 Attributes.PropertyId != null && Attributes.PropertyId.Serial >= 0 ? Attributes.PropertyId.Serial :
                 Utils.IndexOf(serializationContext.Asset.Attributes, Attributes);
@@ -54,7 +54,7 @@ namespace ElviDex.Public.SdDtf
             {
                 value = jToken,
                 typeHint = Utils.IndexOf(serializationContext.Asset.TypeHints, TypeHint),
-                attribute = attributeIndex >= 0 ? attributeIndex : (int?)null
+                attributes = attributeIndex >= 0 ? attributeIndex : (int?)null
             };
 
             var jObject = JObject.FromObject(elem, new JsonSerializer

@@ -89,7 +89,7 @@ namespace ElviDex.Public.SdDtf
                 if (CacheToplevelProperties && ToplevelPropertyCache.ContainsKey(nameof(Items)))
                     return (IEnumerable<ISdDtfDataItem>) ToplevelPropertyCache[nameof(Items)];
 
-                var infos   = Nodes.Where(n => n.Items != null).SelectMany(n => n.Items).Distinct().ToList();
+                var infos   = ChunksAndNodes.Where(n => n.Items != null).SelectMany(n => n.Items).Distinct().ToList();
                 if (CacheToplevelProperties)
                 {
                     EnumerateProperties(infos);
@@ -168,10 +168,10 @@ namespace ElviDex.Public.SdDtf
                 if (CacheToplevelProperties && ToplevelPropertyCache.ContainsKey(nameof(TypeHints)))
                     return (IEnumerable<ISdDtfTypeHint>) ToplevelPropertyCache[nameof(TypeHints)];
 
-                // Every node and item is cast to IHasTypeHint, so any instance that does not
-                // implement it throws. Items inside attributes are added without a null-hint
-                // filter, so a null hint can appear in the list.
-                var hints   = Nodes.Where(c => ((IHasTypeHint) c).TypeHint != null).Select(c => ((IHasTypeHint) c).TypeHint)
+                // Hints of chunks and nodes come first, then those of items. Items inside
+                // attributes are added without a null-hint filter, so a null hint can appear in
+                // the list.
+                var hints   = ChunksAndNodes.Where(c => ((IHasTypeHint) c).TypeHint != null).Select(c => ((IHasTypeHint) c).TypeHint)
                     .Distinct().Concat(Items.Where(c => ((IHasTypeHint) c).TypeHint != null)
                         .Select(c => ((IHasTypeHint) c).TypeHint).Distinct()).Concat(
                         Attributes.SelectMany(att => att.Items).Where(item => item != null)
@@ -193,10 +193,10 @@ namespace ElviDex.Public.SdDtf
                 if (CacheToplevelProperties && ToplevelPropertyCache.ContainsKey(nameof(Attributes)))
                     return (IEnumerable<ISdDtfAttributes>) ToplevelPropertyCache[nameof(Attributes)];
 
-                // Attributes of items come first, then attributes of chunks, and this order sets
-                // their serials.
+                // Attributes of items come first, then those of chunks and nodes, and this order
+                // sets their serials.
                 var attrItems = Items.Where(i => i.Attributes != null).Select(i => i.Attributes).Distinct()
-                    .Concat(Chunks.Where(chunk => chunk.Attributes != null).Select(chunk => chunk.Attributes)
+                    .Concat(ChunksAndNodes.Where(node => node.Attributes != null).Select(node => node.Attributes)
                         .Distinct()).ToList();
                 if (CacheToplevelProperties)
                 {
@@ -209,6 +209,9 @@ namespace ElviDex.Public.SdDtf
         }
 
         public ISdtfFileInfo FileInfo { get; private set; }
+
+        /// <summary>Chunks carry items, hints and attributes of their own, like nodes.</summary>
+        private IEnumerable<ISdDtfNode> ChunksAndNodes => Chunks.Cast<ISdDtfNode>().Concat(Nodes);
 
         #endregion
 

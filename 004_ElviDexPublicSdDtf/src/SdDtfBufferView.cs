@@ -72,20 +72,25 @@ namespace ElviDex.Public.SdDtf
         /// This is the raw extension specific object.
         /// For images this is a <c>IElviDexComponentImage</c>, for models this is the component.
         /// <para>
-        /// This will be delegated to a property for deserialized instances and returns null otherwise.
-        /// See also <c>GetObjectInBufferViewDelegate</c>
+        /// This will be delegated to a property for deserialized instances, see also
+        /// <c>GetObjectInBufferViewDelegate</c>. Without one it is the view's bytes, or null when
+        /// the buffer holds no stream (a buffer given by uri).
         /// </para>
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
         public virtual object GetObjectInBufferView(string id)
         {
-            // Without a delegate this returns null, which is the case for instances not given one.
             if (GetObjectInBufferViewDelegate != null)
             {
                 return GetObjectInBufferViewDelegate.GetObjectInBufferView(id);
             }
-            return null;
+            if (Buffer?.Stream == null)
+                return null;
+            // The sub-stream is left undisposed: disposing it would close the buffer's stream.
+            var bytes = new MemoryStream();
+            GetBufferViewSubStream().CopyTo(bytes);
+            return bytes.ToArray();
         }
 
         /// <summary>

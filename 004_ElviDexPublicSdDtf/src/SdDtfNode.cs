@@ -85,6 +85,10 @@ namespace ElviDex.Public.SdDtf
 
         public virtual ISdDtfBase LoadFromJObject(JObject content, ISdDtfDeserializationContext context)
         {
+            // The writer leaves empty lists out, so absent keys mean empty lists, as in the value
+            // constructor.
+            Items = new List<ISdDtfDataItem>();
+            Nodes = new List<ISdDtfNode>();
             if (content.TryGetValue("items", out JToken itemsToken) && itemsToken.Type == JTokenType.Array)
             {
                 IEnumerable<int> items = itemsToken.Values<int>();
@@ -100,16 +104,11 @@ namespace ElviDex.Public.SdDtf
             }
             if (content.TryGetValue("nodes", out JToken nodesToken) && nodesToken.Type == JTokenType.Array)
             {
-                IEnumerable<int> nodeIndices = nodesToken.Values<int>();
-                List<ISdDtfNode> nodes = new List<ISdDtfNode>();
-                foreach (int i in nodeIndices)
-                {
-                    // Child nodes must already be present in the context's node list when this
-                    // node loads.
-                    ISdDtfNode node = context.Nodes.ElementAt(i);
-                    nodes.Add(node);
-                }
-                this.Nodes = nodes;
+                List<int> nodeIndices = nodesToken.Values<int>().ToList();
+                // A child node may stand anywhere in the nodes array, and the context's node list
+                // is set only once the whole array is read, so the children are looked up when the
+                // list is enumerated.
+                this.Nodes = nodeIndices.Select(i => context.Nodes.ElementAt(i));
             }
             if (content.TryGetValue("typeHint", out JToken typeHintToken) && typeHintToken.Type == JTokenType.Integer)
             {

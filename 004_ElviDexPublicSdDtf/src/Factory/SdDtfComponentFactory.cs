@@ -85,7 +85,7 @@ namespace ElviDex.Public.SdDtf.Factory
           return DateTime.Now.Year + " (c) ElviDex GmbH";
         }
 
-        public ISdDtfSerializationOptionsReadWrite CreateSerializationOptions(string copywrite) => new SdDtfSerializationOptions();
+        public ISdDtfSerializationOptionsReadWrite CreateSerializationOptions(string copywrite) => new SdDtfSerializationOptions(copywrite);
 
         public ISdDtfTypeHint CreateTypeHint(string name) => new SdDtfTypeHint(name);
 
