@@ -50,7 +50,6 @@ namespace Rhino.Geometry
     public double T1 { get; set; }
     public double Min => Math.Min(T0, T1);
     public double Max => Math.Max(T0, T1);
-    internal double ParameterAt(double normalized) => T0 + normalized * (T1 - T0);
 
     public static bool operator ==(Interval a, Interval b) => a.T0 == b.T0 && a.T1 == b.T1;
     public static bool operator !=(Interval a, Interval b) => !(a == b);

@@ -28,8 +28,6 @@ namespace Rhino.Geometry
       Z = (xform.M20 * x + xform.M21 * y + xform.M22 * z + xform.M23) / w;
     }
 
-    public double DistanceTo(Point3d other) => (this - other).Length;
-
     public static Point3d operator +(Point3d p, Vector3d v) => new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z);
     public static Vector3d operator -(Point3d a, Point3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
     public static bool operator ==(Point3d a, Point3d b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z;
