@@ -214,9 +214,9 @@ namespace ElviDex.Public.Gltf
                     return (IEnumerable<IGltfV1BufferView>)ToplevelPropertyCache[nameof(BufferViews)];
                 }
 
-                // Accessor buffer views are not deduplicated, so two accessors sharing one view
-                // put it in the list twice. Image views are deduplicated only among themselves.
-                var output = Accessors.Select(a => a.BufferView).Concat(Images.Where(i => i.BufferView != null).Select(i => i.BufferView).Distinct().ToList());
+                // A view shared by several accessors is listed once. Image views are deduplicated
+                // among themselves.
+                var output = Accessors.Select(a => a.BufferView).Distinct().Concat(Images.Where(i => i.BufferView != null).Select(i => i.BufferView).Distinct().ToList());
 
                 // The sequence is lazy, so the serials set here are set again on each enumeration.
                 // The same lazy sequence is what gets cached.

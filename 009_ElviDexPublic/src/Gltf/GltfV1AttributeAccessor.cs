@@ -19,14 +19,18 @@ namespace ElviDex.Public.Gltf
             private set;
         }
         /// <summary>
-        /// Version 2 names color, joints and weights with a set index, fixed here at 0. Every other
-        /// case uses the enum name unchanged.
+        /// Version 2 names texture coordinates, color, joints and weights with a set index, fixed
+        /// here at 0. Every other case uses the enum name unchanged.
         /// </summary>
         public string GetAttributeTypeName(bool glTFv1 = true)
         {
             // see: https://github.com/KhronosGroup/glTF/blob/master/specification/1.0/gltf_1.0_to_2.0.md#attribute-mapping
             if(!glTFv1)
             {
+                if (AttributeType == GltfAccessorAttributeType.TEXCOORD)
+                {
+                    return "TEXCOORD_0";
+                }
                 if(AttributeType == GltfAccessorAttributeType.COLOR)
                 {
                     return "COLOR_0";

@@ -101,7 +101,7 @@ namespace ElviDex.Public.Gltf
                     };
                 }
                 // PBR materials, version 1 and version 2
-                else if (Material.Version == MaterialVersion.Version1 || Material.Version == MaterialVersion.Version2)
+                else if (Material.Version == MaterialVersion.V2 || Material.Version == MaterialVersion.GLTF2)
                 {
                     technique = new
                     {
@@ -138,7 +138,7 @@ namespace ElviDex.Public.Gltf
                         {
                             KHR_materials_common = new
                             {
-                                version     = Material.Version == MaterialVersion.Version0 ? "1.0" : "2.0",
+                                version     = Material.Version == MaterialVersion.V1 ? "1.0" : "2.0",
                                 technique   = "BLINN",
                                 values      = technique
                             }
@@ -153,7 +153,7 @@ namespace ElviDex.Public.Gltf
             else
             {
                 // glTF2 - V2
-                if (Material.Version == MaterialVersion.Version2)
+                if (Material.Version == MaterialVersion.GLTF2)
                 {
                     // Colour channels are bytes scaled to 0..1, e.g. R = 128 gives about 0.502;
                     // alpha comes from the colour itself, not from Transparency.
@@ -173,12 +173,10 @@ namespace ElviDex.Public.Gltf
                     };
 
                     object baseColorTexture = null;
-                    // Version2 takes its base colour texture from the Diffuse slot, while the
-                    // V0/V1 path below uses the Bitmap slot.
-                    if (HasTexture(TextureType.Diffuse))
+                    if (HasTexture(TextureType.Albedo))
                         baseColorTexture = new
                         {
-                            index = GetTexture(TextureType.Diffuse).Id.VersionSpecificRepresentation(glTFv1)
+                            index = GetTexture(TextureType.Albedo).Id.VersionSpecificRepresentation(glTFv1)
                         };
 
                     object emissiveTexture = null;
@@ -190,17 +188,17 @@ namespace ElviDex.Public.Gltf
 
 
                     object normalTexture = null;
-                    if (HasTexture(TextureType.Normalmap))
+                    if (HasTexture(TextureType.Normal))
                         normalTexture = new
                         {
-                            index = GetTexture(TextureType.Normalmap).Id.VersionSpecificRepresentation(glTFv1)
+                            index = GetTexture(TextureType.Normal).Id.VersionSpecificRepresentation(glTFv1)
                         };
 
                     object metallicRoughnessTexture = null;
-                    if (HasTexture(TextureType.MetallicRoughness))
+                    if (HasTexture(TextureType.Metalness))
                         metallicRoughnessTexture = new
                         {
-                            index = GetTexture(TextureType.MetallicRoughness).Id.VersionSpecificRepresentation(glTFv1)
+                            index = GetTexture(TextureType.Metalness).Id.VersionSpecificRepresentation(glTFv1)
                         };
 
                     var pbrMetallicRoughness = new
@@ -262,7 +260,7 @@ namespace ElviDex.Public.Gltf
                                 {
                                     ELVIDEX_materials_preset = new
                                     {
-                                        version = Material.Version == MaterialVersion.Version0 ? "1.0" : "2.0",
+                                        version = Material.Version == MaterialVersion.V1 ? "1.0" : "2.0",
                                         presetID = Material.Type,
                                         color = new double[3]
                                         {
@@ -290,10 +288,10 @@ namespace ElviDex.Public.Gltf
                         };
 
                         object baseColorTexture = null;
-                        if (HasTexture(TextureType.Bitmap))
+                        if (HasTexture(TextureType.Albedo))
                             baseColorTexture = new
                             {
-                                index = GetTexture(TextureType.Bitmap).Id.VersionSpecificRepresentation(glTFv1)
+                                index = GetTexture(TextureType.Albedo).Id.VersionSpecificRepresentation(glTFv1)
                             };
 
                         object emissiveTexture = null;
@@ -304,11 +302,11 @@ namespace ElviDex.Public.Gltf
                             };
 
                         object metallicRoughnessTexture = null;
-                        if (HasTexture(TextureType.MetallicRoughness))
+                        if (HasTexture(TextureType.Metalness))
                             metallicRoughnessTexture =
                             new
                             {
-                                index = GetTexture(TextureType.MetallicRoughness).Id.VersionSpecificRepresentation(glTFv1)
+                                index = GetTexture(TextureType.Metalness).Id.VersionSpecificRepresentation(glTFv1)
                             };
                         else if (HasTexture(TextureType.Roughness))
                             metallicRoughnessTexture =

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using ElviDex.Common.Logging;
 using ElviDex.Public.Extensions;
 
 namespace ElviDex.Public.Material
@@ -82,7 +81,7 @@ namespace ElviDex.Public.Material
             FlatShading = false;
             DoubleSided = true;
             Emissive = Color.Black;
-            AlphaMode = MaterialAlphaMode.Opaque;
+            AlphaMode = MaterialAlphaMode.OPAQUE;
             AlphaCutoff = 0.5;
             _textures = new Dictionary<TextureType, ITexture>();
         }
@@ -631,16 +630,13 @@ namespace ElviDex.Public.Material
 
             // we don't need to demand that all values are included so we can safely ignore nulls.
             var materialType = (Type >= 1 && Type <= 9999) ? Type : 1;
-            // The JSON key materialPreset is camel-cased here, but the loader looks for
-            // "materialpreset" and TryGetValue matches case-sensitively, so this value is not read
-            // back by the loader.
             return
                 JObject.FromObject(
                 new
                 {
                     version = "1.0",
                     name = Name,
-                    materialPreset = materialType,
+                    materialpreset = materialType,
                     bitmaptexture = TextureUrlOrImageId(TextureType.Albedo),
                     bumptexture = TextureUrlOrImageId(TextureType.Height),
                     color = new int[] { Color.R, Color.G, Color.B, Color.A },

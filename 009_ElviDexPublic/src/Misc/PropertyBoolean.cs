@@ -17,9 +17,7 @@ namespace ElviDex.Public.Misc {
         public override bool CastTo<T>(out T target, CultureInfo cultureInfo = null) {
             try {
                 target = default(T);
-                // default(string) is null, so the lowercase "true" or "false" path is not reached
-                // here.
-                if(target is string) {
+                if(typeof(T) == typeof(string)) {
                     bool val = (bool)Value;
                     target = (T)(object)val.ToString((IFormatProvider)(cultureInfo ?? Property.CultureInfoDefault)).ToLowerInvariant();
                     return true;

@@ -19,9 +19,7 @@ namespace ElviDex.Public.Misc
         public override bool CastTo<T>(out T target, CultureInfo cultureInfo = null) {
 			try {
 				target = default(T);
-				// default(T) for string is null, so the `is string` test fails and execution falls
-				// through.
-				if (target is string) {
+				if (typeof(T) == typeof(string)) {
 					double val = (double)Value;
 					target = (T)(object)val.ToString((IFormatProvider)(cultureInfo ?? Property.CultureInfoDefault));
 					return true;

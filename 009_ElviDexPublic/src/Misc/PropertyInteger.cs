@@ -17,9 +17,7 @@ namespace ElviDex.Public.Misc {
         public override bool CastTo<T>(out T target, CultureInfo cultureInfo = null) {
             try {
                 target = default(T);
-                // default(string) is null, so this test is always false and strings fall through
-                // to the base cast, which fails for an int value.
-                if(target is string) {
+                if(typeof(T) == typeof(string)) {
                     int val = (int)Value;
                     target = (T)(object)val.ToString((IFormatProvider)(cultureInfo ?? Property.CultureInfoDefault));
                     return true;

@@ -19,9 +19,7 @@ namespace ElviDex.Public.Misc
         public override bool CastTo<T>(out T target, CultureInfo cultureInfo = null) {
 			try {
 				target = default(T);
-				// As in PropertyInteger, target is null for string here, so this branch is not
-				// reached.
-				if (target is string) {
+				if (typeof(T) == typeof(string)) {
 					long val = (long)Value;
 					target = (T)(object)val.ToString((IFormatProvider)(cultureInfo ?? Property.CultureInfoDefault));
 					return true;

@@ -1,4 +1,3 @@
-using ElviDex.Public.Interfaces;
 using System.Collections.Generic;
 using System.Linq;
 
