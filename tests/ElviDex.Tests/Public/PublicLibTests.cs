@@ -70,6 +70,14 @@ namespace ElviDex.Tests.Public
         }
 
         [Fact]
+        public void Md5HashesAreLowerCaseHexOfTheUtf8Bytes()
+        {
+            var hashing = Start().Resolve<IHashingUtilities>();
+            Assert.Equal("900150983cd24fb0d6963f7d28e17f72", hashing.CalculateMD5Hash("abc"));
+            Assert.Equal(hashing.CalculateMD5Hash(new byte[] { 0xC3, 0xA4 }), hashing.CalculateMD5Hash("\u00e4"));
+        }
+
+        [Fact]
         public void InstanceInfoGetsItsProvidersInTheLateDependencyStep()
         {
             var info = Start().Resolve<IInstanceInfoPublic>();
