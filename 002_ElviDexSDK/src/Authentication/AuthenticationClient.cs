@@ -274,7 +274,7 @@ namespace ElviDex.SDK.Authentication
         public T GetTokenClaim<T>(string token, string claim)
         {
             // extract the payload
-            string payload = token.Split('.')[1];
+            string payload = token.Split('.')[1].Replace('-', '+').Replace('_', '/');
 
             // pad with '=' to adjust length to multiple of 4
             int mod4 = payload.Length % 4;
@@ -464,7 +464,7 @@ namespace ElviDex.SDK.Authentication
             Process.Start(string.Format("{0}/oauth/authorize?state={1}&response_type=code&client_id={2}&code_challenge={3}&code_challenge_method=S256&redirect_uri={4}",
                 Environment.Endpoint,
                 hashed_state,
-                Environment.DefaultClientId,
+                ClientId,
                 codeChallenge,
                 redirectUri
             ));

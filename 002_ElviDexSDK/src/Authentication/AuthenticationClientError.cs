@@ -1,4 +1,5 @@
 using ElviDex.SDK.Authentication.DTO;
+using ElviDex.SDK.Client;
 using System;
 using System.Net.Http;
 

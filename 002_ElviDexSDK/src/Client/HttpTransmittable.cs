@@ -45,9 +45,7 @@ namespace ElviDex.SDK.Client
             }
             if (ContentEncoding != null)
             {
-                // The header is added under the literal name "ContentEncoding", with no hyphen, so
-                // it is not the standard Content-Encoding header.
-                content.Headers.Add("ContentEncoding", ContentEncoding);
+                content.Headers.Add("Content-Encoding", ContentEncoding);
             }
             return content;
         }

@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
-using ElviDex.SDK.Util.Client;
-using ElviDex.SDK.Util.Logger;
 
 namespace ElviDex.SDK.Client
 {

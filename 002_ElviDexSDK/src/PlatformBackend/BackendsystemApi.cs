@@ -1,5 +1,4 @@
 using System.Linq;
-using SdContainerInterfaces.Response;
 using ElviDex.SDK.Util;
 using ElviDex.SDK.PlatformBackend.Client.Resources.Interfaces;
 using ElviDex.SDK.PlatformBackend.DTO;

@@ -35,9 +35,9 @@ namespace ElviDex.SDK.PlatformBackend
 
       // The response body is read as a plain base response, and only its Success flag is used.
       var result = await Client.GenericPlatformCreateRequest<BaseResponseDto, BookmarkCreateDto>(
-        path: MakeResourcePath(),
-        data: new HttpTransmittableJson<BookmarkCreateDto>(data),
-        acceptsEmbeddableFields: true);
+        routePostFix: MakeResourcePath(),
+        transmittable: new HttpTransmittableJson<BookmarkCreateDto>(data),
+        includeToken: true);
 
       return result.Success;
     }
@@ -49,7 +49,7 @@ namespace ElviDex.SDK.PlatformBackend
       // model rather than a bookmark id.
       var result = await Client.GenericPlatformDeleteRequest(
         MakeResourcePath(modelId), 
-        acceptsEmbeddableFields: true);
+        includeToken: true);
 
       return result.Success;
     }

@@ -12,13 +12,17 @@ namespace ElviDex.SDK.PlatformBackend
     /// Contract for the model resource: get, query, patch, create and delete, all carried by the
     /// shared resource base class.
     /// </summary>
-    interface IModelApi :
+    public interface IModelApi :
         IGetAction<ModelPublicDto, ModelGetEmbeddableFields>,
         IQueryAction<ModelPublicDto, ModelQueryEmbeddableFields, ModelQuery>,
         IPatchAction<ModelPublicDto, ModelPatchDto>,
         ICreateAction<ModelPublicDto, ModelCreateDto>,
         IDeleteAction
-    { }
+    {
+        new Task<CreateResponseDto<ModelDto>> Create(ModelCreateDto data);
+        new Task<PatchResponseDto<ModelDto>> Patch(string model_id, ModelPatchDto data);
+        Task<PatchResponseDto<ModelDto>> Patch(string modelId);
+    }
     /// <summary>
     /// Binds the generic resource base to the model DTOs; every request path starts from the
     /// "models" prefix.

@@ -4,9 +4,6 @@ namespace ElviDex.SDK.PlatformBackend
   using DTO;
   using System.Net.Http;
   using Client;
-  using Client.Resources.Interfaces.Query;
-  using DTO.Query;
-  using Interface;
   using Newtonsoft.Json;
 
   /// <summary>

@@ -1,6 +1,5 @@
 using ElviDex.SDK.Client;
 using ElviDex.SDK.PlatformBackend.Client;
-using ElviDex.SDK.PlatformBackend.Client.Resources.Interfaces.Query;
 
 namespace ElviDex.SDK.PlatformBackend
 {
@@ -11,7 +10,6 @@ namespace ElviDex.SDK.PlatformBackend
   using Client;
   using Client.Resources.Interfaces.Generic;
   using DTO;
-  using Interface;
 
   /// <inheritdoc cref="IModelSharingApi" />
   internal class ModelSharingApi :
@@ -48,9 +46,9 @@ namespace ElviDex.SDK.PlatformBackend
       // Only Data from the create response is returned; a response without data gives null to the
       // caller.
       var result = await Client.GenericPlatformCreateRequest<ModelSharingDto, ModelSharingCreateDto>(
-        path: MakeResourcePath(),
-        data: new HttpTransmittableJson<ModelSharingCreateDto>(data),
-        acceptsEmbeddableFields: true);
+        routePostFix: MakeResourcePath(),
+        transmittable: new HttpTransmittableJson<ModelSharingCreateDto>(data),
+        includeToken: true);
 
       return result.Data;
     }
@@ -70,9 +68,9 @@ namespace ElviDex.SDK.PlatformBackend
       var path = $"{MakeResourcePath()}/model_sharing_multiple";
       // The response is read as a List, which is still returned through the IEnumerable signature.
       var result = await Client.GenericPlatformCreateRequest<List<ModelSharingDto>, ModelSharingMuliplePoliciesCreateDto>(
-        path:path,
-        data: new HttpTransmittableJson<ModelSharingMuliplePoliciesCreateDto>(data),
-        acceptsEmbeddableFields: true);
+        routePostFix: path,
+        transmittable: new HttpTransmittableJson<ModelSharingMuliplePoliciesCreateDto>(data),
+        includeToken: true);
 
       return result.Data;
     }
@@ -100,7 +98,7 @@ namespace ElviDex.SDK.PlatformBackend
       {
         // The path is the resource prefix plus the sharing id; a 404 here means the relationship
         // was already removed.
-        var result = await Client.GenericPlatformDeleteRequest(path: MakeResourcePath(sharingId), acceptsEmbeddableFields: true);
+        var result = await Client.GenericPlatformDeleteRequest(routePostFix: MakeResourcePath(sharingId), includeToken: true);
         return result.Success;
       }
       catch (PlatformBackendClientError error)
@@ -121,8 +119,8 @@ namespace ElviDex.SDK.PlatformBackend
       // A model and a user can have several relationships, one per policy alias, so this returns a
       // list.
       var result = await Client.GenericPlatformGetRequest<List<ModelSharingDto>>(
-      path: MakeResourcePath($"model/{modelId}/user/{userId}"),
-      acceptsEmbeddableFields: true);
+      routePostFix: MakeResourcePath($"model/{modelId}/user/{userId}"),
+      includeToken: true);
 
       return result.Data;
     }
@@ -155,8 +153,8 @@ namespace ElviDex.SDK.PlatformBackend
     public Task<GetResponseDto<IEnumerable<ModelSharingGroupedByUserDto>>> GetGroupedByUser(string model_id)
     {
       return Client.GenericPlatformGetRequest<IEnumerable<ModelSharingGroupedByUserDto>>(
-        path: MakeResourcePath($"model/{model_id}/grouped_by_user"),
-        acceptsEmbeddableFields: true);
+        routePostFix: MakeResourcePath($"model/{model_id}/grouped_by_user"),
+        includeToken: true);
     }
   }
 }

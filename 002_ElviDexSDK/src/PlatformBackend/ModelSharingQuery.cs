@@ -1,6 +1,5 @@
 using System.Net.Http;
 using System.Net.Http.Headers;
-using SdContainerInterfaces.Response;
 using ElviDex.SDK.Util;
 using ElviDex.SDK.PlatformBackend.Client.Resources.Interfaces;
 using ElviDex.SDK.PlatformBackend.DTO;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
-using SdContainerInterfaces.Response;
 using ElviDex.SDK.Util;
 using ElviDex.SDK.PlatformBackend.Client.Resources.Interfaces;
 using ElviDex.SDK.PlatformBackend.DTO;

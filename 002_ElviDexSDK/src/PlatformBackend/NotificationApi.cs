@@ -4,7 +4,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
-using SdContainerInterfaces.Response;
 using ElviDex.SDK.Util;
 using ElviDex.SDK.PlatformBackend.Client.Resources.Interfaces;
 using ElviDex.SDK.PlatformBackend.DTO;

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Net;
 using System.Threading.Tasks;
 using ElviDex.SDK.Authentication;
-using ElviDex.SDK.PlatformBackend.Client.Contracts;
 using ElviDex.SDK.PlatformBackend.Client.Resources;
 
 namespace ElviDex.SDK.PlatformBackend

@@ -5,7 +5,7 @@ namespace ElviDex.SDK.PlatformBackend
     /// <summary>
     /// Saved states support full create, get, patch, delete and query through the shared base.
     /// </summary>
-    interface ISavedStateApi :
+    public interface ISavedStateApi :
         Client.Resources.Interfaces.Generic.ICreateAction<SavedStateDto, SavedStateCreateDto>,
         Client.Resources.Interfaces.Generic.IGetAction<SavedStateDto, SavedStateGetEmbeddableFields>,
         Client.Resources.Interfaces.Generic.IPatchAction<SavedStateDto, SavedStatePatchDto>,

@@ -1,6 +1,5 @@
 using ElviDex.SDK.Client;
 using ElviDex.SDK.PlatformBackend.Client;
-using ElviDex.SDK.PlatformBackend.Client.Resources.Interfaces.Query;
 
 namespace ElviDex.SDK.PlatformBackend
 {
@@ -11,7 +10,6 @@ namespace ElviDex.SDK.PlatformBackend
   using Client;
   using Client.Resources.Interfaces.Generic;
   using DTO;
-  using Interface;
 
 
   /// <inheritdoc cref="ISavedStateSharingApi" />
@@ -58,9 +56,9 @@ namespace ElviDex.SDK.PlatformBackend
       // The response wraps the created sharing relationship; only its Data is handed back, so the
       // success flag and other metadata are dropped.
       var result = await Client.GenericPlatformCreateRequest<SavedStateSharingDto, SavedStateSharingCreateDto>(
-        path: MakeResourcePath(),
-        data: new HttpTransmittableJson<SavedStateSharingCreateDto>(data),
-        acceptsEmbeddableFields: true);
+        routePostFix: MakeResourcePath(),
+        transmittable: new HttpTransmittableJson<SavedStateSharingCreateDto>(data),
+        includeToken: true);
 
       return result.Data;
     }
@@ -81,9 +79,9 @@ namespace ElviDex.SDK.PlatformBackend
       // prefix followed by "/saved_state_sharing_multiple".
       var path = $"{MakeResourcePath()}/saved_state_sharing_multiple";
       var result = await Client.GenericPlatformCreateRequest<IEnumerable<SavedStateSharingDto>, SavedStateSharingMultiplePoliciesCreateDto>(
-        path: path,
-        data: new HttpTransmittableJson<SavedStateSharingMultiplePoliciesCreateDto>(data),
-        acceptsEmbeddableFields: true);
+        routePostFix: path,
+        transmittable: new HttpTransmittableJson<SavedStateSharingMultiplePoliciesCreateDto>(data),
+        includeToken: true);
 
       return result.Data;
     }
@@ -113,7 +111,7 @@ namespace ElviDex.SDK.PlatformBackend
       {
         // The sharing id is the last path segment, so the delete targets a single relationship
         // rather than every policy between the state and the user.
-        var result = await Client.GenericPlatformDeleteRequest(path: MakeResourcePath(sharingId), acceptsEmbeddableFields: true);
+        var result = await Client.GenericPlatformDeleteRequest(routePostFix: MakeResourcePath(sharingId), includeToken: true);
         return result.Success;
       }
       catch (PlatformBackendClientError error)
@@ -132,8 +130,8 @@ namespace ElviDex.SDK.PlatformBackend
     public async Task<List<SavedStateSharingDto>> GetSavedStateSharingRelationShips(string savedStateId, string userId)
     {
       var result = await Client.GenericPlatformGetRequest<List<SavedStateSharingDto>>(
-      path: MakeResourcePath($"saved_state/{savedStateId}/user/{userId}"),
-      acceptsEmbeddableFields: true);
+      routePostFix: MakeResourcePath($"saved_state/{savedStateId}/user/{userId}"),
+      includeToken: true);
 
       return result.Data;
     }
@@ -186,8 +184,8 @@ namespace ElviDex.SDK.PlatformBackend
     public Task<GetResponseDto<IEnumerable<SavedStateSharingGroupedByUserDto>>> GetGroupedByUser(string saved_state_id)
     {
       return Client.GenericPlatformGetRequest<IEnumerable<SavedStateSharingGroupedByUserDto>>(
-        path: MakeResourcePath($"saved_state/{saved_state_id}/grouped_by_user"),
-        acceptsEmbeddableFields: true);
+        routePostFix: MakeResourcePath($"saved_state/{saved_state_id}/grouped_by_user"),
+        includeToken: true);
     }
   }
 }

@@ -29,5 +29,9 @@ namespace ElviDex.SDK.PlatformBackend
     {
       return (this.Property.Equals(other.Property));
     }
+
+    public override bool Equals(object obj) => obj is ISorter s && Equals(s);
+
+    public override int GetHashCode() => Property.GetHashCode();
   }
 }

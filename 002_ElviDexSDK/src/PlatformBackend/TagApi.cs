@@ -2,7 +2,6 @@ namespace ElviDex.SDK.PlatformBackend
 {
   using Client.Resources.Interfaces.Generic;
   using DTO;
-  using Interface;
 
   /// <inheritdoc cref="ITagApi" />
   internal class TagApi :

@@ -8,7 +8,6 @@ namespace ElviDex.SDK.PlatformBackend
   using Client;
   using Client.Resources.Interfaces.Generic;
   using DTO;
-  using Interface;
 
 
   /// <inheritdoc cref="ITokenApi" />
@@ -51,9 +50,9 @@ namespace ElviDex.SDK.PlatformBackend
 
       // A null lifetime is sent as null, and the backend picks the token lifetime.
       return Client.GenericPlatformCreateRequest<ModelTokenDto, ModelTokenCreateDto>(
-        path: MakeResourcePath(),
-        data: new HttpTransmittableJson<ModelTokenCreateDto>(data),
-        acceptsEmbeddableFields: true);
+        routePostFix: MakeResourcePath(),
+        transmittable: new HttpTransmittableJson<ModelTokenCreateDto>(data),
+        includeToken: true);
     }
 
     /// <inheritdoc />
@@ -72,9 +71,9 @@ namespace ElviDex.SDK.PlatformBackend
       };
 
       return Client.GenericPlatformCreateRequest<ModelTokenDto, ModelTokenCreateDto>(
-        path: MakeResourcePath(),
-        data: new HttpTransmittableJson<ModelTokenCreateDto>(data),
-        acceptsEmbeddableFields: true);
+        routePostFix: MakeResourcePath(),
+        transmittable: new HttpTransmittableJson<ModelTokenCreateDto>(data),
+        includeToken: true);
     }
   }
 }

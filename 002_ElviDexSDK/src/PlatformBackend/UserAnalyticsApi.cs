@@ -6,7 +6,7 @@ namespace ElviDex.SDK.PlatformBackend
     /// <summary>
     /// Analytics is query-only; the interface exposes no get, create, patch or delete.
     /// </summary>
-    interface IUserAnalyticsApi :
+    public interface IUserAnalyticsApi :
         IQueryAction<UserModelSessionAnalyticsPerTimestampDto, UserAnalyticsQueryEmbeddableFields, UserAnalyticsQuery>
     { }
 

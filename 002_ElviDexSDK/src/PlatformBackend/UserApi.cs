@@ -9,7 +9,7 @@ namespace ElviDex.SDK.PlatformBackend
     /// <summary>
     /// Users can be read, patched and queried, but the interface offers no create or delete.
     /// </summary>
-    interface IUserApi :
+    public interface IUserApi :
             IGetAction<UserMinimalDto, UserGetEmbeddableFields>,
             IPatchAction<UserMinimalDto, UserPatchDto>,
             IQueryAction<UserMinimalDto, UserQueryEmbeddableFields, UserQuery>

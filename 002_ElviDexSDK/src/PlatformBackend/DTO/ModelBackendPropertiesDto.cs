@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using ModelTrustEnum = ElviDex.SDK.GeometryBackend.DTO.ModelTrustEnum;
 
 namespace ElviDex.SDK.PlatformBackend.DTO
 {

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using ElviDex.SDK.Utility;
 using System.Runtime.Serialization;
 
 namespace ElviDex.SDK.PlatformBackend.DTO

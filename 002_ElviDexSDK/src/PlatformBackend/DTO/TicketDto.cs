@@ -36,7 +36,7 @@ namespace ElviDex.SDK.PlatformBackend.DTO
     /// ticket will be filled with this information
     /// </summary>
     [JsonProperty("type")]
-    public TicketTypeEnumConverter Type { get; set; }
+    public TicketTypeEnum Type { get; set; }
 
     /// <summary>
     /// valid until this date

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using ElviDex.SDK.Utility;
 using System.Runtime.Serialization;
 
 namespace ElviDex.SDK.PlatformBackend.DTO
@@ -17,6 +16,7 @@ namespace ElviDex.SDK.PlatformBackend.DTO
         Unknown = -1,
         [EnumMember(Value = "private")] Private = 0,
         [EnumMember(Value = "organization")] Organization = 5,
+        [EnumMember(Value = "unlisted")] Unlisted = 7,
         [EnumMember(Value = "public")] Public = 10,
     }
 }
