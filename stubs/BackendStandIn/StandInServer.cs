@@ -1,0 +1,142 @@
+// Stand-in for the platform's servers, on one loopback port: the sign-in (OAuth token endpoint,
+// /oauth/token) and the platform REST back end (/api/v1/...), with model thumbnails. Further back
+// ends join Handle's routes.
+using System;
+using System.Collections.Specialized;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace BackendStandIn
+{
+    public class Request
+    {
+        public string Method;
+        public string Path;
+        public NameValueCollection Query;
+        public string Body;
+        public string Authorization;
+    }
+
+    public class Reply
+    {
+        public int Status = 200;
+        public string ContentType = "application/json";
+        public byte[] Body = new byte[0];
+
+        public static Reply Json(int status, JToken json)
+        {
+            return new Reply { Status = status, Body = Encoding.UTF8.GetBytes(json.ToString(Formatting.None)) };
+        }
+
+        /// <summary>The platform's error shape.</summary>
+        public static Reply Error(int status, string message, string description)
+        {
+            return Json(status, new JObject { ["error"] = new JObject { ["message"] = message, ["description"] = description, ["code"] = status } });
+        }
+    }
+
+    public class StandInServer : IDisposable
+    {
+        private readonly HttpListener listener = new HttpListener();
+        private readonly object sync = new object();
+
+        public string BaseUrl { get; }
+        public SignIn SignIn { get; }
+        public PlatformStore Platform { get; }
+
+        private StandInServer(int port, string user, string password)
+        {
+            BaseUrl = $"http://127.0.0.1:{port}";
+            listener.Prefixes.Add(BaseUrl + "/");
+            SignIn = new SignIn(user, password);
+            Platform = new PlatformStore(this, user);
+        }
+
+        /// <summary>Listens on 127.0.0.1:port until disposed; accepts only the given user and password.</summary>
+        public static StandInServer Start(int port, string user, string password)
+        {
+            var server = new StandInServer(port, user, password);
+            server.listener.Start();
+            new Thread(server.Serve) { IsBackground = true }.Start();
+            return server;
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+
+        private void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = listener.GetContext(); }
+                catch (Exception) { return; }
+                ThreadPool.QueueUserWorkItem(_ => Answer(context));
+            }
+        }
+
+        private void Answer(HttpListenerContext context)
+        {
+            string body;
+            using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                body = reader.ReadToEnd();
+            var reply = Handle(new Request
+            {
+                Method = context.Request.HttpMethod,
+                Path = context.Request.Url.AbsolutePath,
+                Query = context.Request.QueryString,
+                Body = body,
+                Authorization = context.Request.Headers["Authorization"],
+            });
+            try
+            {
+                context.Response.StatusCode = reply.Status;
+                context.Response.ContentType = reply.ContentType;
+                context.Response.ContentLength64 = reply.Body.Length;
+                context.Response.OutputStream.Write(reply.Body, 0, reply.Body.Length);
+                context.Response.Close();
+            }
+            catch (Exception) { }
+        }
+
+        /// <summary>Answers one request; requests are answered one at a time.</summary>
+        public Reply Handle(Request request)
+        {
+            lock (sync)
+            {
+                try
+                {
+                    if (request.Path.StartsWith("/oauth/"))
+                        return SignIn.Handle(request);
+                    if (request.Path.StartsWith("/api/v1/"))
+                        return Platform.Handle(request, SignIn);
+                    if (request.Path.StartsWith("/thumbnails/") && Platform.Find("models", Path.GetFileNameWithoutExtension(request.Path)) != null)
+                        return new Reply { ContentType = "image/png", Body = Thumbnail() };
+                    return Reply.Error(404, "Not found", "No route " + request.Method + " " + request.Path);
+                }
+                catch (JsonException e)
+                {
+                    return Reply.Error(400, "Bad request", e.Message);
+                }
+            }
+        }
+
+        private static byte[] Thumbnail()
+        {
+            using (var bitmap = new Bitmap(2, 2))
+            using (var stream = new MemoryStream())
+            {
+                bitmap.Save(stream, ImageFormat.Png);
+                return stream.ToArray();
+            }
+        }
+    }
+}
