@@ -262,7 +262,8 @@ namespace BackendStandIn
             // "shared" means: shared with the caller
             if (property == "visibility" && op == "=" && Text(value) == "shared")
                 return Records("model_sharing").Any(s => Text(s["model_id"]) == Text(record["id"]) && Text(s["user_id"]) == caller);
-            var field = property == "bookmarked" ? new JValue(Bookmarked(record, caller)) : record[property];
+            // the SDK's query classes name the id "uuid"
+            var field = property == "bookmarked" ? new JValue(Bookmarked(record, caller)) : record[property == "uuid" ? "id" : property];
             var text = Text(field);
             switch (op)
             {
