@@ -58,11 +58,11 @@ namespace ElviDex.Public.Grasshopper.Export
 
                 switch( exportResult )
                 {
-                    case ExportStatus.Empty:
+                    case ExportStatus.EXPORT_SUCCESS_NOOBJECTS:
                         return new List<IAsset>();
-                    case ExportStatus.Failed:
+                    case ExportStatus.EXPORT_ERROR:
                         return null;
-                    case ExportStatus.Success:
+                    case ExportStatus.EXPORT_SUCCESS:
                         stream = new MemoryStream();
                         // The file is copied into memory before the finally block deletes it. The
                         // position is reset so readers start at byte 0.

@@ -65,10 +65,10 @@ namespace ElviDex.Public.Rhino.Assets
         #region IBoundingBoxable
 
         /// <summary>
-        /// Starts as the default struct, which is not valid, so HasBoundingBox stays false until
-        /// some geometry has been merged.
+        /// Starts as Unset, which is not valid, so HasBoundingBox stays false until some geometry
+        /// has been merged.
         /// </summary>
-        private RH.BoundingBox RhBoundingBox { get; set; }
+        private RH.BoundingBox RhBoundingBox { get; set; } = RH.BoundingBox.Unset;
 
         /// <inheritdoc />
         public bool HasBoundingBox => RhBoundingBox.IsValid;

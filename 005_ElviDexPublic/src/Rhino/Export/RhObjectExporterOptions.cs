@@ -360,7 +360,7 @@ namespace ElviDex.Public.Rhino.Export
                 // ValueToString is called with null; it gives the text form for enum and numeric
                 // values.
                 string strProp = ppty.ValueToString(null);
-                if (ppty.ValueType == PropertyType.Bool)
+                if (ppty.ValueType == PropertyType.Boolean)
                 {
                     strProp = BoolToString((bool)ppty.Value);
                 }

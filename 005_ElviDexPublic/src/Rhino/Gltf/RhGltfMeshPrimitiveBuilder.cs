@@ -149,7 +149,7 @@ namespace ElviDex.Public.Rhino.Gltf
 
             AttributeAccessorBuilder.Buffer = Buffer;
             var indexAttribute =
-                AttributeAccessorBuilder.CreateAttributeAccessor(mesh, GltfAccessorAttributeType.INDEX, glTFv1);
+                AttributeAccessorBuilder.CreateAttributeAccessor(mesh, GltfAccessorAttributeType.INDICES, glTFv1);
 
             // A mesh with no index or position data yields no primitive; callers receive null
             // rather than an exception.
@@ -179,7 +179,7 @@ namespace ElviDex.Public.Rhino.Gltf
             // Texture coordinates and tangents are optional; each is added only when the builder
             // returns an accessor.
             var uvAttribute =
-                AttributeAccessorBuilder.CreateAttributeAccessor(mesh, GltfAccessorAttributeType.TEXTURE_COORDS, glTFv1);
+                AttributeAccessorBuilder.CreateAttributeAccessor(mesh, GltfAccessorAttributeType.TEXCOORD, glTFv1);
             if (uvAttribute != null)
             {
                 attribs.Add(uvAttribute);
@@ -228,7 +228,7 @@ namespace ElviDex.Public.Rhino.Gltf
             // Only the first position accessor is used; every point primitive in the group shares
             // it.
             var positionAttribute = positionAccessors.ElementAt(0);
-            var indexAccessors = this.AttributeAccessorBuilder.CreateAttributeAccessor(points, GltfAccessorAttributeType.INDEX);
+            var indexAccessors = this.AttributeAccessorBuilder.CreateAttributeAccessor(points, GltfAccessorAttributeType.INDICES);
             // As with polylines, the n-th index accessor takes the material of the n-th tuple, so
             // accessor order must match input order.
             var materialEnumerator = pointMaterialTuples.GetEnumerator();

@@ -298,7 +298,7 @@ namespace ElviDex.Public.Rhino.Gltf
             var meshes = IterateObjectsPerMaterialPerNamedNode(MeshesPerMaterialPerNamedNode);
 
             // split large meshes
-            var new_meshes = SplitLargeMeshes(meshes);
+            var new_meshes = SplitLargeMeshes(meshes).ToList();
 
             var prims = new_meshes.Select(t =>
             {
@@ -403,14 +403,14 @@ namespace ElviDex.Public.Rhino.Gltf
         private List<Polyline> SplitPolyline(Polyline polylineToSplit)
         {
             var returnList = new List<Polyline>();
-            // For example, 150000 vertices with a limit of 65535 gives Ceiling(2.29) = 3 pieces:
-            // [0, 65535), [65535, 131070) and [131070, 150000), so the last piece holds 18930
-            // vertices.
-            var numberOfPolylines = (int)Math.Ceiling((double)polylineToSplit.Count / (double)MAX_VERTEX_COUNT);
+            // Consecutive pieces share their end vertex, so no segment is lost. For example,
+            // 150000 vertices with a limit of 65535 gives Ceiling(149999 / 65534) = 3 pieces:
+            // [0, 65535), [65534, 131069) and [131068, 150000).
+            var numberOfPolylines = (int)Math.Ceiling((double)(polylineToSplit.Count - 1) / (MAX_VERTEX_COUNT - 1));
             for (var idx = 0; idx < numberOfPolylines; ++idx)
             {
-                var from = idx * MAX_VERTEX_COUNT;
-                var to = (idx + 1) * MAX_VERTEX_COUNT;
+                var from = idx * (MAX_VERTEX_COUNT - 1);
+                var to = from + MAX_VERTEX_COUNT;
                 // Clamps the last range to the end of the polyline so GetRange never reads past
                 // Count.
                 if (to > polylineToSplit.Count - 1) to = polylineToSplit.Count;

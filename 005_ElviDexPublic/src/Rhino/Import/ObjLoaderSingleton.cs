@@ -20,7 +20,7 @@ namespace ElviDex.Public.Rhino.Import
             // The whole text is lower-cased before parsing, so keywords and group names come out
             // lower case. Splitting on each newline character leaves empty lines between \r and
             // \n, and those are skipped.
-            return LoadMultiple(data.ToLower().Split(Environment.NewLine.ToCharArray()), out meshes, out names);
+            return LoadMultiple(data.ToLower().Split(new[] { '\r', '\n' }), out meshes, out names);
         }
 
         /// <summary>
@@ -197,7 +197,7 @@ namespace ElviDex.Public.Rhino.Import
         /// <returns></returns>
         public Mesh Load(string data)
         {
-            return Load(data.ToLower().Split(Environment.NewLine.ToCharArray()));
+            return Load(data.ToLower().Split(new[] { '\r', '\n' }));
         }
 
         /// <summary>
