@@ -11,6 +11,7 @@ namespace ElviDex.Examples
             var rest = args.Skip(1).ToArray();
             switch (args.Length > 0 ? args[0] : "")
             {
+                case "export": return ExportExample.Run(rest);
                 default:
                     Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");
                     return 1;

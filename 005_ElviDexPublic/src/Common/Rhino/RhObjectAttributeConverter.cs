@@ -87,7 +87,7 @@ namespace ElviDex.Common.Rhino.Attributes
                     if (attributeInclusion.Layer && value != null)
                     {
                         var index = doc.Layers.FindByFullPath(value.ToString(), -1);
-                        result.LayerIndex = index >= 0 ? index : doc.Layers.Add(value.ToString(), Color.Black);
+                        result.LayerIndex = index >= 0 ? index : doc.Layers.Add(new Layer { Name = value.ToString() });
                     }
                 }
                 else if (key == ReservedAttributeKeys.Color)

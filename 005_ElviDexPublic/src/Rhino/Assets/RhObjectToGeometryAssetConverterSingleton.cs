@@ -7,7 +7,6 @@ using Rhino.Geometry;
 using ElviDex.Common.Container;
 using ElviDex.Public.Assets;
 using ElviDex.Public.Extensions;
-using ElviDex.Public.Gltf.Gltf;
 using ElviDex.Public.Material;
 using ElviDex.Public.Rhino.Material;
 

@@ -85,7 +85,8 @@ namespace ElviDex.Public.Rhino.Assets
                     break;
                 case RH.Sphere sphere:
                     Spheres.Add(RhSdgtfComponentFactory.SdgtfSphere(sphere));
-                    bbox = sphere.BoundingBox;
+                    var radius = new RH.Vector3d(sphere.Radius, sphere.Radius, sphere.Radius);
+                    bbox = new RH.BoundingBox(sphere.Center + -radius, sphere.Center + radius);
                     break;
                 case RH.NurbsCurve curve:
                     BezierCurves.Add(RhSdgtfComponentFactory.SdgtfBezierCurve(curve, null));
