@@ -12,6 +12,7 @@ namespace ElviDex.Examples
             switch (args.Length > 0 ? args[0] : "")
             {
                 case "export": return ExportExample.Run(rest);
+                case "gltf": return GltfExample.Run(rest);
                 default:
                     Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");
                     return 1;
