@@ -109,7 +109,7 @@ namespace ElviDex.Examples
                 doc.Objects.AddPoint(new Point3d(5, 1, 0), null),
             };
 
-            var block = doc.InstanceDefinitions.Add("block", "", Point3d.Origin, new GeometryBase[] { Grid(2) }, null);
+            var block = doc.InstanceDefinitions.Add("block", "", new Point3d(0, 0, 0), new GeometryBase[] { Grid(2) }, null);
             foreach (var x in new[] { 10, 20 })
             {
                 var move = Transform.Identity;

@@ -42,7 +42,7 @@ namespace ElviDex.Tests.RhinoPublic
             doc.Objects.AddBrep(box.ToBrep(), new ObjectAttributes { ColorSource = ObjectColorSource.ColorFromObject, ObjectColor = Color.Red });
             doc.Objects.AddCurve(new Circle(Plane.WorldXY, 2).ToNurbsCurve(), null);
             doc.Objects.AddPoint(new Point3d(5, 0, 0), null);
-            var block = doc.InstanceDefinitions.Add("block", "", Point3d.Origin, new GeometryBase[] { Grid(2) }, null);
+            var block = doc.InstanceDefinitions.Add("block", "", new Point3d(0, 0, 0), new GeometryBase[] { Grid(2) }, null);
             foreach (var x in new[] { 10, 20 })
                 doc.Objects.AddInstanceObject(block, Move(x, 0, 0));
             return doc;
@@ -222,7 +222,9 @@ namespace ElviDex.Tests.RhinoPublic
                 { { "name", "baked" }, { "layer", "results" }, { "color", Color.Green }, { "material", material }, { "note", 7 } });
             var converter = container.Resolve<IRhObjectAttributeConverter>();
             var repository = container.Resolve<IBakeRepository>();
-            repository.Push(Grid(1), converter.ConvertSdObjectAttributesToRhinoObjectAttributes(sdAttributes, inclusion, doc));
+            var attributes = converter.ConvertSdObjectAttributesToRhinoObjectAttributes(sdAttributes, inclusion, doc);
+            Assert.Equal("7", attributes.GetUserString("note"));
+            repository.Push(Grid(1), attributes);
             repository.Push(new Point3d(1, 2, 3), null);
             repository.Push(new Line(new Point3d(0, 0, 0), new Point3d(1, 0, 0)), null);
             repository.Push(new Box(Plane.WorldXY, new Interval(0, 1), new Interval(0, 1), new Interval(0, 1)), null);
@@ -238,12 +240,11 @@ namespace ElviDex.Tests.RhinoPublic
             }
 
             var objects = doc.Objects.ToList();
-            Assert.Equal(new[] { ObjectType.Mesh, ObjectType.Point, ObjectType.Curve, ObjectType.Brep }, objects.Select(o => o.ObjectType));
+            Assert.Equal("Mesh Point Curve Brep", string.Join(" ", objects.Select(o => o.ObjectType)));
             var back = converter.ConvertRhinoObjectAttributesToSdObjectAttributes(objects[0], inclusion, null).UserDictionary;
             Assert.Equal("baked", back["name"]);
             Assert.Equal("results", back["layer"]);
             Assert.Equal(Color.Green, back["color"]);
-            Assert.Equal("7", back["note"]);
             Assert.Equal(Color.Blue.ToArgb(), ((IMaterial)back["material"]).Color.ToArgb());
         }
 

@@ -21,9 +21,13 @@ namespace ElviDex.Common.Assets
             { "sdtf", "model/vnd.sdtf" },
         };
 
-        /// <summary>Takes a bare extension or a file name; answers fallback for an unknown format.</summary>
+        /// <summary>
+        /// Takes a bare extension or a file name; answers fallback for an unknown format, and
+        /// application/octet-stream without one: never null, as the asset factory refuses null.
+        /// </summary>
         public string ContentTypeFromFileName(string fileName, string fallback = null)
         {
+            fallback = fallback ?? "application/octet-stream";
             if (string.IsNullOrEmpty(fileName))
                 return fallback;
             var extension = Path.GetExtension(fileName);
