@@ -1,0 +1,51 @@
+namespace ElviDexMVVM
+{
+    public enum SnackBarContentKind
+    {
+        Success,
+        Warning,
+        Error
+    }
+
+    /// <summary>
+    /// The content of one snackbar message; a view templates it by <see cref="Kind"/>.
+    /// </summary>
+    public class SnackBarContent
+    {
+        public SnackBarContent(SnackBarContentKind kind, string message)
+        {
+            Kind = kind;
+            Message = message;
+        }
+
+        public SnackBarContentKind Kind { get; }
+
+        public string Message { get; }
+
+        public override string ToString()
+        {
+            return Message;
+        }
+    }
+
+    /// <summary>
+    /// Creates the contents the snackbar message queues show.
+    /// </summary>
+    public static class SnackBarContentCreator
+    {
+        public static object CreateSuccessMessage(string msg)
+        {
+            return new SnackBarContent(SnackBarContentKind.Success, msg);
+        }
+
+        public static object CreateWarningMessage(string msg)
+        {
+            return new SnackBarContent(SnackBarContentKind.Warning, msg);
+        }
+
+        public static object CreateErrorMessage(string msg)
+        {
+            return new SnackBarContent(SnackBarContentKind.Error, msg);
+        }
+    }
+}
