@@ -594,7 +594,7 @@ namespace ElviDex.SDK.GeometryBackend
                 var pathWODot = file.Extension.StartsWith(".") ? file.Extension.Substring(1) : file.Extension;
                 // Any extension other than gh or ghx maps to -1. That never equals the configured
                 // type, so UploadModel throws ArgumentOutOfRangeException.
-                ModelFileTypeEnum fileType = pathWODot == "ghx" ? ModelFileTypeEnum.GhAnyCode : pathWODot == "gh" ? ModelFileTypeEnum.Gh : (ModelFileTypeEnum)(-1);
+                ModelFileTypeEnum fileType = pathWODot == "ghx" ? ModelFileTypeEnum.GrasshopperXml : pathWODot == "gh" ? ModelFileTypeEnum.GrasshopperBinary : (ModelFileTypeEnum)(-1);
                 return await UploadModel(context, stream, fileType);
             }
         }

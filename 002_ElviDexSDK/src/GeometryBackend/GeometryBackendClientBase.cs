@@ -1,4 +1,5 @@
 using ElviDex.SDK.Client;
+using ElviDex.SDK.GeometryBackend.DTO;
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;

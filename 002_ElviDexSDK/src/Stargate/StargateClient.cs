@@ -113,7 +113,7 @@ namespace ElviDex.SDK.Stargate
 
       // A reply is handled synchronously, while a new command runs asynchronously and its failures
       // are raised through OnError.
-      if (commandPayload.Response.Type == CommandResponseType.Reply) command.ProcessReplyMessage(commandPayload);
+      if (commandPayload.Response?.Type == CommandResponseType.Reply) command.ProcessReplyMessage(commandPayload);
       else
       {
         command.ProcessCommandMessage(commandPayload).ContinueWith(t =>

@@ -71,10 +71,10 @@ namespace ElviDex.SDK.Stargate
     public void Init(IStargateWebSocket ws)
     {
       // make sure all previously registered event handlers are removed:
-      ws.OnOpen.Clear();
-      ws.OnClose.Clear();
-      ws.OnError.Clear();
-      ws.OnMessage.Clear();
+      ws.OnOpen = null;
+      ws.OnClose = null;
+      ws.OnError = null;
+      ws.OnMessage = null;
 
       // configure all event handlers:
       ws.OnClose += (s) =>
@@ -133,13 +133,11 @@ namespace ElviDex.SDK.Stargate
       // request.
       var wrapper = WebSocketMessage<TParam>.From(message, this.GenerateRequestId());
       var json = JsonConvert.SerializeObject(wrapper, this.JsonSerializerSettings);
+      var request = this.openRequests[wrapper.RequestId] = new TaskCompletionSource<object>();
       this.ws.SendAsync(json);
       // Any outgoing message counts as activity, so the ping is pushed back by a full interval.
       this.UpdateKeepAlive();
-      // The pending entry is registered after the send is started, so an answer that arrives first
-      // finds no open request and is reported through OnError.
-      this.openRequests[wrapper.RequestId] = new TaskCompletionSource<object>();
-      return this.openRequests[wrapper.RequestId].Task;
+      return request.Task;
     }
 
     public Task<object> SendAsync(StargateMessage message)

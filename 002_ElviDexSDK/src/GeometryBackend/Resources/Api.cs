@@ -39,14 +39,14 @@ namespace ElviDex.SDK.GeometryBackend.Resources
 
 		public Task<GeometryBackendResultDto> Create(RequestModelDto body)
 		{
-			return api.Post<GeometryBackendResultDto, RequestModelDto>($"model", null, body: body);
+			return api.Post<GeometryBackendResultDto, RequestModelDto>($"model", null, body);
 		}
 
 		public Task<GeometryBackendResultDto> Patch(string modelId, RequestModelDto body)
 		{
 			// Patch sends an HTTP PUT on the model path. The config and parameter updates below
 			// use PATCH.
-			return api.Put<GeometryBackendResultDto, RequestModelDto>($"model/{modelId}", null, body: body);
+			return api.Put<GeometryBackendResultDto, RequestModelDto>($"model/{modelId}", null, body);
 		}
 
 		public Task<GeometryBackendResultDto> Delete(string modelId)
@@ -65,12 +65,12 @@ namespace ElviDex.SDK.GeometryBackend.Resources
 		/// </summary>
 		public Task<GeometryBackendResultDto> CreateConfig<T>(string modelId, T data) where T : class
 		{
-			return api.Post<GeometryBackendResultDto, T>($"model/{modelId}/config", null, body: data);
+			return api.Post<GeometryBackendResultDto, T>($"model/{modelId}/config", null, data);
 		}
 
 		public Task<GeometryBackendResultDto> UpdateConfig<T>(string modelId, T data) where T : class
 		{
-			return api.Patch<GeometryBackendResultDto, T>($"model/{modelId}/config", null, body: data);
+			return api.Patch<GeometryBackendResultDto, T>($"model/{modelId}/config", null, data);
 		}
 
 		/// <summary>
@@ -84,12 +84,12 @@ namespace ElviDex.SDK.GeometryBackend.Resources
 
 		public Task<GeometryBackendResultDto> SetDefaultParams(string modelId, RequestCustomizationDto body)
 		{
-			return api.Patch<GeometryBackendResultDto, RequestCustomizationDto>($"model/{modelId}/parameter/defval", null, body: body);
+			return api.Patch<GeometryBackendResultDto, RequestCustomizationDto>($"model/{modelId}/parameter/defval", null, body);
 		}
 
 		public Task<GeometryBackendResultDto> UpdateParameterDefinitions(string modelId, RequestParameterDefinitionDto body)
 		{
-			return api.Patch<GeometryBackendResultDto, RequestParameterDefinitionDto>($"model/{modelId}/parameter", null, body: body);
+			return api.Patch<GeometryBackendResultDto, RequestParameterDefinitionDto>($"model/{modelId}/parameter", null, body);
 		}
 
 		public Task<GeometryBackendResultDto> QueryComputations(string modelId,
@@ -193,26 +193,25 @@ namespace ElviDex.SDK.GeometryBackend.Resources
 
 		public Task<GeometryBackendResultDto> Customize(string sessionId, RequestCustomizationDto data)
 		{
-			return api.Put<GeometryBackendResultDto, RequestCustomizationDto>($"session/{sessionId}/output", null, body: data);
+			return api.Put<GeometryBackendResultDto, RequestCustomizationDto>($"session/{sessionId}/output", null, data);
 		}
 
 		/// <summary>
-		/// ToDictionary keys each pair by the parameter's Id, so two tuples with the same parameter
+		/// Each pair is added under the parameter's Id, so two tuples with the same parameter
 		/// throw instead of letting the later value win.
 		/// </summary>
 		public Task<GeometryBackendResultDto> Customize(string sessionId, params Tuple<GeometryBackendParameterDto, String>[] parametersToCustomize)
 		{
-			RequestCustomizationDto customizationDto = parametersToCustomize.ToDictionary(
-				x => x.Item1.Id,
-				x => x.Item2
-			) as RequestCustomizationDto;
+			RequestCustomizationDto customizationDto = new RequestCustomizationDto();
+			foreach (var x in parametersToCustomize)
+				customizationDto.Add(x.Item1.Id, x.Item2);
 
 			return this.Customize(sessionId, customizationDto);
 		}
 
 		public Task<GeometryBackendResultDto> GetCache(string sessionId, RequestCacheDto data)
 		{
-			return api.Put<GeometryBackendResultDto, RequestCacheDto>($"session/{sessionId}/output/cache", null, body: data);
+			return api.Put<GeometryBackendResultDto, RequestCacheDto>($"session/{sessionId}/output/cache", null, data);
 		}
 
 		public Task<GeometryBackendResultDto> UpdateDefinitions(string modelId,
@@ -223,20 +222,22 @@ namespace ElviDex.SDK.GeometryBackend.Resources
 
 		/// <summary>
 		/// Only display name, order, hidden flag and tooltip are copied from each output
-		/// definition, so other fields are not sent. Duplicate output Ids make ToDictionary throw.
+		/// definition, so other fields are not sent. Duplicate output Ids make Add throw.
 		/// </summary>
 		public Task<GeometryBackendResultDto> UpdateDefinitions(string modelId, params GeometryBackendOutputDefinitionDto[] changedOutputs)
 		{
-			Dictionary<string, RequestOutputDefinitionPartDto> dtoContent = changedOutputs.ToDictionary(x => x.Id, x =>
-			new RequestOutputDefinitionPartDto()
-			{
-				DisplayName = x.DisplayName,
-				Order = x.Order == null ? null : x.Order,
-				Hidden = x.Hidden,
-				Tooltip = x.Tooltip,
-			});
+			RequestOutputDefinitionDto dtoContent = new RequestOutputDefinitionDto();
+			foreach (var x in changedOutputs)
+				dtoContent.Add(x.Id,
+				new RequestOutputDefinitionPartDto()
+				{
+					DisplayName = x.DisplayName,
+					Order = x.Order == null ? null : x.Order,
+					Hidden = x.Hidden,
+					Tooltip = x.Tooltip,
+				});
 
-			return this.UpdateDefinitions(modelId, dtoContent as RequestOutputDefinitionDto);
+			return this.UpdateDefinitions(modelId, dtoContent);
 		}
 	}
 
@@ -294,7 +295,7 @@ namespace ElviDex.SDK.GeometryBackend.Resources
 
 		public Task<GeometryBackendResultDto> Ticket(string modelId, RequestTicketDto body)
 		{
-			return api.Post<GeometryBackendResultDto, RequestTicketDto>($"model/{modelId}/ticket", null, body: body);
+			return api.Post<GeometryBackendResultDto, RequestTicketDto>($"model/{modelId}/ticket", null, body);
 		}
 
 		public Task<GeometryBackendResultDto> DecryptTicket(string ticket)
@@ -308,12 +309,12 @@ namespace ElviDex.SDK.GeometryBackend.Resources
 		/// </summary>
 		public Task<GeometryBackendResultDto> Init(string ticketId, RequestCustomizationDto body)
 		{
-			return api.Post<GeometryBackendResultDto, RequestCustomizationDto>($"ticket/{ticketId}", null, body: body);
+			return api.Post<GeometryBackendResultDto, RequestCustomizationDto>($"ticket/{ticketId}", null, body);
 		}
 
 		public Task<GeometryBackendResultDto> Init(string ticketId, RequestExportDto body)
 		{
-			return api.Post<GeometryBackendResultDto, RequestExportDto>($"ticket/{ticketId}", null, body: body);
+			return api.Post<GeometryBackendResultDto, RequestExportDto>($"ticket/{ticketId}", null, body);
 		}
 
 		public Task<GeometryBackendResultDto> Default(string sessionId)
@@ -340,7 +341,7 @@ namespace ElviDex.SDK.GeometryBackend.Resources
 
 		public Task<GeometryBackendResultDto> Log(string sessionId, RequestLogMessageDto body)
 		{
-			return api.Post<GeometryBackendResultDto, RequestLogMessageDto>($"session/{sessionId}/log/message", null, body: body);
+			return api.Post<GeometryBackendResultDto, RequestLogMessageDto>($"session/{sessionId}/log/message", null, body);
 		}
 
 		public Task<GeometryBackendResultDto> PruneModel(string modelId)
@@ -352,7 +353,7 @@ namespace ElviDex.SDK.GeometryBackend.Resources
 
 		public Task<GeometryBackendResultDto> AuthGroup(RequestAuthorizationGroupDto body)
 		{
-			return api.Post<GeometryBackendResultDto, RequestAuthorizationGroupDto>($"auth_group", null, body: body);
+			return api.Post<GeometryBackendResultDto, RequestAuthorizationGroupDto>($"auth_group", null, body);
 		}
 
 		public Task<GeometryBackendResultDto> GetMinionInfo()

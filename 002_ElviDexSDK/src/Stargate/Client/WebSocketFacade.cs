@@ -159,6 +159,7 @@ namespace ElviDex.SDK.Stargate.Client
 
                     if (receiveResult.MessageType == WebSocketMessageType.Close)
                     {
+                        OnCloseExceptionsHandled();
                         break;
                     }
 

@@ -3,7 +3,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Schema;
-using Newtonsoft.Json.Schema.Extensions;
 using Newtonsoft.Json.Serialization;
 
 namespace ElviDex.SDK.Stargate.Validators
