@@ -175,6 +175,51 @@ namespace ElviDex.SDK.GeometryBackend.DTO
 		/// Defines a parameter of type sSubdiv
 		///</summary>
 		[EnumMember(Value = "sSubdiv")]
-		sSubdiv
+		sSubdiv,
+		/// <summary>
+		/// Defines a parameter of type Event
+		/// </summary>
+		[EnumMember(Value = "Event")]
+		Event,
+		/// <summary>
+		/// Defines a parameter of type Custom
+		/// </summary>
+		[EnumMember(Value = "Custom")]
+		Custom,
+		/// <summary>
+		/// Defines a parameter of type Knob
+		/// </summary>
+		[EnumMember(Value = "Knob")]
+		Knob,
+		/// <summary>
+		/// Defines a parameter of type ViewerCamera
+		/// </summary>
+		[EnumMember(Value = "ViewerCamera")]
+		ViewerCamera,
+		/// <summary>
+		/// Defines a parameter of type sGeometry
+		/// </summary>
+		[EnumMember(Value = "sGeometry")]
+		sGeometry,
+		/// <summary>
+		/// Defines a parameter of type sReport
+		/// </summary>
+		[EnumMember(Value = "sReport")]
+		sReport,
+		/// <summary>
+		/// Defines a parameter of type sInstanceReference
+		/// </summary>
+		[EnumMember(Value = "sInstanceReference")]
+		sInstanceReference,
+		/// <summary>
+		/// Defines a parameter of type sTitleString
+		/// </summary>
+		[EnumMember(Value = "sTitleString")]
+		sTitleString,
+		/// <summary>
+		/// Defines a parameter of type sMultilineString
+		/// </summary>
+		[EnumMember(Value = "sMultilineString")]
+		sMultilineString
 	}
 }

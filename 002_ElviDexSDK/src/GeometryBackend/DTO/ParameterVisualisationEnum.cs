@@ -96,6 +96,24 @@ namespace ElviDex.SDK.GeometryBackend.DTO
 		/// The parameter visual representation is a toggle
 		/// </summary>
 		[EnumMember(Value = "toggle")]
-		Toggle
+		Toggle,
+
+		/// <summary>
+		/// The parameter visual representation is a list of radio boxes
+		/// </summary>
+		[EnumMember(Value = "radioboxlist")]
+		RadioBoxList,
+
+		/// <summary>
+		/// The parameter visual representation is a list picker
+		/// </summary>
+		[EnumMember(Value = "listpicker")]
+		ListPicker,
+
+		/// <summary>
+		/// The parameter visual representation is an XY pad
+		/// </summary>
+		[EnumMember(Value = "xypad")]
+		XyPad
 	}
 }

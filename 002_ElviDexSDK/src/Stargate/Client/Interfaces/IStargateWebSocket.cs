@@ -1,4 +1,3 @@
-using ElviDex.SDK.Utility;
 using System;
 using System.Threading.Tasks;
 
