@@ -1080,7 +1080,7 @@ namespace ElviDex.SDK.GeometryBackend
             // Only a confirmed model is published. Otherwise the patch carries no status change.
             if (publish && status == ModelStatusEnum.Confirmed)
             {
-                patchDto.Status = PlatformBackend.DTO.ModelStatusEnum.Done;
+                patchDto.Status = PlatformBackend.DTO.ModelStatusEnum.ACTIVE;
             }
 
             // set status for real
