@@ -1,4 +1,4 @@
-// Stand-in for the platform's servers (sign-in and platform REST back end): the console start.
+// Stand-in for the platform's servers (sign-in, platform REST back end, geometry back end, Stargate hub): the console start.
 using System;
 using System.Threading;
 
@@ -14,7 +14,7 @@ namespace BackendStandIn
                 return 1;
             }
             var server = StandInServer.Start(port, args[1], args[2]);
-            Console.WriteLine($"BackendStandIn: sign-in and platform on {server.BaseUrl} for user {args[1]} (id {server.SignIn.UserId})");
+            Console.WriteLine($"BackendStandIn: sign-in, platform, geometry back end and Stargate hub on {server.BaseUrl} for user {args[1]} (id {server.SignIn.UserId})");
             Thread.Sleep(Timeout.Infinite);
             return 0;
         }

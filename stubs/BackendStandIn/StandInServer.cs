@@ -1,12 +1,12 @@
-// Stand-in for the platform's servers, on one loopback port: the sign-in (OAuth token endpoint,
-// /oauth/token) and the platform REST back end (/api/v1/...), with model thumbnails. Further back
-// ends join Handle's routes.
+// Stand-in for the platform's servers, on one loopback port over TLS (TlsDoor): the sign-in (OAuth
+// token endpoint, /oauth/token), the platform REST back end (/api/v1/...) with model thumbnails, the
+// geometry back end (/api/v2/..., its uploads and assets) and the Stargate hub (websocket on /v1).
 using System;
 using System.Collections.Specialized;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
@@ -20,6 +20,7 @@ namespace BackendStandIn
         public string Path;
         public NameValueCollection Query;
         public string Body;
+        public byte[] Bytes;
         public string Authorization;
     }
 
@@ -43,68 +44,35 @@ namespace BackendStandIn
 
     public class StandInServer : IDisposable
     {
-        private readonly HttpListener listener = new HttpListener();
+        private TcpListener listener;
         private readonly object sync = new object();
 
         public string BaseUrl { get; }
         public SignIn SignIn { get; }
         public PlatformStore Platform { get; }
+        public GeometryBackend Geometry { get; }
+        public StargateHub Hub { get; }
 
         private StandInServer(int port, string user, string password)
         {
-            BaseUrl = $"http://127.0.0.1:{port}";
-            listener.Prefixes.Add(BaseUrl + "/");
+            BaseUrl = $"https://127.0.0.1:{port}";
             SignIn = new SignIn(user, password);
             Platform = new PlatformStore(this, user);
+            Geometry = new GeometryBackend(this);
+            Hub = new StargateHub(token => SignIn.CheckAccessToken("Bearer " + token) == null);
         }
 
         /// <summary>Listens on 127.0.0.1:port until disposed; accepts only the given user and password.</summary>
         public static StandInServer Start(int port, string user, string password)
         {
             var server = new StandInServer(port, user, password);
-            server.listener.Start();
-            new Thread(server.Serve) { IsBackground = true }.Start();
+            server.listener = new TlsDoor(TlsDoor.LoadOrMakeCertificate(), server.Handle, server.Hub).Start(port);
             return server;
         }
 
         public void Dispose()
         {
-            listener.Close();
-        }
-
-        private void Serve()
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = listener.GetContext(); }
-                catch (Exception) { return; }
-                ThreadPool.QueueUserWorkItem(_ => Answer(context));
-            }
-        }
-
-        private void Answer(HttpListenerContext context)
-        {
-            string body;
-            using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-                body = reader.ReadToEnd();
-            var reply = Handle(new Request
-            {
-                Method = context.Request.HttpMethod,
-                Path = context.Request.Url.AbsolutePath,
-                Query = context.Request.QueryString,
-                Body = body,
-                Authorization = context.Request.Headers["Authorization"],
-            });
-            try
-            {
-                context.Response.StatusCode = reply.Status;
-                context.Response.ContentType = reply.ContentType;
-                context.Response.ContentLength64 = reply.Body.Length;
-                context.Response.OutputStream.Write(reply.Body, 0, reply.Body.Length);
-                context.Response.Close();
-            }
-            catch (Exception) { }
+            listener.Stop();
         }
 
         /// <summary>Answers one request; requests are answered one at a time.</summary>
@@ -120,6 +88,9 @@ namespace BackendStandIn
                         return Platform.Handle(request, SignIn);
                     if (request.Path.StartsWith("/thumbnails/") && Platform.Find("models", Path.GetFileNameWithoutExtension(request.Path)) != null)
                         return new Reply { ContentType = "image/png", Body = Thumbnail() };
+                    var geometry = Geometry.Handle(request);
+                    if (geometry != null)
+                        return geometry;
                     return Reply.Error(404, "Not found", "No route " + request.Method + " " + request.Path);
                 }
                 catch (JsonException e)
