@@ -104,14 +104,14 @@ namespace TormeTo.ViewModels
         {
             var userId = await GetUserId(platformClient);
 
-            // Models visible through SHARED_WITH_ME visibility that are ACTIVE.
+            // Models shared with the user that are ACTIVE.
             var query = new List<IFilterQueryCollection<ModelQuery>>
                 {
                     QueryBuilder.EqualTo(
                         QueryBuilder.Property<ModelQuery, VisibilityFilterEnum>(
                             ModelQuery.Start,
                             m => m.Visibility
-                        ), VisibilityFilterEnum.SHARED_WITH_ME
+                        ), VisibilityFilterEnum.Shared
                     ),
                     QueryBuilder.EqualTo(
                         QueryBuilder.Property<ModelQuery, ModelStatusEnum>(
@@ -132,14 +132,14 @@ namespace TormeTo.ViewModels
         {
             var userId = await GetUserId(platformClient);
 
-            // The team tab queries SHARED_VIEW_ONLY visibility, restricted to ACTIVE models.
+            // The team tab queries the organization visibility, restricted to ACTIVE models.
             var query = new List<IFilterQueryCollection<ModelQuery>>
                 {
                     QueryBuilder.EqualTo(
                         QueryBuilder.Property<ModelQuery, VisibilityFilterEnum>(
                             ModelQuery.Start,
                             m => m.Visibility
-                        ), VisibilityFilterEnum.SHARED_VIEW_ONLY
+                        ), VisibilityFilterEnum.Organization
                     ),
                     QueryBuilder.EqualTo(
                         QueryBuilder.Property<ModelQuery, ModelStatusEnum>(
@@ -201,8 +201,8 @@ namespace TormeTo.ViewModels
                 ModelQueryEmbeddableFields.User,
             };
 
-            // Sorted descending by the MEMBER sorter type.
-            var s = new Sorter(SorterType.MEMBER, SortOrder.DESC);
+            // Newest first.
+            var s = new Sorter(SorterType.Created_At, SortOrder.Desc);
 
             // Add search parameter, if available
             if (!String.IsNullOrEmpty(search))

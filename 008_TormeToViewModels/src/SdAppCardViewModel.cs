@@ -473,7 +473,8 @@ namespace TormeTo.ViewModels
             AppId = appId;
             AuthorId = authorId;
             Slug = slug;
-            Status = SdModelStatusUtil.FromString(status);
+            // The platform's "active" is a published, checked model.
+            Status = status == "active" ? SdModelStatus.Confirmed : SdModelStatusUtil.FromString(status);
 
             ToggleBookmarkCommand = new RelayCommand(ToggleBookmark);
             ViewOnlineCommand = new RelayCommand(ViewOnline);
@@ -535,17 +536,17 @@ namespace TormeTo.ViewModels
         private async void GoToDashboard()
         {
             // Only the author sees the model's real status. For anyone else it is treated as
-            // Ready, so the dashboard always opens for them.
+            // Confirmed, so the dashboard always opens for them.
             SdModelStatus actualStatus = Status;
 
             if (!ContextMenuLogic.IsAuthenticatedUserAuthor(PlatformClient, AuthorId))
             {
-                actualStatus = SdModelStatus.Ready;
+                actualStatus = SdModelStatus.Confirmed;
             }
             
             switch (actualStatus)
             {
-                case SdModelStatus.Ready:
+                case SdModelStatus.Confirmed:
                     IsLoadingDashboard = true;
                     try
                     {

@@ -581,7 +581,7 @@ namespace TormeTo.ViewModels
             var defaultSavedStateAssetUrls = new HashSet<string>();
             foreach (var input in inputs)
             {
-                if (input.TypeFamily == ParamTypeFamily.S_Data)
+                if (input.TypeFamily == ParamTypeFamily.SdtfParam)
                 {
                     var sdtfURL = input.DefaultAssetUrl;
                     // S-type inputs with a null or empty default URL are skipped and keep their

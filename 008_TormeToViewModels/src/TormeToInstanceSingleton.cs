@@ -632,20 +632,20 @@ namespace TormeTo.ViewModels
             else
                 typeFamily = ParamTypeFamily.Param;
 
-            SdStructure structure = SdStructure.Single;
+            SdStructure structure = SdStructure.Item;
             switch (param.Structure)
             {
-                case ParameterStructureEnum.ITEM:
+                case ParameterStructureEnum.Item:
                     {
-                        structure = SdStructure.Single;
+                        structure = SdStructure.Item;
                         break;
                     }
-                case ParameterStructureEnum.LIST:
+                case ParameterStructureEnum.List:
                     {
                         structure = SdStructure.List;
                         break;
                     }
-                case ParameterStructureEnum.TREE:
+                case ParameterStructureEnum.Tree:
                     {
                         structure = SdStructure.Tree;
                         break;
@@ -659,39 +659,39 @@ namespace TormeTo.ViewModels
             // return
             switch (param.Type)
             {
-                case ParameterTypeEnum.INT:
+                case ParameterTypeEnum.Int:
                     int defInt = 0;
                     // TryParse sets the out value to zero when it fails, so a missing or bad
                     // default always gives 0, not the initial value.
                     int.TryParse(param.Defval, out defInt);
                     return ParamViewModelFactory.CreateIntegerInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, defInt);
 
-                case ParameterTypeEnum.FLOAT:
+                case ParameterTypeEnum.Float:
                     double defDouble = 0;
                     double.TryParse(param.Defval, out defDouble);
                     return ParamViewModelFactory.CreateNumberInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, defDouble);
 
-                case ParameterTypeEnum.ODD:
+                case ParameterTypeEnum.Odd:
                     defDouble = 0;
                     double.TryParse(param.Defval, out defDouble);
                     // ODD and EVEN pass DecimalPaces itself as the slider step and need Min, Max
                     // and DecimalPaces to be non-null.
                     return ParamViewModelFactory.CreateSliderParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, typeFamily, (double)param.Min, (double)param.Max, (double)param.DecimalPaces, defDouble);
 
-                case ParameterTypeEnum.EVEN:
+                case ParameterTypeEnum.Even:
                     defDouble = 0;
                     double.TryParse(param.Defval, out defDouble);
                     return ParamViewModelFactory.CreateSliderParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, typeFamily, (double)param.Min, (double)param.Max, (double)param.DecimalPaces, defDouble);
 
-                case ParameterTypeEnum.BOOL:
+                case ParameterTypeEnum.Bool:
                     bool defBool = false;
                     bool.TryParse(param.Defval, out defBool);
                     return ParamViewModelFactory.CreateBooleanParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, defBool);
 
-                case ParameterTypeEnum.STRING:
+                case ParameterTypeEnum.String:
                     return ParamViewModelFactory.CreateTextInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, 140, param.Defval);
 
-                case ParameterTypeEnum.STRINGLIST:
+                case ParameterTypeEnum.StringList:
                     var valueListItems = new List<SdValueListItem>();
                     int valueListIndex = 0;
                     // Each choice gets its zero-based position as its value, so a default of "1"
@@ -702,7 +702,7 @@ namespace TormeTo.ViewModels
                     int.TryParse(param.Defval, out defValueList);
                     return ParamViewModelFactory.CreateValueListParam(idPerm, idTemp, name, tooltip, displayMode, valueListItems, uiOrder, typeFamily, defValueList);
 
-                case ParameterTypeEnum.COLOR:
+                case ParameterTypeEnum.Color:
                     var defColor = default(System.Drawing.Color);
                     if (!string.IsNullOrEmpty(param.Defval))
                     {
@@ -728,38 +728,38 @@ namespace TormeTo.ViewModels
 
                     return ParamViewModelFactory.CreateColorInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, defColor);
 
-                case ParameterTypeEnum.FILE:
+                case ParameterTypeEnum.File:
                     // File parameters get no control; a null result is dropped by the caller.
                     return null;
 
-                case ParameterTypeEnum.TIME:
+                case ParameterTypeEnum.Time:
                     // When the default does not parse, TryParse overwrites the initial
                     // DateTime.Now with DateTime.MinValue.
                     var defTime = DateTime.Now;
                     DateTime.TryParse(param.Defval, out defTime);
                     return ParamViewModelFactory.CreateTimeInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, defTime);
 
-                case ParameterTypeEnum.EVENT:
+                case ParameterTypeEnum.Event:
                     defBool = false;
                     bool.TryParse(param.Defval, out defBool);
                     return ParamViewModelFactory.CreateBooleanParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, defBool);
 
-                case ParameterTypeEnum.CUSTOM:
+                case ParameterTypeEnum.Custom:
                     return ParamViewModelFactory.CreateTextInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, 140, param.Defval, rh_defval);
 
-                case ParameterTypeEnum.NUMBER:
+                case ParameterTypeEnum.sNumber:
                     defDouble = 0;
                     double.TryParse(param.Defval, out defDouble);
                     return ParamViewModelFactory.CreateNumberInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, defDouble, double.PositiveInfinity, 4, 0d, rh_defval);
 
-                case ParameterTypeEnum.INTEGER:
+                case ParameterTypeEnum.sInteger:
                     defInt = 0;
                     int.TryParse(param.Defval, out defInt);
                     // The parsed defInt is not passed on; the control is created with 0 and the
                     // full int range.
                     return ParamViewModelFactory.CreateIntegerInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, int.MinValue, int.MaxValue, 0, rh_defval);
 
-                case ParameterTypeEnum.SDTF_COLOR:
+                case ParameterTypeEnum.sColor:
                     defColor = default(System.Drawing.Color);
                     if (!string.IsNullOrEmpty(param.Defval))
                     {
@@ -776,14 +776,14 @@ namespace TormeTo.ViewModels
 
                     return ParamViewModelFactory.CreateColorInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, defColor);
 
-                case ParameterTypeEnum.DOMAIN: // Create a domain param view model
+                case ParameterTypeEnum.sDomain: // Create a domain param view model
                     return ParamViewModelFactory.CreateDomainInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily,
                         (double)(param.Min ?? 0),
                         (double)(param.Max ?? 100),
                         (double)(param.Interval ?? 1),
                         default(Interval));
 
-                case ParameterTypeEnum.DOMAIN2D: // Create a 2D domain param view model
+                case ParameterTypeEnum.sDomain2D: // Create a 2D domain param view model
                     return ParamViewModelFactory.CreateDomain2DInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily,
                         (double)(param.UMin ?? 0),
                         (double)(param.UMax ?? 100),
@@ -792,53 +792,53 @@ namespace TormeTo.ViewModels
                         (double)(param.Interval ?? 1),
                         null);
 
-                case ParameterTypeEnum.DATE:
+                case ParameterTypeEnum.sTime:
                     defTime = DateTime.Now;
                     DateTime.TryParse(param.Defval, out defTime);
                     return ParamViewModelFactory.CreateTimeInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, defTime);
 
-                case ParameterTypeEnum.IMAGE:
+                case ParameterTypeEnum.sBitmap:
                     // GetBitmap is passed as a method, so the image control can fetch the first
                     // bitmap from the platform pipeline whenever it needs one, and gets null when
                     // the pipeline holds none.
                     return ParamViewModelFactory.CreateImageInputParam(idPerm, idTemp, name, tooltip, displayMode, GetBitmap, uiOrder, structure, typeFamily, "*.png", int.MaxValue, null, rh_defval);
 
                 // Create a typed geometry param view model
-                case ParameterTypeEnum.GEOMETRY:
+                case ParameterTypeEnum.sGeometry:
                     return ParamViewModelFactory.CreateGeometryInputParam(ParamTypeCodes.Geometry, idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, null, null, rh_defval);
 
-                case ParameterTypeEnum.REPORT:
+                case ParameterTypeEnum.sReport:
                     return ParamViewModelFactory.CreateGeometryInputParam(ParamTypeCodes.Report, idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, null, null, rh_defval);
 
-                case ParameterTypeEnum.CURVE:
+                case ParameterTypeEnum.sCurve:
                     return ParamViewModelFactory.CreateGeometryInputParam(ParamTypeCodes.Curve, idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, null, null, rh_defval);
 
-                case ParameterTypeEnum.POINT:
+                case ParameterTypeEnum.sPoint:
                     // Only POINT passes the model's hint on to the geometry control.
                     return ParamViewModelFactory.CreateGeometryInputParam(ParamTypeCodes.Point, idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, param.Hint, null, rh_defval);
 
-                case ParameterTypeEnum.BREP:
+                case ParameterTypeEnum.sBrep:
                     return ParamViewModelFactory.CreateGeometryInputParam(ParamTypeCodes.Brep, idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, null, null, rh_defval);
 
-                case ParameterTypeEnum.SURFACE:
+                case ParameterTypeEnum.sSurface:
                     return ParamViewModelFactory.CreateGeometryInputParam(ParamTypeCodes.Surface, idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, null, null, rh_defval);
 
-                case ParameterTypeEnum.CIRCLE:
+                case ParameterTypeEnum.sCircle:
                     return ParamViewModelFactory.CreateGeometryInputParam(ParamTypeCodes.Circle, idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, null, null, rh_defval);
 
-                case ParameterTypeEnum.PLANE:
+                case ParameterTypeEnum.sPlane:
                     return ParamViewModelFactory.CreateGeometryInputParam(ParamTypeCodes.Plane, idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, null, null, rh_defval);
 
-                case ParameterTypeEnum.LINE:
+                case ParameterTypeEnum.sLine:
                     return ParamViewModelFactory.CreateGeometryInputParam(ParamTypeCodes.Line, idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, null, null, rh_defval);
 
-                case ParameterTypeEnum.MESH:
+                case ParameterTypeEnum.sMesh:
                     return ParamViewModelFactory.CreateGeometryInputParam(ParamTypeCodes.Mesh, idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, null, null, rh_defval);
 
-                case ParameterTypeEnum.INSTANCE_REFERENCE:
+                case ParameterTypeEnum.sInstanceReference:
                     return ParamViewModelFactory.CreateGeometryInputParam(ParamTypeCodes.InstanceReference, idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, null, null, rh_defval);
 
-                case ParameterTypeEnum.VECTOR:
+                case ParameterTypeEnum.sVector:
                     return ParamViewModelFactory.CreateGeometryInputParam(ParamTypeCodes.Vector, idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, null, null, rh_defval);
 
                 default: // not supported or discarded
@@ -862,7 +862,7 @@ namespace TormeTo.ViewModels
             // return
             switch (param.Visualization)
             {
-                case ParameterVisualisationEnum.SLIDER:
+                case ParameterVisualisationEnum.Slider:
                     double defInt = 0;
                     double.TryParse(param.Defval, out defInt);
                     double defaultSnap = 10;
@@ -870,7 +870,7 @@ namespace TormeTo.ViewModels
                     // 0.01. EVEN and ODD sliders use a step of 2 instead, so values keep their
                     // parity. DecimalPaces.Value throws when it is null.
                     double propSnap = Math.Pow(defaultSnap, -param.DecimalPaces.Value);
-                    if(param.Type == ParameterTypeEnum.EVEN || param.Type == ParameterTypeEnum.ODD)
+                    if(param.Type == ParameterTypeEnum.Even || param.Type == ParameterTypeEnum.Odd)
                         propSnap = 2;
 
                     // Min and Max are cast straight to double here, so a null Min or Max throws
@@ -878,7 +878,7 @@ namespace TormeTo.ViewModels
                     return ParamViewModelFactory.CreateSliderParam(new Guid(param.Id), default(Guid), param.Name, tooltip, displayMode, uiOrder, typeFamily,
                         (double)param.Min, (double)param.Max, propSnap, defInt);
 
-                case ParameterVisualisationEnum.DROPDOWNLIST:
+                case ParameterVisualisationEnum.Dropdown:
                     var dropdownlistItems = new List<SdValueListItem>();
                     var dropdownlistIndex = 0;
                     foreach (var item in param.Choices)
@@ -889,7 +889,7 @@ namespace TormeTo.ViewModels
                     int.TryParse(param.Defval, out defDropDown);
                     return ParamViewModelFactory.CreateValueListParam(new Guid(param.Id), default(Guid), param.Name, tooltip, displayMode, dropdownlistItems, uiOrder, typeFamily, defDropDown);
 
-                case ParameterVisualisationEnum.CHECKBOXLIST:
+                case ParameterVisualisationEnum.Checklist:
                     var checkboxlistItems = new List<PrivaDor.ViewModels.SdCheckListItem>();
                     // Defval must be a comma-separated list of integer indices such as "0,2";
                     // int.Parse throws on an empty or non-numeric entry, and a null Defval throws
@@ -907,7 +907,7 @@ namespace TormeTo.ViewModels
 
                     return ParamViewModelFactory.CreateCheckListParam(new Guid(param.Id), default(Guid), param.Name, tooltip, displayMode, checkboxlistItems, uiOrder, typeFamily);
 
-                case ParameterVisualisationEnum.RADIOBOXLIST:
+                case ParameterVisualisationEnum.RadioBoxList:
                     var radioboxlistItems = new List<SdValueListItem>();
                     int indexPilot2 = 0;
                     foreach (var item in param.Choices)
@@ -916,7 +916,7 @@ namespace TormeTo.ViewModels
                     int.TryParse(param.Defval, out defDropDown);
                     return ParamViewModelFactory.CreateValueListParam(new Guid(param.Id), default(Guid), param.Name, tooltip, displayMode, radioboxlistItems, uiOrder, typeFamily, defDropDown);
 
-                case ParameterVisualisationEnum.LISTPICKER:
+                case ParameterVisualisationEnum.ListPicker:
                     var listpickerItems = new List<SdValueListItem>();
                     int indexOffset = 0;
                     foreach (var item in param.Choices)
@@ -925,7 +925,7 @@ namespace TormeTo.ViewModels
                     int.TryParse(param.Defval, out defDropDown);
                     return ParamViewModelFactory.CreateValueListParam(new Guid(param.Id), default(Guid), param.Name, tooltip, displayMode, listpickerItems, uiOrder, typeFamily, defDropDown);
 
-                case ParameterVisualisationEnum.XY_PAD:
+                case ParameterVisualisationEnum.XyPad:
                     double defInt2 = 0;
                     double.TryParse(param.Defval, out defInt2);
                     // The XY pad goes through the slider factory and gets DecimalPaces itself as
@@ -982,8 +982,8 @@ namespace TormeTo.ViewModels
             {
                 var scopes = new List<ModelTokenScopeEnum>()
                     {
-                        ModelTokenScopeEnum.DATARETRIEVE,
-                        ModelTokenScopeEnum.CUSTOMIZATION
+                        ModelTokenScopeEnum.GroupExport,
+                        ModelTokenScopeEnum.GroupView
                     };
                 sessionContext = await GeometryBackendClient.GetSessionContext(id, PlatformClient, scopes);
             }
@@ -1005,7 +1005,7 @@ namespace TormeTo.ViewModels
                 return null;
             }
 
-            GeometryBackendModelDto modelData = sessionContext.ModelData;
+            GeometryBackendResultDto modelData = sessionContext.ModelData;
 
             var paramViewModels = new List<IBaseParamViewModel>();
             // A model with no parameters gives an empty dictionary, so the dashboard opens with no
@@ -1190,7 +1190,7 @@ namespace TormeTo.ViewModels
                 var args = e as LoginAttemptedEventArgs;
                 // Requires both a SUCCESS result and an authenticated client before leaving the
                 // login page.
-                if (args.Result == LoginResult.SUCCESS && AuthenticationClient.IsAuthenticated)
+                if (args.Result == LoginResult.Success && AuthenticationClient.IsAuthenticated)
                     GoToAppsPage();
             }, DispatcherPriority.ContextIdle);
         }

@@ -1,0 +1,9 @@
+namespace TormeTo.ViewModels
+{
+  /// <summary>
+  /// Filter of the Authored tab.
+  /// </summary>
+  public interface IAuthoredAppsFilter : IAppCollectionFilter
+  {
+  }
+}
