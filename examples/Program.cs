@@ -13,6 +13,7 @@ namespace ElviDex.Examples
             {
                 case "sdtf": return SdtfExample.Run(rest);
                 case "gltf": return GltfExample.Run(rest);
+                case "sdk": return SdkExample.Run(rest);
                 default:
                     Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");
                     return 1;
