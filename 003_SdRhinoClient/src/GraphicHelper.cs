@@ -33,7 +33,7 @@ namespace SdRhinoClient
 		{
 			if (bundle is ISdRhinoRenderableBundle)
 				return ((ISdRhinoRenderableBundle)bundle).GetBoundingBox();
-			return new BoundingBox();
+			return BoundingBox.Empty;
 		}
 
 	}

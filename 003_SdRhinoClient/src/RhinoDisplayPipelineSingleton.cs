@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -6,6 +7,8 @@ using Rhino.Geometry;
 using ElviDex.Common.Container.Attributes;
 using ElviDex.SDK.GeometryBackend;
 using PrivaDor.ViewModels;
+using ElviDex.Public.SdDtf;
+using ElviDex.Public.SdDtf.Reader;
 using TalvoNor.SdTf;
 using TalviRix;
 using TalviRix.Pipeline;
@@ -24,6 +27,8 @@ namespace SdRhinoClient
     #region Inject Fields
     [Inject]
     public IRhCommon3dmConverter RhCommon3dmConverter { private get; set; }
+    [Inject]
+    public ISdDtfReader SdDtfReader { private get; set; }
     #endregion
 
     #region Private Fields
@@ -37,7 +42,11 @@ namespace SdRhinoClient
     /// <summary>
     /// Starts as an empty box, and the union with an empty box gives back the other box.
     /// </summary>
-    private BoundingBox Bbox { get; set; }
+    private BoundingBox Bbox { get; set; } = BoundingBox.Empty;
+    /// <summary>
+    /// The session of the open model, kept by OpenModelAsync for LoadGeometryAsync.
+    /// </summary>
+    private IGeometryBackendContext SessionContext { get; set; }
     #endregion
 
     #region Public Methods
@@ -113,13 +122,13 @@ namespace SdRhinoClient
 			// while still undisposed.
 			InputBundles.Clear();
 			OutputBundles.Clear();
-			Bbox = new BoundingBox();
+			Bbox = BoundingBox.Empty;
 			Redraw();
 		}
 
 		private void RecomputeBoundingBox()
 		{
-			Bbox = new BoundingBox();
+			Bbox = BoundingBox.Empty;
 			foreach (var bundle in InputBundles)
 			{
 				Bbox = BoundingBox.Union(Bbox, bundle.GetBoundingBox());
@@ -168,13 +177,40 @@ namespace SdRhinoClient
       e.IncludeBoundingBox(Bbox);
     }
 
+    /// <summary>
+    /// Wraps each kind of geometry in its own bundle; values of other kinds get none. The bundles
+    /// are not added.
+    /// </summary>
+    public IEnumerable<ISdRenderableBundle> CreateBundles(IEnumerable<object> geometry, IoType type, Guid guid)
+    {
+      var objects = geometry.ToList();
+      var bundles = new List<ISdRenderableBundle>
+      {
+        new SdRenderableArcsBundle(type, guid, objects.OfType<Arc>()),
+        new SdRenderableBoxesBundle(type, guid, objects.OfType<Box>()),
+        new SdRenderableBrepsBundle(type, guid, objects.OfType<Brep>()),
+        new SdRenderableSurfacesBundle(type, guid, objects.OfType<Surface>().Select(Brep.CreateFromSurface)),
+        new SdRenderableCirclesBundle(type, guid, objects.OfType<Circle>()),
+        new SdRenderableCurvesBundle(type, guid, objects.OfType<Curve>()),
+        new SdRenderableLinesBundle(type, guid, objects.OfType<Line>()),
+        new SdRenderablePolylinesBundle(type, guid, objects.OfType<Polyline>()),
+        new SdRenderableMeshesBundle(type, guid, objects.OfType<Mesh>()),
+        new SdRenderablePointsBundle(type, guid, objects.OfType<Point3d>().Concat(objects.OfType<Point>().Select(p => p.Location))) { Display = new CustomDisplay(true) },
+        new SdRenderablePlaneBundle(type, guid, objects.OfType<Plane>()) { Display = new CustomDisplay(true) },
+      };
+      foreach (var empty in bundles.Where(b => b.Count == 0))
+        empty.Dispose();
+      return bundles.Where(b => b.Count > 0).ToList();
+    }
+
+		/// <summary>
+		/// Computes the outputs for the parameter body in the open model's session and shows them.
+		/// </summary>
 		public async Task<bool> LoadGeometryAsync(IDictionary<string, string> paramBody)
     {
-      bool success = await Task.Run(() =>
-      {
-        return true;
-      });
-      return success;
+      var ctx = SessionContext;
+      var result = await ctx.GeometryBackendClient.ComputeOutputs(ctx, paramBody, 100000);
+      return await ShowOutputsAsync(ctx.GeometryBackendClient.GetAllOutputAssetsForFormat(ctx, result, "sdtf"));
     }
     #endregion
 		/// <summary>
@@ -184,11 +220,39 @@ namespace SdRhinoClient
 		/// <returns></returns>
 		public async Task<bool> OpenModelAsync(IGeometryBackendContext sessionContext)
 		{
-			bool success = await Task.Run(() =>
+			SessionContext = sessionContext;
+			return await ShowOutputsAsync(sessionContext.GeometryBackendClient.GetAllOutputAssetsForFormat(sessionContext, "sdtf"));
+		}
+
+		/// <summary>
+		/// Replaces each output's bundles by the geometry of its sdTF asset, then redraws once.
+		/// </summary>
+		private async Task<bool> ShowOutputsAsync(IEnumerable<IGeometryBackendAsset> assets)
+		{
+			if (assets == null)
+				return false;
+			foreach (var asset in assets)
 			{
-				return true;
-			});
-			return success;
+				var outputGuid = new Guid(asset.OutputId);
+				var values = new List<object>();
+				using (var stream = await asset.GetStream())
+				using (var sdtf = SdDtfReader.ReadFromStream(stream))
+				{
+					foreach (var chunk in sdtf.Chunks)
+						CollectValues(chunk, values);
+				}
+				RemoveGeometry(outputGuid, IoType.Output);
+				AddGeometry(CreateBundles(values.Select(RhCommon3dmConverter.ConvertObjectToRhinoCommon), IoType.Output, outputGuid));
+			}
+			Redraw();
+			return true;
+		}
+
+		private static void CollectValues(ISdDtfNode node, List<object> values)
+		{
+			values.AddRange(node.Items.Select(item => item.Value));
+			foreach (var child in node.Nodes)
+				CollectValues(child, values);
 		}
 	}
 }

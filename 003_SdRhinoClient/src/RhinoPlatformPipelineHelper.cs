@@ -325,7 +325,7 @@ namespace SdRhinoClient
       {
         object objectToBake = RhCommon3dmConverter.ConvertObjectToRhinoCommon(item.Value);
         Rhino.DocObjects.ObjectAttributes attributes = null;
-        if ((item.Attributes != null) && (context.AttributeInclusion != null))
+        if ((item.Attributes != null) && (context?.AttributeInclusion != null))
           attributes = RhObjectAttributeConverter.ConvertSdObjectAttributesToRhinoObjectAttributes(item.Attributes, context.AttributeInclusion, doc);
         BakeRepository.Push(objectToBake, attributes);
         bake = true;

@@ -10,7 +10,7 @@ namespace SdRhinoClient
 {
   public class SdGetCurve : GetPoint
   {
-    public List<Point3d> CollectedPoints { get; set; }
+    public List<Point3d> CollectedPoints { get; set; } = new List<Point3d>();
     public bool IsPeriodic { get; private set; }
 
     public NurbsCurve GetCurve()
@@ -27,8 +27,8 @@ namespace SdRhinoClient
     {
       base.OnDynamicDraw(e);
       var ptList = (e.Source as SdGetCurve).CollectedPoints.Where(s => true).ToList();
-      e.Display.DrawPoints(ptList, Rhino.Display.PointStyle.Star, 3, Color.Black);
-      e.Display.DrawPoints(ptList, Rhino.Display.PointStyle.Star, 2, Color.White);
+      e.Display.DrawPoints(ptList, Rhino.Display.PointStyle.Asterisk, 3, Color.Black);
+      e.Display.DrawPoints(ptList, Rhino.Display.PointStyle.Asterisk, 2, Color.White);
       IsPeriodic = false;
       // Measured in client pixels, so the snap does not depend on zoom level.
       double snappingDistance = 20;

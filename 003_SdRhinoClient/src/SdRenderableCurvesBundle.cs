@@ -24,7 +24,7 @@ namespace SdRhinoClient
         /// </summary>
         protected override BoundingBox CalculateBoundingBox()
         {
-            BoundingBox _bBox = new BoundingBox();
+            BoundingBox _bBox = BoundingBox.Empty;
             foreach (Curve geo in Collection)
             {
                 _bBox = BoundingBox.Union(_bBox, geo.GetBoundingBox(false));

@@ -23,7 +23,7 @@ namespace SdRhinoClient
         /// </summary>
         protected override BoundingBox CalculateBoundingBox()
         {
-            BoundingBox _bBox = new BoundingBox();
+            BoundingBox _bBox = BoundingBox.Empty;
             foreach (Mesh geo in Collection)
             {
                 _bBox = BoundingBox.Union(_bBox, geo.GetBoundingBox(false));

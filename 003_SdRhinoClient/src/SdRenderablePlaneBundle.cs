@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Rhino.Geometry;
 using Rhino.Display;
 using System.Drawing;
@@ -9,6 +11,15 @@ namespace SdRhinoClient
 {
     public class SdRenderablePlaneBundle : SdRenderableBundleBase<Plane>
     {
+        public SdRenderablePlaneBundle(IoType type, Guid guid) :
+            base(type, guid)
+        {
+        }
+        public SdRenderablePlaneBundle(IoType type, Guid guid, IEnumerable<Plane> collection) :
+            base(type, guid, collection)
+        {
+        }
+
         public CustomDisplay Display { get; set; }
 
         /// <summary>

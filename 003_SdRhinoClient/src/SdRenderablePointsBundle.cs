@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Rhino.Geometry;
 using Rhino.Display;
 using TalviRix;
@@ -8,6 +10,15 @@ namespace SdRhinoClient
 {
     public class SdRenderablePointsBundle : SdRhinoRenderableBundle<Point3d>
     {
+        public SdRenderablePointsBundle(IoType type, Guid guid) :
+            base(type, guid)
+        {
+        }
+        public SdRenderablePointsBundle(IoType type, Guid guid, IEnumerable<Point3d> collection) :
+            base(type, guid, collection)
+        {
+        }
+
         public CustomDisplay Display { get; set; }
 
         /// <summary>
@@ -20,7 +31,7 @@ namespace SdRhinoClient
             {
                 return new BoundingBox(Collection);
             }
-            return new BoundingBox();
+            return BoundingBox.Empty;
         }
 
         public override void Render(object args)

@@ -26,7 +26,7 @@ namespace DalraDor
 
 					// The Windsor installer is loaded first because the IIocContainer resolved
 					// below is only registered by that assembly.
-					Castle.Windsor.Installer.FromAssembly windsorInstaller = Castle.Windsor.Installer.FromAssembly.Named("SdContainerCastleWindsor");
+					Castle.MicroKernel.Registration.IWindsorInstaller windsorInstaller = Castle.Windsor.Installer.FromAssembly.Named("SdContainerCastleWindsor");
 					windsorContainter.Install(windsorInstaller);
 
 					Container_ = windsorContainter.Resolve<IIocContainer>();
@@ -63,6 +63,8 @@ namespace DalraDor
 					Container_.InstallFromAssembly("SdTfSdPublicInterfaces");
 
 					Container_.InstallFromAssembly("SdTfSdPublicLib");
+
+					Container_.InstallFromAssembly("SdGhPublicLib");
 
           Container_.InstallFromAssembly("TalviRix");
 

@@ -18,6 +18,9 @@ namespace Rhino.UI
 
     public static bool IsPanelVisible(Guid panelId) => Visible.Contains(panelId);
 
+    /// <summary>Hides the panel.</summary>
+    public static void ClosePanel(Guid panelId) => Visible.Remove(panelId);
+
     /// <summary>
     /// Constructs the panel with the active document's serial number and shows it. When the
     /// construction fails (a WPF panel under Mono), the error is printed and it stays closed.

@@ -165,7 +165,7 @@ namespace ElviDex.Common.Container
 
             try
             {
-                Install(Container, Classes.FromAssemblyNamed(assemblyName));
+                Install(Container, Classes.From(ExportedTypes(Assembly.Load(assemblyName))));
             }
             catch
             {
@@ -186,7 +186,7 @@ namespace ElviDex.Common.Container
 
             try
             {
-                Install(Container, Classes.FromAssembly(assembly));
+                Install(Container, Classes.From(ExportedTypes(assembly)));
             }
             catch
             {
@@ -198,6 +198,32 @@ namespace ElviDex.Common.Container
         private bool ImplementsMatchingInterface(Type type)
         {
             return type.FindInterfaces(MatchingInterfaceTypeFilter, type.Name).Length != 0;
+        }
+
+        /// <summary>
+        /// The public types that load, also of an assembly where some types fail to load (under
+        /// Mono: classes derived from WPF classes, as a plug-in's panel is).
+        /// </summary>
+        IEnumerable<Type> ExportedTypes(Assembly assembly)
+        {
+            return GetTypesFromAssembly(assembly).Where(t => t.IsVisible).Where(Loads);
+        }
+
+        /// <summary>
+        /// False for a type this runtime cannot load (under Mono: a class with a field of a WPF
+        /// type). It is left out, so it neither stops the registration of the other types of its
+        /// assembly nor the scans over the available types.
+        /// </summary>
+        static bool Loads(Type type)
+        {
+            try
+            {
+                return typeof(object).IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         static bool MatchingInterfaceFilter(Type typeObj, Object name)
@@ -219,7 +245,7 @@ namespace ElviDex.Common.Container
             return type.Name.EndsWith("Singleton") || type.Name.EndsWith("Factory");
         }
 
-        private void Install(IWindsorContainer container, FromAssemblyDescriptor descriptor)
+        private void Install(IWindsorContainer container, FromDescriptor descriptor)
         {
             container.Register(
                 descriptor
@@ -299,7 +325,7 @@ namespace ElviDex.Common.Container
                 {
                     // Cached on first use and built from InstalledAssemblies, so it never reflects
                     // later installs.
-                    AvailableTypes_ = InstalledAssemblies.SelectMany(GetTypesFromAssembly).ToList();
+                    AvailableTypes_ = InstalledAssemblies.SelectMany(GetTypesFromAssembly).Where(Loads).ToList();
                 }
                 return AvailableTypes_;
             }
