@@ -7,7 +7,7 @@ using System.Text;
 using Castle.Windsor;
 using Castle.Windsor.Installer;
 using ElviDex.Common.Container;
-using ElviDex.Public.Assets;
+using ElviDex.Common.Rhino.Geometry;
 using ElviDex.Public.Rhino;
 using ElviDex.Public.Rhino.Assets;
 using ElviDex.Public.Rhino.Export;
@@ -20,9 +20,9 @@ using Rhino.Geometry;
 namespace ElviDex.Examples
 {
     /// <summary>
-    /// Objects in a Rhino document → glb (glTF 2, and glTF 1 with the sdgTF block), the document's
-    /// meshes → OBJ through Rhino's export command, that OBJ back through the OBJ loader, then a
-    /// mesh join and a mesh reduction.
+    /// Objects in a Rhino document → glb (glTF 2, and glTF 1 with the sdgTF block); the sphere
+    /// mesh → OBJ through Rhino's export command, read back by the OBJ loader; a mesh join and a
+    /// mesh reduction.
     /// </summary>
     static class ExportExample
     {
@@ -47,7 +47,8 @@ namespace ElviDex.Examples
 
             var doc = RhinoDoc.CreateHeadless(null);
             RhinoDoc.ActiveDoc = doc;
-            var ids = CreateObjects(doc);
+            container.Resolve<IRhGeometryDiscretizer>().TryConvertToMesh(new Sphere(new Point3d(0, 6, 0), 1), out var sphere);
+            var sphereId = CreateObjects(doc, sphere);
 
             // glb: glTF 2, then glTF 1 with the sdgTF block appended
             var converter = container.Resolve<IRhObjectToGeometryAssetConverter>();
@@ -68,26 +69,29 @@ namespace ElviDex.Examples
                     Console.WriteLine("  " + message);
             }
 
-            // the document's meshes through Rhino's export command, read back by the OBJ loader
+            // the sphere through Rhino's export command, read back by the OBJ loader
             var objPath = Path.ChangeExtension(glbPath, ".obj");
             File.Delete(objPath);
-            var status = container.Resolve<IRhObjectExporter>().ExportObjects(doc, ids, objPath);
-            Console.WriteLine($"{objPath}: {status}");
-            container.Resolve<IObjLoader>().LoadMultiple(File.ReadAllText(objPath), out var meshes, out var names);
-            for (int i = 0; i < meshes.Count; i++)
-                Console.WriteLine($"  OBJ group '{names[i]}': {meshes[i].Vertices.Count} vertices, {meshes[i].Faces.Count} faces");
+            var status = container.Resolve<IRhObjectExporter>().ExportObjects(doc, new[] { sphereId }, objPath);
+            var loaded = container.Resolve<IObjLoader>().Load(File.ReadAllText(objPath));
+            Console.WriteLine($"{objPath}: {status}; loaded back: {loaded.Vertices.Count} vertices, {loaded.Faces.Count} faces");
 
-            // join two meshes, reduce a finer one
-            var joined = container.Resolve<IMeshJoiner>().JoinMeshesToMaxVertexCount(new[] { Grid(2), Grid(3) });
-            Console.WriteLine("joined: " + string.Join(", ", joined.Select(m => m.Vertices.Count + " vertices")));
-            var fine = Grid(30);
-            var reduced = container.Resolve<IMeshReducer>().SplitAndReduceToMaxVertexCount(fine, 500, true);
-            Console.WriteLine($"reduced: {fine.Vertices.Count} vertices → " + string.Join(", ", reduced.Select(m => m.Vertices.Count + " vertices")));
+            // join the loaded sphere with the box's mesh, reduce the sphere to half its vertices
+            container.Resolve<IRhGeometryDiscretizer>().TryConvertToMesh(Box(), out var boxMesh);
+            var joined = container.Resolve<IMeshJoiner>().JoinMeshesToMaxVertexCount(new[] { loaded, boxMesh });
+            Console.WriteLine($"joined {loaded.Vertices.Count} + {boxMesh.Vertices.Count} vertices: " + string.Join(", ", joined.Select(m => m.Vertices.Count + " vertices")));
+            var reduced = container.Resolve<IMeshReducer>().SplitAndReduceToMaxVertexCount(loaded, loaded.Vertices.Count / 2, true);
+            Console.WriteLine($"reduced the sphere: " + string.Join(", ", reduced.Select(m => m.Vertices.Count + " vertices")));
             return 0;
         }
 
-        /// <summary>A mesh with vertex colours and texture coordinates, a box brep, a curve, two points and a block placed twice.</summary>
-        static List<Guid> CreateObjects(RhinoDoc doc)
+        static Box Box() => new Box(Plane.WorldXY, new Interval(2, 3), new Interval(0, 1), new Interval(0, 1));
+
+        /// <summary>
+        /// A mesh with vertex colours and texture coordinates, the sphere mesh, a box brep, a curve,
+        /// two points and a block placed twice. Returns the sphere's id.
+        /// </summary>
+        static Guid CreateObjects(RhinoDoc doc, Mesh sphere)
         {
             var quad = new Mesh();
             foreach (var p in new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(1, 1, 0), new Point3d(0, 1, 0) })
@@ -98,38 +102,22 @@ namespace ElviDex.Examples
             }
             quad.Faces.AddFace(0, 1, 2, 3);
 
-            var box = new Box(Plane.WorldXY, new Interval(2, 3), new Interval(0, 1), new Interval(0, 1));
             var red = new ObjectAttributes { Name = "box", ColorSource = ObjectColorSource.ColorFromObject, ObjectColor = Color.Red };
-            var ids = new List<Guid>
-            {
-                doc.Objects.AddMesh(quad, new ObjectAttributes { Name = "quad" }),
-                doc.Objects.AddBrep(box.ToBrep(), red),
-                doc.Objects.AddCurve(new Circle(Plane.WorldXY, 2).ToNurbsCurve(), new ObjectAttributes { Name = "circle" }),
-                doc.Objects.AddPoint(new Point3d(5, 0, 0), null),
-                doc.Objects.AddPoint(new Point3d(5, 1, 0), null),
-            };
+            doc.Objects.AddMesh(quad, new ObjectAttributes { Name = "quad" });
+            doc.Objects.AddBrep(Box().ToBrep(), red);
+            doc.Objects.AddCurve(new Circle(Plane.WorldXY, 2).ToNurbsCurve(), new ObjectAttributes { Name = "circle" });
+            doc.Objects.AddPoint(new Point3d(5, 0, 0), null);
+            doc.Objects.AddPoint(new Point3d(5, 1, 0), null);
+            var sphereId = doc.Objects.AddMesh(sphere, new ObjectAttributes { Name = "sphere" });
 
-            var block = doc.InstanceDefinitions.Add("block", "", new Point3d(0, 0, 0), new GeometryBase[] { Grid(2) }, null);
+            var block = doc.InstanceDefinitions.Add("block", "", new Point3d(0, 0, 0), new GeometryBase[] { Box().ToBrep() }, null);
             foreach (var x in new[] { 10, 20 })
             {
                 var move = Transform.Identity;
                 move.M03 = x;
-                ids.Add(doc.Objects.AddInstanceObject(block, move));
+                doc.Objects.AddInstanceObject(block, move);
             }
-            return ids;
-        }
-
-        /// <summary>A flat n × n grid of quads.</summary>
-        static Mesh Grid(int n)
-        {
-            var mesh = new Mesh();
-            for (int j = 0; j <= n; j++)
-                for (int i = 0; i <= n; i++)
-                    mesh.Vertices.Add(new Point3d(i, j, 0));
-            for (int j = 0; j < n; j++)
-                for (int i = 0; i < n; i++)
-                    mesh.Faces.AddFace(j * (n + 1) + i, j * (n + 1) + i + 1, (j + 1) * (n + 1) + i + 1, (j + 1) * (n + 1) + i);
-            return mesh;
+            return sphereId;
         }
 
         static byte[] ReadAll(Stream stream)
@@ -150,6 +138,6 @@ namespace ElviDex.Examples
         static int Count(JToken items) => items == null ? 0 : items.Count();
 
         static IEnumerable<string> Names(JToken nodes) =>
-            nodes.Select(n => (string)((n as JProperty)?.Value ?? n)["name"]).Where(n => n != null);
+            nodes.Select(n => (string)((n as JProperty)?.Value ?? n)["name"]).Where(n => !string.IsNullOrEmpty(n));
     }
 }
