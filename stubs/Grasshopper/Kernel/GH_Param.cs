@@ -88,7 +88,7 @@ namespace Grasshopper.Kernel
         {
             if (m_sources.Count == 0)
             {
-                CollectWithoutSources(m_data);
+                CollectWithoutSources();
                 return;
             }
             m_data.Clear();
@@ -96,7 +96,7 @@ namespace Grasshopper.Kernel
                 AddVolatileDataTree(source.VolatileData);
         }
 
-        internal virtual void CollectWithoutSources(GH_Structure<T> data)
+        internal virtual void CollectWithoutSources()
         {
         }
 
@@ -187,13 +187,13 @@ namespace Grasshopper.Kernel
 
         protected abstract GH_GetterResult Prompt_Plural(ref List<T> values);
 
-        internal override void CollectWithoutSources(GH_Structure<T> data)
+        internal override void CollectWithoutSources()
         {
             if (PersistentData.DataCount == 0)
                 return;
-            data.Clear();
+            VolatileData.Clear();
             for (int i = 0; i < PersistentData.PathCount; i++)
-                data.AppendRange(PersistentData.get_Branch(i).Cast<T>(), PersistentData.get_Path(i));
+                VolatileData.AppendRange(PersistentData.get_Branch(i).Cast<T>(), PersistentData.get_Path(i));
         }
 
         /// <summary>Writes each persistent item through its own Write, under its path.</summary>
