@@ -151,7 +151,7 @@ namespace ElviDex.Tests.RhinoClient
         }
 
         [Fact]
-        public void DisplayPipelineDrawsEachKindInItsBundleAndBoundsOnlyThem()
+        public void DisplayPipelineDrawsEachKindInItsBundleBoundsOnlyThemAndClears()
         {
             var display = Plugin.Value.Resolve<IDisplayPipeline>();
             var view = NewActiveDoc().Views.ActiveView;
@@ -182,6 +182,10 @@ namespace ElviDex.Tests.RhinoClient
             Assert.Empty(view.LastFrame.Calls);
             Assert.False(view.LastFrameBoundingBox.IsValid);
             Assert.False(planes.Display.Enabled);
+
+            display.AddGeometry(display.CreateBundles(new object[] { new Point3d(1, 1, 1) }, IoType.Input, guid));
+            display.Clear();
+            Assert.Empty(view.LastFrame.Calls);
         }
     }
 }
