@@ -5,8 +5,6 @@ using System.Drawing;
 using System.Diagnostics.Eventing.Reader;
 using System.Windows.Input;
 using TalviRix.Enums;
-using ElviDex.SDK.Shared;
-using ElviDex.SDK.Shared.DTO;
 using ElviDex.SDK.PlatformBackend;
 using ElviDex.SDK.PlatformBackend.DTO;
 
