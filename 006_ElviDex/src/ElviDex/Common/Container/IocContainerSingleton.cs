@@ -165,7 +165,7 @@ namespace ElviDex.Common.Container
 
             try
             {
-                Install(Container, Classes.FromAssemblyNamed(assemblyName));
+                Install(Container, Classes.From(Assembly.Load(assemblyName).GetExportedTypes().Where(Loads)));
             }
             catch
             {
@@ -186,7 +186,7 @@ namespace ElviDex.Common.Container
 
             try
             {
-                Install(Container, Classes.FromAssembly(assembly));
+                Install(Container, Classes.From(assembly.GetExportedTypes().Where(Loads)));
             }
             catch
             {
@@ -198,6 +198,23 @@ namespace ElviDex.Common.Container
         private bool ImplementsMatchingInterface(Type type)
         {
             return type.FindInterfaces(MatchingInterfaceTypeFilter, type.Name).Length != 0;
+        }
+
+        /// <summary>
+        /// False for a type this runtime cannot load (under Mono: a class with a field of a WPF
+        /// type). It is left out, so it neither stops the registration of the other types of its
+        /// assembly nor the scans over the available types.
+        /// </summary>
+        static bool Loads(Type type)
+        {
+            try
+            {
+                return typeof(object).IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         static bool MatchingInterfaceFilter(Type typeObj, Object name)
@@ -219,7 +236,7 @@ namespace ElviDex.Common.Container
             return type.Name.EndsWith("Singleton") || type.Name.EndsWith("Factory");
         }
 
-        private void Install(IWindsorContainer container, FromAssemblyDescriptor descriptor)
+        private void Install(IWindsorContainer container, FromDescriptor descriptor)
         {
             container.Register(
                 descriptor
@@ -299,7 +316,7 @@ namespace ElviDex.Common.Container
                 {
                     // Cached on first use and built from InstalledAssemblies, so it never reflects
                     // later installs.
-                    AvailableTypes_ = InstalledAssemblies.SelectMany(GetTypesFromAssembly).ToList();
+                    AvailableTypes_ = InstalledAssemblies.SelectMany(GetTypesFromAssembly).Where(Loads).ToList();
                 }
                 return AvailableTypes_;
             }
