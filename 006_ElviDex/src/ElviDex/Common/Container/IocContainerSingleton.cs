@@ -165,7 +165,7 @@ namespace ElviDex.Common.Container
 
             try
             {
-                Install(Container, Classes.From(Assembly.Load(assemblyName).GetExportedTypes().Where(Loads)));
+                Install(Container, Classes.From(LoadableExportedTypes(Assembly.Load(assemblyName))));
             }
             catch
             {
@@ -186,7 +186,7 @@ namespace ElviDex.Common.Container
 
             try
             {
-                Install(Container, Classes.From(assembly.GetExportedTypes().Where(Loads)));
+                Install(Container, Classes.From(LoadableExportedTypes(assembly)));
             }
             catch
             {
@@ -198,6 +198,15 @@ namespace ElviDex.Common.Container
         private bool ImplementsMatchingInterface(Type type)
         {
             return type.FindInterfaces(MatchingInterfaceTypeFilter, type.Name).Length != 0;
+        }
+
+        /// <summary>
+        /// The public types of the assembly that this runtime can load, as Classes.FromAssembly would
+        /// take them.
+        /// </summary>
+        IEnumerable<Type> LoadableExportedTypes(Assembly assembly)
+        {
+            return GetTypesFromAssembly(assembly).Where(type => type.IsVisible && Loads(type));
         }
 
         /// <summary>
