@@ -184,6 +184,8 @@ namespace ElviDex.Tests.PrivaDor
             var chunks = container.Resolve<ISdtfUtils>().CreateChunkWrappers(assets).ToList();
 
             var fresh = Create(false);
+            // a value given as null stays null until absorbed
+            Assert.Null(((Domain2DInputParamViewModel)fresh[5]).Value);
             foreach (var vm in fresh)
                 vm.Absorb(chunks.Single(c => c.MatchesIdOrName(vm.Guid.ToString(), vm.Name)));
             Assert.Equal(7, ((IntegerInputParamViewModel)fresh[0]).Value);

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using Castle.Core;
 using ElviDex.Common.Container;
 using ElviDex.Public.SdDtf.Builder;
 using ElviDex.Public.SdDtf.Util;
@@ -134,6 +135,11 @@ namespace PrivaDor.ViewModels
             _value = value;
         }
 
+        /// <summary>
+        /// Not wired by the container: it can make some value types itself (an ISdTfInterval2 of
+        /// unit intervals) and would put them in place of the value given.
+        /// </summary>
+        [DoNotWire]
         public T Value
         {
             get { return _value; }
