@@ -2,7 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using ElviDex.Common.Attributes;
 using ElviDex.Common.Container;
 using ElviDex.Public.Model;
@@ -12,6 +14,7 @@ using ElviDex.Public.SdDtf.Util;
 using ElviDex.SDK.Factory;
 using ElviDex.SDK.GeometryBackend;
 using ElviDex.SDK.GeometryBackend.DTO;
+using ElviDex.SDK.PlatformBackend.DTO;
 using ElviDex.Tests.Container;
 using ElviDex.Tests.Sdk;
 using ElviDexMVVM;
@@ -197,6 +200,42 @@ namespace ElviDex.Tests.PrivaDor
             Assert.Equal(new object[] { 1.5, 2.5 }, ((GeometryInputParamViewModel)fresh[6]).Value.Select(h => h.Object));
             Assert.Equal(Color.Red.ToArgb(), ((ImageInputParamViewModel)fresh[7]).Value.GetPixel(1, 0).ToArgb());
             Assert.Equal("asset", fresh[0].DefaultAssetUrl);
+        }
+
+        [Fact]
+        public async Task ExportedValuesComputeOnTheGeometryBackEndAndTheSdtfOutputIsAbsorbed()
+        {
+            var container = Start();
+            var sdk = container.Resolve<ITalvoNorTypedFactory>();
+            var auth = sdk.CreateAuthenticationClient("ElviDexTests");
+            await auth.Authenticate(StandInFixture.User, StandInFixture.Password);
+            var geometry = container.Resolve<IGeometryBackendClient>();
+            var util = container.Resolve<IGeometryBackendUtil>();
+            var file = Path.Combine(Path.GetTempPath(), "privador-bracket.ghx");
+            File.WriteAllText(file, "<Archive name=\"bracket\" />");
+            var context = await geometry.CreateAndUploadModel(sdk.CreatePlatformClient(auth), new ModelCreateDto { Title = "Bracket", Visibility = VisibilityEnum.Private }, file, true);
+            var parameters = context.ModelData.Parameters.Values;
+            var length = parameters.Single(p => p.Type == ParameterTypeEnum.Float);
+            var shape = parameters.Single(p => p.Type == ParameterTypeEnum.sMesh);
+
+            // the dashboard's inputs for the model's parameters, as its parser builds them
+            var factory = container.Resolve<IParamViewModelTypedFactory>();
+            var inputs = new IBaseParamViewModel[]
+            {
+                factory.CreateNumberInputParam(Guid.Parse(length.Id), default(Guid), length.Name, "", Always, 0, Item, ParamTypeFamily.Param, 7),
+                factory.CreateGeometryInputParam(ParamTypeCodes.Mesh, Guid.Parse(shape.Id), default(Guid), shape.Name, "", Always, 1, Item, ParamTypeFamily.SdtfParam, null, new[] { new HyperObject("mesh", null) }, shape.Defval ?? ""),
+            };
+            var uploaded = await context.GeometryBackendClient.UploadSdtfAsset(context, inputs.Select(vm => vm.Export(util, context)).ToList());
+            var result = await geometry.ComputeOutputs(context, geometry.ConvertParameterData(uploaded), 100000);
+            var text = geometry.GetAllOutputAssetsForFormat(context, result, "txt").Single();
+            using (var reader = new StreamReader(await text.GetStream()))
+                Assert.StartsWith("Length=7\n", reader.ReadToEnd());
+
+            // the back end gives the shape's sdTF back as an output; a view model of that chunk takes its value
+            var streams = await Task.WhenAll(geometry.GetAllOutputAssetsForFormat(context, result, "sdtf").Select(a => a.GetStream()));
+            var output = factory.CreateGeometryInputParam(ParamTypeCodes.Mesh, Guid.Parse(shape.Id), default(Guid), "Result", "", SdParamDisplayMode.Disabled, 0, Item, ParamTypeFamily.SdtfParam, null, null, "");
+            output.Absorb(container.Resolve<ISdtfUtils>().CreateChunkWrappers(streams).Single(c => c.MatchesIdOrName(output.Guid.ToString(), output.Name)));
+            Assert.Equal("mesh", ((GeometryInputParamViewModel)output).Value.Single().Object);
         }
 
         [Fact]
