@@ -12,6 +12,8 @@ namespace ElviDex.Examples
             switch (args.Length > 0 ? args[0] : "")
             {
                 case "sdk": return SdkExample.Run(rest);
+                case "geometry": return GeometryExample.Run(rest);
+                case "stargate": return StargateExample.Run(rest);
                 default:
                     Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");
                     return 1;
