@@ -213,7 +213,10 @@ namespace ElviDex.Tests.PrivaDor
             var util = container.Resolve<IGeometryBackendUtil>();
             var file = Path.Combine(Path.GetTempPath(), "privador-bracket.ghx");
             File.WriteAllText(file, "<Archive name=\"bracket\" />");
-            var context = await geometry.CreateAndUploadModel(sdk.CreatePlatformClient(auth), new ModelCreateDto { Title = "Bracket", Visibility = VisibilityEnum.Private }, file, true);
+            var platform = sdk.CreatePlatformClient(auth);
+            var model = await geometry.CreateAndUploadModel(platform, new ModelCreateDto { Title = "Bracket", Visibility = VisibilityEnum.Private }, file, true);
+            // the dashboard's session
+            var context = await geometry.GetSessionContext(model.PlatformModelId, platform, null);
             var parameters = context.ModelData.Parameters.Values;
             var length = parameters.Single(p => p.Type == ParameterTypeEnum.Float);
             var shape = parameters.Single(p => p.Type == ParameterTypeEnum.sMesh);
