@@ -16,6 +16,8 @@ namespace ElviDex.Examples
                 case "export": return ExportExample.Run(rest);
                 case "gltf": return GltfExample.Run(rest);
                 case "rhino": return RhinoExample.Run(rest);
+                case "geometry": return GeometryExample.Run(rest);
+                case "stargate": return StargateExample.Run(rest);
                 default:
                     Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");
                     return 1;

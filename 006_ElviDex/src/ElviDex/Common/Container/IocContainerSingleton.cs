@@ -165,7 +165,7 @@ namespace ElviDex.Common.Container
 
             try
             {
-                Install(Container, Classes.From(ExportedTypes(Assembly.Load(assemblyName))));
+                Install(Container, Classes.From(LoadableExportedTypes(Assembly.Load(assemblyName))));
             }
             catch
             {
@@ -186,7 +186,7 @@ namespace ElviDex.Common.Container
 
             try
             {
-                Install(Container, Classes.From(ExportedTypes(assembly)));
+                Install(Container, Classes.From(LoadableExportedTypes(assembly)));
             }
             catch
             {
@@ -201,12 +201,12 @@ namespace ElviDex.Common.Container
         }
 
         /// <summary>
-        /// The public types that load, also of an assembly where some types fail to load (under
-        /// Mono: classes derived from WPF classes, as a plug-in's panel is).
+        /// The public types of the assembly that this runtime can load, as Classes.FromAssembly would
+        /// take them.
         /// </summary>
-        IEnumerable<Type> ExportedTypes(Assembly assembly)
+        IEnumerable<Type> LoadableExportedTypes(Assembly assembly)
         {
-            return GetTypesFromAssembly(assembly).Where(t => t.IsVisible).Where(Loads);
+            return GetTypesFromAssembly(assembly).Where(type => type.IsVisible && Loads(type));
         }
 
         /// <summary>
