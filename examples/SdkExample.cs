@@ -23,7 +23,7 @@ namespace ElviDex.Examples
         {
             if (args.Length < 2)
             {
-                Console.WriteLine("usage: ElviDex.Examples.exe sdk [http://127.0.0.1:PORT] <user> <password>");
+                Console.WriteLine("usage: ElviDex.Examples.exe sdk [https://127.0.0.1:PORT] <user> <password>");
                 return 1;
             }
             var windsor = new WindsorContainer();

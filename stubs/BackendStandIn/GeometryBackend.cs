@@ -20,7 +20,7 @@ namespace BackendStandIn
         {
             public string Id, FileType, Status = "not_uploaded";
             public byte[] File;
-            public DateTime CheckedAt;
+            public bool UploadReported;
             public Dictionary<string, string> Defaults = Parameters.ToDictionary(p => p.Id, p => p.Default);
         }
 
@@ -59,7 +59,7 @@ namespace BackendStandIn
             new Parameter { Id = "6f1c1c50-0c59-4a2b-9d0e-1f6a8c9b1a04", Name = "Attachment", Type = "File", Visualization = "text" },
         };
         private const string OutputId = "b2d7e0a4-3c1e-4f7b-8f55-0a4d2c7e9b10", ExportId = "c3e8f1b5-4d2f-4a8c-9a66-1b5e3d8fac20";
-        private const int ComputeMilliseconds = 300, CustomizationsPerSecond = 3;
+        private const int ComputeMilliseconds = 300, CustomizationsPerWindow = 3, WindowSeconds = 3;
 
         private readonly StandInServer server;
         private readonly Dictionary<string, Model> models = new Dictionary<string, Model>();
@@ -155,10 +155,12 @@ namespace BackendStandIn
                     session.Closed = true;
                     return Json(new JObject());
                 case "PUT output":
-                    session.Customizations.RemoveAll(t => t < DateTime.UtcNow.AddSeconds(-1));
-                    if (session.Customizations.Count >= CustomizationsPerSecond)
+                    session.Customizations.RemoveAll(t => t < DateTime.UtcNow.AddSeconds(-WindowSeconds));
+                    if (session.Customizations.Count >= CustomizationsPerWindow)
                     {
-                        return Error(429, "SdRateLimitErrorGeneric", "Too many customizations, please retry later");
+                        var limited = Error(429, "SdRateLimitErrorGeneric", "Too many customizations, please retry later");
+                        limited.Headers["Retry-After"] = Math.Ceiling((session.Customizations[0].AddSeconds(WindowSeconds) - DateTime.UtcNow).TotalSeconds).ToString(CultureInfo.InvariantCulture);
+                        return limited;
                     }
                     session.Customizations.Add(DateTime.UtcNow);
                     return Compute(model, (JObject)body, c => new JObject { ["outputs"] = new JObject { [OutputId] = Output(c) } });
@@ -191,8 +193,10 @@ namespace BackendStandIn
 
         private JObject ModelContext(Model model)
         {
-            if (model.Status == "uploaded" && DateTime.UtcNow >= model.CheckedAt)
+            // the check of an uploaded model is done by the next look at it
+            if (model.Status == "uploaded" && model.UploadReported)
                 model.Status = "confirmed";
+            model.UploadReported = model.Status == "uploaded";
             var context = Definitions(model);
             context["model"] = new JObject { ["id"] = model.Id, ["stat"] = model.Status };
             context["setting"] = new JObject
@@ -350,7 +354,6 @@ namespace BackendStandIn
             {
                 model.File = request.Bytes;
                 model.Status = "uploaded";
-                model.CheckedAt = DateTime.UtcNow.AddSeconds(1);
                 return new Reply { Status = 201 };
             }
             if (kind == "asset" && assets.TryGetValue(id, out var asset) && asset.Bytes == null)

@@ -2,6 +2,7 @@
 // token endpoint, /oauth/token), the platform REST back end (/api/v1/...) with model thumbnails, the
 // geometry back end (/api/v2/..., its uploads and assets) and the Stargate hub (websocket on /v1).
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -29,6 +30,7 @@ namespace BackendStandIn
         public int Status = 200;
         public string ContentType = "application/json";
         public byte[] Body = new byte[0];
+        public Dictionary<string, string> Headers = new Dictionary<string, string>();
 
         public static Reply Json(int status, JToken json)
         {

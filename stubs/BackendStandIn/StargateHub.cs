@@ -29,7 +29,7 @@ namespace BackendStandIn
             this.acceptsToken = acceptsToken;
         }
 
-        public void Run(Stream stream, string key)
+        public void Run(Stream input, Stream stream, string key)
         {
             string accept = Convert.ToBase64String(SHA1.Create().ComputeHash(Encoding.ASCII.GetBytes(key + "258EAFA5-E914-47DA-95CA-C5AB0DC85B11")));
             var head = Encoding.ASCII.GetBytes("HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\nConnection: Upgrade\r\nSec-WebSocket-Accept: " + accept + "\r\n\r\n");
@@ -40,12 +40,12 @@ namespace BackendStandIn
                 var message = new MemoryStream();
                 while (true)
                 {
-                    int first = ReadByte(stream), second = ReadByte(stream);
+                    int first = ReadByte(input), second = ReadByte(input);
                     long length = second & 0x7f;
                     if (length >= 126)
-                        length = ReadBigEndian(stream, length == 126 ? 2 : 8);
-                    var mask = (second & 0x80) != 0 ? ReadExactly(stream, 4) : null;
-                    var data = ReadExactly(stream, (int)length);
+                        length = ReadBigEndian(input, length == 126 ? 2 : 8);
+                    var mask = (second & 0x80) != 0 ? ReadExactly(input, 4) : null;
+                    var data = ReadExactly(input, (int)length);
                     for (int i = 0; mask != null && i < data.Length; i++)
                         data[i] ^= mask[i % 4];
                     int opcode = first & 0x0f;

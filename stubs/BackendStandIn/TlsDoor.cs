@@ -12,7 +12,7 @@ using System.Net.Sockets;
 using System.Security.Authentication;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
-using System.Threading.Tasks;
+using System.Threading;
 
 namespace BackendStandIn
 {
@@ -63,14 +63,19 @@ namespace BackendStandIn
         {
             var listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
-            Task.Run(async () =>
+            new Thread(() =>
             {
-                while (true)
+                try
                 {
-                    var client = await listener.AcceptTcpClientAsync();
-                    var _ = Task.Run(() => Serve(client));
+                    while (true)
+                    {
+                        var client = listener.AcceptTcpClient();
+                        new Thread(() => Serve(client)) { IsBackground = true }.Start();
+                    }
                 }
-            });
+                catch (SocketException) { }
+                catch (ObjectDisposedException) { }
+            }) { IsBackground = true }.Start();
             return listener;
         }
 
@@ -82,20 +87,21 @@ namespace BackendStandIn
                 try
                 {
                     stream.AuthenticateAsServer(certificate, false, SslProtocols.Tls12, false);
-                    Dictionary<string, string> headers;
-                    Request request;
-                    while ((request = ReadRequest(stream, out headers)) != null)
+                    // reads go through a buffer (the request lines are read byte by byte), writes straight to TLS
+                    var input = new BufferedStream(stream);
+                    var request = ReadRequest(input, out var headers);
+                    if (request == null)
+                        return;
+                    if (request.Path == "/v1" && headers.TryGetValue("Upgrade", out var upgrade) && upgrade.Equals("websocket", StringComparison.OrdinalIgnoreCase))
                     {
-                        if (request.Path == "/v1" && headers.TryGetValue("Upgrade", out var upgrade) && upgrade.Equals("websocket", StringComparison.OrdinalIgnoreCase))
-                        {
-                            hub.Run(stream, headers["Sec-WebSocket-Key"]);
-                            return;
-                        }
-                        Reply reply;
-                        try { reply = rest(request); }
-                        catch (Exception e) { reply = Reply.Error(500, "Stand-in failure", e.ToString()); }
-                        WriteReply(stream, reply);
+                        hub.Run(input, stream, headers["Sec-WebSocket-Key"]);
+                        return;
                     }
+                    Reply reply;
+                    try { reply = rest(request); }
+                    catch (Exception e) { reply = Reply.Error(500, "Stand-in failure", e.ToString()); }
+                    // One request per connection: Mono holds a pool thread for each TLS stream waiting in a read.
+                    WriteReply(stream, reply);
                 }
                 catch (IOException) { }
                 catch (AuthenticationException) { }
@@ -170,7 +176,10 @@ namespace BackendStandIn
 
         private static void WriteReply(Stream stream, Reply reply)
         {
-            var bytes = Encoding.ASCII.GetBytes($"HTTP/1.1 {reply.Status} {(HttpStatusCode)reply.Status}\r\nContent-Type: {reply.ContentType}\r\nContent-Length: {reply.Body.Length}\r\n\r\n");
+            var head = new StringBuilder($"HTTP/1.1 {reply.Status} {(HttpStatusCode)reply.Status}\r\nContent-Type: {reply.ContentType}\r\nContent-Length: {reply.Body.Length}\r\nConnection: close\r\n");
+            foreach (var header in reply.Headers)
+                head.Append($"{header.Key}: {header.Value}\r\n");
+            var bytes = Encoding.ASCII.GetBytes(head.Append("\r\n").ToString());
             stream.Write(bytes, 0, bytes.Length);
             stream.Write(reply.Body, 0, reply.Body.Length);
             stream.Flush();
