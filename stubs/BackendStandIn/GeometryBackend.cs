@@ -35,6 +35,7 @@ namespace BackendStandIn
         private class Asset
         {
             public string Id, ModelId, Namespace, ParameterId, ContentType;
+            public long? Length;
             public byte[] Bytes;
         }
 
@@ -173,10 +174,10 @@ namespace BackendStandIn
                 case "PUT export/cache":
                     return Json(new JObject { ["exports"] = Cached((JObject)body, Export) });
                 case "POST sdtf/upload":
-                    var parts = body.Select(part => NewAsset(model, (string)part["namespace"], null, "model/vnd.sdtf"));
+                    var parts = body.Select(part => NewAsset(model, (string)part["namespace"], null, "model/vnd.sdtf", length: (long?)part["content_length"]));
                     return Json(new JObject { ["asset"] = new JObject { ["sdtf"] = new JArray(parts.Select(a => Definition(a))) } });
                 case "POST file/upload":
-                    var files = ((JObject)body).Properties().ToDictionary(p => p.Name, p => (JToken)Definition(NewAsset(model, null, p.Name, (string)p.Value["format"])));
+                    var files = ((JObject)body).Properties().ToDictionary(p => p.Name, p => (JToken)Definition(NewAsset(model, null, p.Name, (string)p.Value["format"], length: (long?)p.Value["size"])));
                     return Json(new JObject { ["asset"] = new JObject { ["file"] = JObject.FromObject(files) } });
             }
             var stored = assets.Values.Where(a => a.ModelId == model.Id && a.Bytes != null).ToList();
@@ -336,9 +337,9 @@ namespace BackendStandIn
             return new JObject { ["format"] = format, ["href"] = baseUrl + "/asset/" + asset.Id, ["size"] = asset.Bytes.Length, ["contentType"] = asset.ContentType };
         }
 
-        private Asset NewAsset(Model model, string nameSpace, string parameterId, string contentType, byte[] bytes = null)
+        private Asset NewAsset(Model model, string nameSpace, string parameterId, string contentType, byte[] bytes = null, long? length = null)
         {
-            var asset = new Asset { Id = Guid.NewGuid().ToString(), ModelId = model.Id, Namespace = nameSpace, ParameterId = parameterId, ContentType = contentType, Bytes = bytes };
+            var asset = new Asset { Id = Guid.NewGuid().ToString(), ModelId = model.Id, Namespace = nameSpace, ParameterId = parameterId, ContentType = contentType, Bytes = bytes, Length = length };
             assets[asset.Id] = asset;
             return asset;
         }
@@ -358,6 +359,9 @@ namespace BackendStandIn
             }
             if (kind == "asset" && assets.TryGetValue(id, out var asset) && asset.Bytes == null)
             {
+                // the upload URL is good for the announced length only
+                if (request.Bytes.Length != asset.Length)
+                    return Error(400, "SdRequestError", $"Expected {asset.Length} bytes, got {request.Bytes.Length}");
                 asset.Bytes = request.Bytes;
                 return new Reply { Status = 201 };
             }

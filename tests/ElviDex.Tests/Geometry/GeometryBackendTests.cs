@@ -114,6 +114,12 @@ namespace ElviDex.Tests.Geometry
             Assert.Contains(data[0].AssetId, (await client.ListSdtf(context, "pub")).List.SdTF.Select(s => s.Id));
             var result = await client.ComputeOutputs(context, data, 10000);
             Assert.Equal(sdtf, await Bytes(client.GetAllOutputAssetsForFormat(context, result, "sdtf").Single().GetStream()));
+
+            // a stream is sent from where it stands, so less than its announced length arrives
+            var unwound = new SdtfData(Parameter(context, "Shape").Id, sdtf);
+            unwound.Stream.Position = 3;
+            var error = await Assert.ThrowsAsync<GeometryBackendError>(() => client.UploadSdtfAsset(context, new[] { unwound }));
+            Assert.Equal("sdTF upload failed for parameter " + unwound.Id, error.Message);
         }
 
         [Fact]
