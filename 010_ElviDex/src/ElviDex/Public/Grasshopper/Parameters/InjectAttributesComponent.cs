@@ -65,7 +65,7 @@ namespace ElviDex.Public.Grasshopper.Parameters
                 if (hg.Attributes?.Value?.UserDictionary?.Count() > 0)
                 {
                     ISdRuntimeMessage warningMessage = ErrorMessageFactory.CreateSdRuntimeMessage(
-                    SdGhRuntimeMessageCodes.W2010, NickName, "", "");
+                    SdGhRuntimeMessageCodes.GH_WARN_7, NickName, "", "");
                     WarningMessages.Add(warningMessage);
                     // The message is both kept for vetting and shown on the canvas.
                     ThrowWarning(warningMessage.Message);

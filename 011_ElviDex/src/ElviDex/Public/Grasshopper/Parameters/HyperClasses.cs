@@ -1,6 +1,5 @@
 using GH_IO.Serialization;
 using Grasshopper.Kernel.Types;
-using GrasshopperBitmap;
 
 namespace ElviDex.Public.Grasshopper.Parameters
 {

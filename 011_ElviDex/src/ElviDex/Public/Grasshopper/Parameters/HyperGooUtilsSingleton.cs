@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GH_IO.Types;
 using Grasshopper.Kernel.Types;
-using GrasshopperBitmap;
 using ElviDex.Common;
 using ElviDex.Common.Attributes;
 
