@@ -14,6 +14,7 @@ namespace ElviDex.Examples
                 case "sdtf": return SdtfExample.Run(rest);
                 case "export": return ExportExample.Run(rest);
                 case "gltf": return GltfExample.Run(rest);
+                case "components": return ComponentsExample.Run(rest);
                 default:
                     Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");
                     return 1;

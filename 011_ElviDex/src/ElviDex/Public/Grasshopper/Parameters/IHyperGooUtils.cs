@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GH_IO.Types;
 using Grasshopper.Kernel.Types;
 using ElviDex.Common.Attributes;
 
