@@ -15,6 +15,7 @@ namespace ElviDex.Examples
                 case "export": return ExportExample.Run(rest);
                 case "gltf": return GltfExample.Run(rest);
                 case "sdk": return SdkExample.Run(rest);
+                case "components": return ComponentsExample.Run(rest);
                 default:
                     Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");
                     return 1;
