@@ -123,7 +123,7 @@ namespace Rhino.DocObjects
 
   public class ObjectAttributes
   {
-    private readonly NameValueCollection _userStrings = new NameValueCollection(StringComparer.Ordinal);
+    private NameValueCollection _userStrings = new NameValueCollection(StringComparer.Ordinal);
 
     public string Name { get; set; }
     public int LayerIndex { get; set; }
@@ -142,8 +142,7 @@ namespace Rhino.DocObjects
     internal ObjectAttributes Duplicate()
     {
       var copy = (ObjectAttributes)MemberwiseClone();
-      copy._userStrings.Clear();
-      copy._userStrings.Add(_userStrings);
+      copy._userStrings = new NameValueCollection(_userStrings);
       return copy;
     }
   }

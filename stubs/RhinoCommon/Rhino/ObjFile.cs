@@ -26,7 +26,7 @@ namespace Rhino
           {
             bool hasT = m.T.Count == m.V.Count, hasN = m.N.Count == m.V.Count, hasC = m.C.Count == m.V.Count;
             for (int i = 0; i < m.V.Count; i++)
-              w.WriteLine($"v {F(m.V[i].X)} {F(m.V[i].Y)} {F(m.V[i].Z)}" + (hasC ? $" {F(m.C[i].R / 255.0)} {F(m.C[i].G / 255.0)} {F(m.C[i].B / 255.0)}" : ""));
+              w.WriteLine($"v {F(m.V[i].X)} {F(m.V[i].Y)} {F(m.V[i].Z)}" + (hasC ? $" {m.C[i].R} {m.C[i].G} {m.C[i].B}" : ""));
             if (hasT) m.T.ForEach(t => w.WriteLine($"vt {F(t.X)} {F(t.Y)}"));
             if (hasN) m.N.ForEach(n => w.WriteLine($"vn {F(n.X)} {F(n.Y)} {F(n.Z)}"));
             foreach (var f in m.F)
@@ -84,7 +84,7 @@ namespace Rhino
               };
               var p = at(0, v);
               m.Vertices.Add(new Point3d(p[0], p[1], p[2]));
-              if (p.Length >= 6) m.VertexColors.Add(Color.FromArgb((int)Math.Round(p[3] * 255), (int)Math.Round(p[4] * 255), (int)Math.Round(p[5] * 255)));
+              if (p.Length >= 6) m.VertexColors.Add(Color.FromArgb((int)p[3], (int)p[4], (int)p[5]));
               var t = at(1, vt);
               if (t != null) m.TextureCoordinates.Add(t[0], t[1]);
               var n = at(2, vn);
