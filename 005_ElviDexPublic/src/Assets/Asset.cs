@@ -24,6 +24,7 @@ namespace ElviDex.Public.Assets
     public interface IAssetTypedFactory
     {
         IAsset CreateAsset(Stream stream, string contentType, string preferredFileEnding);
+        IAssetBitmap CreateAssetBitmap(System.Drawing.Image image, string contentType, string preferredFileEnding, int quality);
         IAssetGeometry CreateAssetGeometry(Stream stream, IBoundingBox boundingBox, string contentType, string preferredFileEnding);
         IAssetGeometry CreateAssetGeometry(Stream stream, IBoundingBox boundingBox, string contentType, string preferredFileEnding, IPropertyList properties);
         void Release(IAsset asset);

@@ -93,7 +93,7 @@ namespace ElviDex.Public.Factory
     {
       warnings = new List<string>();
       errors = new List<string>();
-      IMaterial material = MaterialFactory.Create(Public.Material.MaterialVersion.GLTF_2);
+      IMaterial material = MaterialFactory.Create(Public.Material.MaterialVersion.GLTF2);
 
       GH_String gh_name;
       // not mandatory
@@ -118,11 +118,11 @@ namespace ElviDex.Public.Factory
         // A string texture is tried first, then a bitmap; a value of any other goo type only adds
         // a warning. The third argument true is passed only on the string path, and false from
         // SetTexture gives the absolute-URL warning.
-        if (!material.SetTexture(Public.Material.TextureType.BASE_COLOR, gh_baseColorTexture.Value, true))
+        if (!material.SetTexture(Public.Material.TextureType.Albedo, gh_baseColorTexture.Value, true))
           warnings.Add("BaseColorTexture ignored, please supply an absolute URL.");
       }
       else if (TryGetDictValueCast(dict, "BaseColorTexture", out gh_baseColorTextureBmp))
-        material.SetTexture(Public.Material.TextureType.BASE_COLOR, gh_baseColorTextureBmp.Value);
+        material.SetTexture(Public.Material.TextureType.Albedo, gh_baseColorTextureBmp.Value);
       else if (TryGetDictValueCast(dict, "BaseColorTexture", out gh_baseColorTextureGeneral))
         warnings.Add("BaseColorTexture ignored, please supply an absolute URL or a bitmap.");
 
@@ -131,11 +131,11 @@ namespace ElviDex.Public.Factory
       // not mandatory
       if (TryGetDictValueCast(dict, "MetallicRoughnessTexture", out gh_metallicRoughnessTexture))
       {
-        if (!material.SetTexture(Public.Material.TextureType.METALLIC_ROUGHNESS, gh_metallicRoughnessTexture.Value, true))
+        if (!material.SetTexture(Public.Material.TextureType.Metalness, gh_metallicRoughnessTexture.Value, true))
           warnings.Add("MetallicRoughnessTexture ignored, please supply an absolute URL.");
       }
       else if (TryGetDictValueCast(dict, "MetallicRoughnessTexture", out gh_metallicRoughnessTextureBmp))
-        material.SetTexture(Public.Material.TextureType.METALLIC_ROUGHNESS, gh_metallicRoughnessTextureBmp.Value);
+        material.SetTexture(Public.Material.TextureType.Metalness, gh_metallicRoughnessTextureBmp.Value);
       else if (TryGetDictValueCast(dict, "MetallicRoughnessTexture", out gh_baseColorTextureGeneral))
         warnings.Add("MetallicRoughnessTexture ignored, please supply an absolute URL or a bitmap.");
 
@@ -144,11 +144,11 @@ namespace ElviDex.Public.Factory
       // not mandatory
       if (TryGetDictValueCast(dict, "NormalTexture", out gh_normalTexture))
       {
-        if (!material.SetTexture(Public.Material.TextureType.NORMAL, gh_normalTexture.Value, true))
+        if (!material.SetTexture(Public.Material.TextureType.Normal, gh_normalTexture.Value, true))
           warnings.Add("NormalTexture ignored, please supply an absolute URL.");
       }
       else if (TryGetDictValueCast(dict, "NormalTexture", out gh_normalTextureBmp))
-        material.SetTexture(Public.Material.TextureType.NORMAL, gh_normalTextureBmp.Value);
+        material.SetTexture(Public.Material.TextureType.Normal, gh_normalTextureBmp.Value);
       else if (TryGetDictValueCast(dict, "NormalTexture", out gh_baseColorTextureGeneral))
         warnings.Add("NormalTexture ignored, please supply an absolute URL or a bitmap.");
 
@@ -157,11 +157,11 @@ namespace ElviDex.Public.Factory
       // not mandatory
       if (TryGetDictValueCast(dict, "EmissiveTexture", out gh_emissiveTexture))
       {
-        if (!material.SetTexture(Public.Material.TextureType.EMISSIVE, gh_emissiveTexture.Value, true))
+        if (!material.SetTexture(Public.Material.TextureType.Emissive, gh_emissiveTexture.Value, true))
           warnings.Add("EmissiveTexture ignored, please supply an absolute URL.");
       }
       else if (TryGetDictValueCast(dict, "EmissiveTexture", out gh_emissiveTextureBmp))
-        material.SetTexture(Public.Material.TextureType.EMISSIVE, gh_emissiveTextureBmp.Value);
+        material.SetTexture(Public.Material.TextureType.Emissive, gh_emissiveTextureBmp.Value);
       else if (TryGetDictValueCast(dict, "EmissiveTexture", out gh_baseColorTextureGeneral))
         warnings.Add("EmissiveTexture ignored, please supply an absolute URL or a bitmap.");
 

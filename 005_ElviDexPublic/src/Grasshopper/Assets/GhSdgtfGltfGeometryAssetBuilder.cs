@@ -37,8 +37,8 @@ namespace ElviDex.Public.Grasshopper.Assets
     /// </summary>
     public bool AddGeometry(object gh_geometry, string group, IMaterial material)
     {
-      object obj;
-      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, out obj))
+      object obj = null;
+      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, ref obj))
         return false;
       return RhSdgtfGltfGeometryAssetBuilder.AddGeometry(obj, group, material);
     }
@@ -48,8 +48,8 @@ namespace ElviDex.Public.Grasshopper.Assets
     }
     public bool IsSupportedGeometry(object gh_geometry)
     {
-      object obj;
-      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, out obj))
+      object obj = null;
+      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, ref obj))
         return false;
       return RhSdgtfGltfGeometryAssetBuilder.IsSupportedGeometry(obj);
     }
@@ -75,16 +75,16 @@ namespace ElviDex.Public.Grasshopper.Assets
 
     public bool MaterialIsSupportedForGeometry(object gh_geometry)
     {
-      object obj;
-      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, out obj))
+      object obj = null;
+      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, ref obj))
         return false;
       return RhSdgtfGltfGeometryAssetBuilder.MaterialIsSupportedForGeometry(obj);
     }
 
     public bool TransformationIsSupportedForGeometry(object gh_geometry)
     {
-      object obj;
-      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, out obj))
+      object obj = null;
+      if (!GhCasting.UnwrapObjectFromGrasshopper(gh_geometry, ref obj))
         return false;
       return RhSdgtfGltfGeometryAssetBuilder.TransformationIsSupportedForGeometry(obj);
     }

@@ -76,7 +76,7 @@ namespace ElviDex.Public.Grasshopper.Checker
             true),
           DisallowedComponentFactory.CreateGhxDisallowedComponent(
             System.Guid.Parse("fb6aba99-fead-4e42-b5d8-c6de5ff90ea6"),
-            "DotNET VB Scrip (LEGACY)t",
+            "DotNET VB Script (LEGACY)",
             System.Guid.Empty,
             true),
           DisallowedComponentFactory.CreateGhxDisallowedComponent(

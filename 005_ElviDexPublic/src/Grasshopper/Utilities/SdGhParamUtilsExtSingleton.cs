@@ -24,123 +24,123 @@ namespace ElviDex.Public.Grasshopper.Utilities
         new()
         {
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.sBOOL,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.Bool,
             typeof(Kernel.Parameters.Param_Boolean)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.sCOLOR,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.Color,
             typeof(Kernel.Parameters.Param_Colour)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.sFILE,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.File,
             typeof(Kernel.Parameters.Param_Integer)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.sFLOAT,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.Float,
             typeof(Kernel.Parameters.Param_Number)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.sINT,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.Int,
             typeof(Kernel.Parameters.Param_Integer)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.sKNOB,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.Knob,
             typeof(Kernel.Parameters.Param_Integer)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.sVIEWERCAMERA,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.ViewerCamera,
             typeof(Parameters.GrasshopperBitmapParam)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssBOOL,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sBool,
             typeof(Kernel.Parameters.Param_Boolean)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssBOX,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sBox,
             typeof(Kernel.Parameters.Param_Box)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssBREP,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sBrep,
             typeof(Kernel.Parameters.Param_Brep)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssCIRCLE,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sCircle,
             typeof(Kernel.Parameters.Param_Circle)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssCOLOR,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sColor,
             typeof(Kernel.Parameters.Param_Colour)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssCURVE,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sCurve,
             typeof(Kernel.Parameters.Param_Curve)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssINTERVAL,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sDomain,
             typeof(Kernel.Parameters.Param_Interval)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssINTERVAL2D,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sDomain2D,
             typeof(Kernel.Parameters.Param_Interval2D)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssINT,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sInteger,
             typeof(Kernel.Parameters.Param_Integer)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssLINE,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sLine,
             typeof(Kernel.Parameters.Param_Line)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssMESH,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sMesh,
             typeof(Kernel.Parameters.Param_Mesh)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssNUMBER,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sNumber,
             typeof(Kernel.Parameters.Param_Number)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssPLANE,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sPlane,
             typeof(Kernel.Parameters.Param_Plane)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssPOINT,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sPoint,
             typeof(Kernel.Parameters.Param_Point)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssRECT,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sRectangle,
             typeof(Kernel.Parameters.Param_Rectangle)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssSTRING,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sString,
             typeof(Kernel.Parameters.Param_String)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssSUBD,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sSubdiv,
             typeof(Kernel.Parameters.Param_SubD)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssSURFACE,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sSurface,
             typeof(Kernel.Parameters.Param_Surface)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssTIME,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sTime,
             typeof(Kernel.Parameters.Param_Time)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssTITLESTRING,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sTitleString,
             typeof(Kernel.Parameters.Param_String)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssMULTILINESTRING,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sMultilineString,
             typeof(Kernel.Parameters.Param_String)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.ssVECTOR,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.sVector,
             typeof(Kernel.Parameters.Param_Vector)
           },
           {
-            SDK.GeometryBackend.DTO.ParameterTypeEnum.sTIME,
+            SDK.GeometryBackend.DTO.ParameterTypeEnum.Time,
             typeof(Kernel.Parameters.Param_Time)
           },
         };
@@ -151,7 +151,7 @@ namespace ElviDex.Public.Grasshopper.Utilities
         new()
         {
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.BOOLEAN,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Bool,
             new List<Type>()
             {
               typeof(Kernel.Parameters.Param_Boolean),
@@ -159,39 +159,39 @@ namespace ElviDex.Public.Grasshopper.Utilities
             }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.BOX,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Box,
             new List<Type>() { typeof(Kernel.Parameters.Param_Box) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.BREP,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Brep,
             new List<Type>() { typeof(Kernel.Parameters.Param_Brep) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.CIRCLE,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Circle,
             new List<Type>() { typeof(Kernel.Parameters.Param_Circle) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.COLOR,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Color,
             new List<Type>() { typeof(Kernel.Parameters.Param_Colour) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.CURVE,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Curve,
             new List<Type>() { typeof(Kernel.Parameters.Param_Curve) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.DATETIME,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Datetime,
             new List<Type>() { typeof(Kernel.Parameters.Param_Time) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.DOMAIN,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Domain,
             new List<Type>() { typeof(Kernel.Parameters.Param_Interval) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.DOMAIN_2D,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Domain2D,
             new List<Type>() { typeof(Kernel.Parameters.Param_Interval2D) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.FLOAT,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Double,
             new List<Type>()
             {
               typeof(Kernel.Parameters.Param_Number),
@@ -201,11 +201,11 @@ namespace ElviDex.Public.Grasshopper.Utilities
             }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.GRASSHOPPERBITMAP,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Image,
             new List<Type>() { typeof(Parameters.GrasshopperBitmapParam) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.INTEGER,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Int32,
             new List<Type>()
             {
               typeof(Kernel.Parameters.Param_Integer),
@@ -214,27 +214,27 @@ namespace ElviDex.Public.Grasshopper.Utilities
             }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.LINE,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Line,
             new List<Type>() { typeof(Kernel.Parameters.Param_Line) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.MESH,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Mesh,
             new List<Type>() { typeof(Kernel.Parameters.Param_Mesh) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.PLANE,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Plane,
             new List<Type>() { typeof(Kernel.Parameters.Param_Plane) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.POINT,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Point3d,
             new List<Type>() { typeof(Kernel.Parameters.Param_Point) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.RECT,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Rectangle,
             new List<Type>() { typeof(Kernel.Parameters.Param_Rectangle) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.STRING,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.String,
             new List<Type>()
             {
               typeof(Kernel.Parameters.Param_String),
@@ -243,15 +243,15 @@ namespace ElviDex.Public.Grasshopper.Utilities
             }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.SUBD,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Subdiv,
             new List<Type>() { typeof(Kernel.Parameters.Param_SubD) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.SURFACE,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Surface,
             new List<Type>() { typeof(Kernel.Parameters.Param_Surface), typeof(Kernel.Parameters.Param_Brep) }
           },
           {
-            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.VECTOR,
+            SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Vector3d,
             new List<Type>() { typeof(Kernel.Parameters.Param_Vector) }
           },
         };
@@ -286,7 +286,7 @@ namespace ElviDex.Public.Grasshopper.Utilities
         return null;
 
       // Only the first type in the hint's list is ever created, so list order decides the result.
-      // For example, FLOAT creates Param_Number and SURFACE creates Param_Surface, not Param_Brep.
+      // For example, Double creates Param_Number and Surface creates Param_Surface, not Param_Brep.
       // The later entries matter only for the compatibility check.
       Type type = MapSdOutputChunkTypehintToGhParamType[typeHint].First();
 
@@ -308,8 +308,8 @@ namespace ElviDex.Public.Grasshopper.Utilities
         return CreateGhParameter(typeHint);
 
       var typehint = SDK.Util.JsonUtils.Parse<SDK.GeometryBackend.DTO.OutputChunkTypehintEnum>(str);
-      // UNKNOWN means the parser could not map the string, so no parameter is made.
-      if (typehint != SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.UNKNOWN)
+      // Unknown means the parser could not map the string, so no parameter is made.
+      if (typehint != SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Unknown)
         return CreateGhParameter(typehint);
 
       return null; // Not possible to create a parameter from such a string
@@ -341,13 +341,13 @@ namespace ElviDex.Public.Grasshopper.Utilities
       {
         switch (param.Structure)
         {
-          case SDK.GeometryBackend.DTO.ParameterStructureEnum.ITEM:
+          case SDK.GeometryBackend.DTO.ParameterStructureEnum.Item:
             ghParam.Access = Kernel.GH_ParamAccess.item;
             break;
-          case SDK.GeometryBackend.DTO.ParameterStructureEnum.LIST:
+          case SDK.GeometryBackend.DTO.ParameterStructureEnum.List:
             ghParam.Access = Kernel.GH_ParamAccess.list;
             break;
-          case SDK.GeometryBackend.DTO.ParameterStructureEnum.TREE:
+          case SDK.GeometryBackend.DTO.ParameterStructureEnum.Tree:
             ghParam.Access = Kernel.GH_ParamAccess.tree;
             break;
           default:
@@ -420,14 +420,14 @@ namespace ElviDex.Public.Grasshopper.Utilities
     {
       // A hint the parser cannot map is never compatible with any parameter.
       var typehint = SDK.Util.JsonUtils.Parse<SDK.GeometryBackend.DTO.OutputChunkTypehintEnum>(hint);
-      if (typehint == SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.UNKNOWN)
+      if (typehint == SDK.GeometryBackend.DTO.OutputChunkTypehintEnum.Unknown)
         return false;
 
       Type ghParamType = param.GetType();
 
       // A parameter fits a hint when its type is listed exactly or derives from a listed type. One
-      // parameter can fit several hints: Param_Integer and GH_NumberSlider fit both FLOAT and
-      // INTEGER.
+      // parameter can fit several hints: Param_Integer and GH_NumberSlider fit both Double and
+      // Int32.
       return MapSdOutputChunkTypehintToGhParamType
         .Where(kvp => kvp.Value.Contains(ghParamType) || kvp.Value.Where(t => t.IsAssignableFrom(ghParamType)).Count() > 0)
         .Select(kvp => kvp.Key)
@@ -440,10 +440,10 @@ namespace ElviDex.Public.Grasshopper.Utilities
     public bool TryGetSTypeName(Kernel.IGH_Param param, out string sTypeName)
     {
       Type ghParamType = param.GetType();
-      // The equality is exact, so subclasses never match. Several keys share one type (sFILE,
-      // sINT, sKNOB and ssINT all map to Param_Integer). The name returned is the first match in
-      // dictionary enumeration order. Every key name here starts with "s", so the prefix test
-      // passes both "s" and "ss" names.
+      // The equality is exact, so subclasses never match. Several keys share one type (File,
+      // Int, Knob and sInteger all map to Param_Integer). The name returned is the first match in
+      // dictionary enumeration order. Only the s-names start with "s", so the prefix test skips
+      // the plain names (Bool, Int, Time...).
       sTypeName = MapSdParameterTypeToGhParamType
         .Where(kvp => kvp.Value == ghParamType && kvp.Key.ToString().StartsWith("s"))
         .Select(kvp => kvp.Key.ToString())

@@ -6,6 +6,7 @@ namespace ElviDex.Common.Attributes
     {
         IDictionary<string, object> UserDictionary { get; }
         bool TryGetValue(string key, out object value);
+        bool TryGetValue<T>(string key, ref T value);
         ISdObjectAttributes ShallowClone();
     }
 
@@ -20,6 +21,15 @@ namespace ElviDex.Common.Attributes
         public IDictionary<string, object> UserDictionary { get; }
 
         public bool TryGetValue(string key, out object value) => UserDictionary.TryGetValue(key, out value);
+
+        /// <summary>True when the key exists and its value is a T; value is left as it was otherwise.</summary>
+        public bool TryGetValue<T>(string key, ref T value)
+        {
+            if (!UserDictionary.TryGetValue(key, out var found) || !(found is T typed))
+                return false;
+            value = typed;
+            return true;
+        }
 
         public ISdObjectAttributes ShallowClone() => new SdObjectAttributes(new Dictionary<string, object>(UserDictionary));
     }

@@ -1,0 +1,48 @@
+using System.IO;
+using Grasshopper.Kernel.Types;
+using PdfSharp.Pdf;
+
+namespace ElviDex.Public.Grasshopper.Parameters
+{
+  /// <summary>
+  /// Goo over a PDF document; the general exporter writes it out as a PDF asset.
+  /// </summary>
+  public class GrasshopperPdfDocumentGoo : GH_Goo<PdfDocument>
+  {
+    public GrasshopperPdfDocumentGoo()
+    {
+    }
+
+    public GrasshopperPdfDocumentGoo(PdfDocument document)
+    {
+      Value = document;
+    }
+
+    /// <summary>
+    /// The document saved into a new stream, rewound to its start. The stream stays open.
+    /// </summary>
+    public Stream GetStream()
+    {
+      var stream = new MemoryStream();
+      Value.Save(stream, false);
+      stream.Seek(0, SeekOrigin.Begin);
+      return stream;
+    }
+
+    public override bool IsValid { get { return Value != null; } }
+
+    public override string TypeName { get { return "PDF Document"; } }
+
+    public override string TypeDescription { get { return "A PDF document"; } }
+
+    public override IGH_Goo Duplicate()
+    {
+      return new GrasshopperPdfDocumentGoo(Value);
+    }
+
+    public override string ToString()
+    {
+      return Value == null ? "Null PDF Document" : $"PDF Document ({Value.PageCount} pages)";
+    }
+  }
+}
