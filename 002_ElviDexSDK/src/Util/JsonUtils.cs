@@ -18,5 +18,21 @@ namespace ElviDex.SDK.Util
                 result[JsonConvert.DeserializeObject<TKey>(JsonConvert.ToString(pair.Key))] = pair.Value;
             return result;
         }
+
+        /// <summary>
+        /// Reads the string as a JSON string value, so the enum's converter and EnumMember values
+        /// apply ("rhino.brep" gives Brep); any failure gives the member with value 0.
+        /// </summary>
+        public static TEnum Parse<TEnum>(string value) where TEnum : struct, System.Enum
+        {
+            try
+            {
+                return JsonConvert.DeserializeObject<TEnum>(JsonConvert.ToString(value));
+            }
+            catch
+            {
+                return default;
+            }
+        }
     }
 }
