@@ -18,6 +18,7 @@ namespace ElviDex.Examples
                 case "geometry": return GeometryExample.Run(rest);
                 case "stargate": return StargateExample.Run(rest);
                 case "ghpublic": return GhPublicExample.Run(rest);
+                case "components": return ComponentsExample.Run(rest);
                 default:
                     Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");
                     return 1;
