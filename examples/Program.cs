@@ -15,6 +15,9 @@ namespace ElviDex.Examples
                 case "export": return ExportExample.Run(rest);
                 case "gltf": return GltfExample.Run(rest);
                 case "sdk": return SdkExample.Run(rest);
+                case "geometry": return GeometryExample.Run(rest);
+                case "stargate": return StargateExample.Run(rest);
+                case "ghpublic": return GhPublicExample.Run(rest);
                 case "components": return ComponentsExample.Run(rest);
                 default:
                     Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");
