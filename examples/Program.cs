@@ -11,7 +11,6 @@ namespace ElviDex.Examples
             var rest = args.Skip(1).ToArray();
             switch (args.Length > 0 ? args[0] : "")
             {
-                case "sdk": return SdkExample.Run(rest);
                 case "sdtf": return SdtfExample.Run(rest);
                 case "export": return ExportExample.Run(rest);
                 case "gltf": return GltfExample.Run(rest);

@@ -9,8 +9,6 @@ using Grasshopper.Kernel;
 using ElviDex.Common.Container;
 using ElviDex.Public.InstanceInfo;
 using ElviDex.SDK.GeometryBackend;
-using ElviDex.SDK.GraphQL;
-using LanroVio.Models.Services;
 using ElviDexMVVM;
 using TalviRix;
 using PrivaDor.ViewModels;
@@ -23,8 +21,6 @@ using Document = Grasshopper.Kernel.GH_Document;
 using System.ComponentModel;
 using System.Windows.Data;
 using TalviRix.Enums;
-using PrivaDor.Enums;
-using PrivaDor.ViewModels.Containers;
 
 namespace LanroVio.ViewModels
 {
@@ -848,13 +844,13 @@ namespace LanroVio.ViewModels
     {
       // SetText throws if the id is still null, which happens before an upload has completed.
       Clipboard.SetText(PlatformBackendModelId);
-      EditorInstance.ShowSuccessMessage("Model ID copied to clipboard");
+      EditorInstance.ShowSuccessMessage("Platform ID copied to clipboard");
     }
 
     public void CopyModelBackendModelId()
     {
       Clipboard.SetText(ModelBackendModelId);
-      EditorInstance.ShowSuccessMessage("Platform ID copied to clipboard");
+      EditorInstance.ShowSuccessMessage("Model ID copied to clipboard");
     }
 
     /// <summary>
@@ -888,25 +884,25 @@ namespace LanroVio.ViewModels
       // At most one of the three no-input/no-output messages is added, with the combined message
       // taking precedence.
       if (noInputs && noOutputs)
-        msgs.Add(RuntimeMessageProvider.CreateSdRuntimeMessage(SdGhRuntimeMessageCodes.GH_DEFINITION_HAS_NO_INPUTS_OUTPUTS));
+        msgs.Add(RuntimeMessageProvider.CreateSdRuntimeMessage(SdGhRuntimeMessageCodes.IDE_ERR_7));
       else if (noInputs)
-        msgs.Add(RuntimeMessageProvider.CreateSdRuntimeMessage(SdGhRuntimeMessageCodes.GH_DEFINITION_HAS_NO_INPUTS));
+        msgs.Add(RuntimeMessageProvider.CreateSdRuntimeMessage(SdGhRuntimeMessageCodes.IDE_WARN_2));
       else if (noOutputs)
-        msgs.Add(RuntimeMessageProvider.CreateSdRuntimeMessage(SdGhRuntimeMessageCodes.GH_DEFINITION_HAS_NO_OUTPUTS));
+        msgs.Add(RuntimeMessageProvider.CreateSdRuntimeMessage(SdGhRuntimeMessageCodes.IDE_WARN_3));
 
       // Only IDE-origin errors are counted here. This count is taken before the app-name message
       // is added, so that message does not trigger the summary entry.
-      var numberOfErrors = msgs.Where(o => o.Severity == SdRuntimeMessageSeverity.ERROR && o.Origin == SdRuntimeMessageOrigin.IDE).Count();
+      var numberOfErrors = msgs.Where(o => o.Severity == SdRuntimeMessageSeverity.Error && o.Origin == SdRuntimeMessageOrigin.IDE).Count();
       if (numberOfErrors > 0)
-        msgs.Add(RuntimeMessageProvider.CreateSdRuntimeMessage(SdGhRuntimeMessageCodes.NO_OUTPUT_PARAMS));
+        msgs.Add(RuntimeMessageProvider.CreateSdRuntimeMessage(SdGhRuntimeMessageCodes.IDE_ERR_1));
 
-      var numberOfWarnings = msgs.Where(o => o.Severity == SdRuntimeMessageSeverity.WARNING && o.Origin == SdRuntimeMessageOrigin.IDE).Count();
+      var numberOfWarnings = msgs.Where(o => o.Severity == SdRuntimeMessageSeverity.Warning && o.Origin == SdRuntimeMessageOrigin.IDE).Count();
       if (numberOfWarnings > 0)
-        msgs.Add(RuntimeMessageProvider.CreateSdRuntimeMessage(SdGhRuntimeMessageCodes.GH_DEFINITION_HAS_WARNINGS));
+        msgs.Add(RuntimeMessageProvider.CreateSdRuntimeMessage(SdGhRuntimeMessageCodes.IDE_WARN_1));
 
       //check if app name is not null and its length is at least 5 characters long
       if (Dataframe.AppName == null || Dataframe.AppName.Length < 5)
-        msgs.Add(RuntimeMessageProvider.CreateSdRuntimeMessage(SdGhRuntimeMessageCodes.APPLICATION_NAME_NOT_SET_OR_TOO_SHORT));
+        msgs.Add(RuntimeMessageProvider.CreateSdRuntimeMessage(SdGhRuntimeMessageCodes.IDE_ERR_8));
 
 
 
@@ -1072,8 +1068,8 @@ namespace LanroVio.ViewModels
       var watchResult = await EditorInstance.WatchUploadProcess(context);
 
       // From the watcher we should get the status
-      SdModelStatus status = SdModelStatus.FAILED;
-      // A null watch result keeps the FAILED default. Neither the publish branch nor the
+      SdModelStatus status = SdModelStatus.Denied;
+      // A null watch result keeps the Denied default. Neither the publish branch nor the
       // error-banner branch runs, and only the final reset of UploadRunning applies.
       if (watchResult != null)
       {
@@ -1085,16 +1081,16 @@ namespace LanroVio.ViewModels
       // If we get the status and no error, we publish the result
       if (watchResult != null)
       {
-        // Only READY and FRONTEND_SCRIPTS_PENDING lead to publishing. Every other status shows the
+        // Only Confirmed and Pending lead to publishing. Every other status shows the
         // upload error banner instead.
-        if ((status == SdModelStatus.READY) || (status == SdModelStatus.FRONTEND_SCRIPTS_PENDING))
+        if ((status == SdModelStatus.Confirmed) || (status == SdModelStatus.Pending))
         {
           async Task uploadParameterValues()
           {
             // When front-end scripts are still pending, default values are not uploaded here. Only
             // the notification is shown, and finalizing still goes ahead with the
-            // FRONTEND_SCRIPTS_PENDING status.
-            if (status == SdModelStatus.FRONTEND_SCRIPTS_PENDING)
+            // Pending status.
+            if (status == SdModelStatus.Pending)
             {
               ShowScriptCheckingNotification();
               return;
@@ -1223,7 +1219,7 @@ namespace LanroVio.ViewModels
       }
       // Proceeding is allowed only when there are no ERROR messages. Warnings change the text but
       // do not block.
-      AllowProceed = VettingReport.AllRuntimeMessages.Where(o => o.Severity == SdRuntimeMessageSeverity.ERROR).Count() == 0;
+      AllowProceed = VettingReport.AllRuntimeMessages.Where(o => o.Severity == SdRuntimeMessageSeverity.Error).Count() == 0;
     }
 
     public void ShowUploadErrorMessage()

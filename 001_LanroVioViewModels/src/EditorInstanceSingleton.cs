@@ -24,10 +24,10 @@ using TalviRix.Enums;
 using TalviRix.Pipeline;
 using System.Windows.Threading;
 using ElviDex.Public.Model;
-using ElviDex.Public.Model.Handlers;
 using Rhino.Geometry;
 using Grasshopper;
 using SDK = ElviDex.SDK;
+using ModelStatusEnum = ElviDex.SDK.PlatformBackend.DTO.ModelStatusEnum;
 using Task = System.Threading.Tasks.Task;
 
 namespace LanroVio.ViewModels
@@ -388,7 +388,7 @@ namespace LanroVio.ViewModels
         public IPlatformClient PlatformClient
         {
             get { return _PlatformClient; }
-            set
+            private set
             {
                 if (Equals(_PlatformClient, value))
                     return;
@@ -491,9 +491,9 @@ namespace LanroVio.ViewModels
                 GeometryBackendClient = container.Resolve<IGeometryBackendClient>();
 
                 Scopes = new List<ModelTokenScopeEnum>() {
-                    ModelTokenScopeEnum.READ,
-                    ModelTokenScopeEnum.WRITE,
-                    ModelTokenScopeEnum.EMBED,
+                    ModelTokenScopeEnum.GroupView,
+                    ModelTokenScopeEnum.GroupOwner,
+                    ModelTokenScopeEnum.GroupExport,
                 };
                 LoginPageVM = SharedPageViewModelTypedFactory.CreateLoginPageViewModel(AuthenticationClient, true);
                 LoginPageVM.LoginAttempted += LoginPageVM_LoginAttempted;
@@ -637,8 +637,8 @@ namespace LanroVio.ViewModels
                 if (!createModelResponse.Success)
                     throw new Exception("failed to create model");
 
-                // The context is built from the newly created platform model id, using the read,
-                // write and embed scopes set in the constructor.
+                // The context is built from the newly created platform model id, using the view,
+                // owner and export scope groups set in the constructor.
                 var context = await GeometryBackendClient.GetContext(createModelResponse.Data.Id, PlatformClient, Scopes);
                 var uploadResponse = await GeometryBackendClient.UploadModel(context, filepath); // Upload a file directly
 
@@ -671,7 +671,7 @@ namespace LanroVio.ViewModels
                 var context = await GeometryBackendClient.GetContext(res.PlatformModelId, PlatformClient, Scopes);
 
                 var maxCompTime = context.ModelData.Setting?.Computation?.MaxCompTime;
-                var modelStatus = SdModelStatus.None;
+                var modelStatus = SdModelStatus.Unknown;
                 DateTime start = DateTime.Now;
                 DateTime checkTime = DateTime.Now;
                 
@@ -684,9 +684,9 @@ namespace LanroVio.ViewModels
                 {
                     var response = await GeometryBackendClient.GetModel(context);
                     modelStatus = SdModelStatusUtil.FromModelStatusEnum(response.Model.Status);
-                    // Only Success and Failed end polling early. Any other status keeps the loop
+                    // Only Confirmed and Denied end polling early. Any other status keeps the loop
                     // going until the time budget runs out.
-                    if (modelStatus == SdModelStatus.Success || modelStatus == SdModelStatus.Failed)
+                    if (modelStatus == SdModelStatus.Confirmed || modelStatus == SdModelStatus.Denied)
                     {
                         break;
                     }
@@ -717,7 +717,7 @@ namespace LanroVio.ViewModels
             try
             {
                 PatchResponseDto<ModelDto> finalizeComputation;
-                if (modelStatus == SdModelStatus.Success)
+                if (modelStatus == SdModelStatus.Confirmed)
                 {
                     var patch = new ModelPatchDto() { Status = ModelStatusEnum.ACTIVE, Backendaccess = true };
                     finalizeComputation = await PlatformClient.ModelApi.Patch(id, patch);
@@ -782,9 +782,9 @@ namespace LanroVio.ViewModels
         {
             var defVM = Factory.CreateDefinitionViewModel(Container, doc);
             var camInput = InputParsingService.ReadGrasshopperDocumentMetadata(doc);
-            // Asterisks are stripped from the app name, while the document name keeps the display
-            // name unchanged.
-            camInput.AppName = doc.DisplayName.Replace("*", "");
+            // A document without stored metadata takes its display name, without asterisks, as the
+            // app name, while the document name keeps the display name unchanged.
+            camInput.AppName = camInput.AppName ?? doc.DisplayName.Replace("*", "");
             camInput.DocumentName = doc.DisplayName;
             defVM.LoadDocumentPayload(camInput);
             return defVM;

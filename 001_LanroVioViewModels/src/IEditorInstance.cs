@@ -95,7 +95,7 @@ namespace LanroVio.ViewModels
         /// <summary>
         ///     Platform client for conneting to the ElviDex platform.
         /// </summary>
-        IPlatformClient PlatformClient { get; set; }
+        IPlatformClient PlatformClient { get; }
         
         /// <summary>
         /// Client for the geometry backend that processes uploaded models.

@@ -30,5 +30,10 @@ namespace LanroVio.ViewModels
         ///     Creates a new unit system ViewModel.
         /// </summary>
         IUnitSystemViewModel CreateUnitSystemViewModel(UnitSystem system);
+
+        /// <summary>
+        ///     Creates the dataframe of a definition from the document's tolerances and units.
+        /// </summary>
+        ISdDefinitionDataframeViewModel CreateSdDefinitionDataframeViewModel(double absoluteTolerance, double relativeTolerance, double angleTolerance, UnitSystem unitSystem);
     }
 }

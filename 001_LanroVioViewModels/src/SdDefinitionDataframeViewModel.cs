@@ -469,8 +469,8 @@ namespace LanroVio.ViewModels
             // Only a final extension of exactly "ghx" (case-sensitive) selects ghx; every other
             // name, including one with no dot, maps to gh.
             var fileType = filename.Split('.').Last() == "ghx"
-                ? ModelFileTypeEnum.ghx
-                : ModelFileTypeEnum.gh;
+                ? ModelFileTypeEnum.GhAnyCode
+                : ModelFileTypeEnum.Gh;
             var req = new ModelCreateDto
             {
                 Title = AppName,

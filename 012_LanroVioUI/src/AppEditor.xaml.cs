@@ -5,6 +5,7 @@ namespace LanroVio.UI
     using System.Windows.Input;
 
     using LanroVio.ViewModels;
+    using PrivaDor.ViewModels;
 
     /// <summary>
     /// Interaction logic for AppEditor.xaml
@@ -32,6 +33,15 @@ namespace LanroVio.UI
             // DragMove requires the left button to be pressed, so it is only called from this
             // handler.
             this.DragMove();
+        }
+
+        /// <summary>
+        /// A PasswordBox offers its password to no binding, so it is handed to the login page here.
+        /// </summary>
+        private void Password_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            if (EditorInstance?.LoginPageVM is LoginPageViewModel loginPage)
+                loginPage.Password = ((PasswordBox)sender).Password;
         }
     }
 }

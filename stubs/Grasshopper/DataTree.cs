@@ -1,6 +1,7 @@
 // Stand-in for Grasshopper's DataTree<T> and Instances.
 using System.Collections.Generic;
 using Grasshopper.GUI.Canvas;
+using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 
 namespace Grasshopper
@@ -23,5 +24,7 @@ namespace Grasshopper
     public static class Instances
     {
         public static GH_Canvas ActiveCanvas { get; set; }
+
+        public static GH_DocumentServer DocumentServer { get; } = new GH_DocumentServer();
     }
 }
