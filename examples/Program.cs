@@ -12,8 +12,11 @@ namespace ElviDex.Examples
             switch (args.Length > 0 ? args[0] : "")
             {
                 case "sdtf": return SdtfExample.Run(rest);
+                case "export": return ExportExample.Run(rest);
                 case "gltf": return GltfExample.Run(rest);
                 case "sdk": return SdkExample.Run(rest);
+                case "geometry": return GeometryExample.Run(rest);
+                case "stargate": return StargateExample.Run(rest);
                 default:
                     Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");
                     return 1;
