@@ -5,22 +5,12 @@ using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using ElviDex.Common.Attributes;
 using ElviDex.Common.Container;
-using ElviDex.Common.Extensions;
-using ElviDex.Common.Logging;
-using ElviDex.Public.ContentParameters.ExportParameterProvider;
-using ElviDex.Public.ContentParameters.ParameterProvider;
-using ElviDex.Public.Grasshopper.Definition;
-using ElviDex.Public.Grasshopper.EmbeddedData;
-using ElviDex.Public.Grasshopper.GH.Component;
-using ElviDex.Public.Grasshopper.Logging;
-using ElviDex.Public.Grasshopper.Material.Builder;
 using ElviDex.Public.Grasshopper.Utilities;
 using ElviDex.Public.Logging;
 using ElviDex.Public.SdDtf;
 using ElviDex.Public.SdDtf.Builder;
 using ElviDex.Public.SdDtf.Factory;
 using ElviDex.Public.SdDtf.Util;
-using ElviDex.SdHyper.Extensions;
 
 namespace ElviDex.Public.Grasshopper.SdDtf.Builder
 {
@@ -114,7 +104,7 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Builder
                 ISdDtfAttributes attributes = null;
                 ISdObjectAttributes hyperAttributes = null;
                 // Hyper attributes
-                if (GhCasting.TryExtractHyperAttribute(data, ref hyperAttributes))
+                if (GhCasting.TryExtractHyperAttribute(data, out hyperAttributes))
                 {
                     Dictionary<string, object> kvp = new Dictionary<string, object>();
                     foreach (KeyValuePair<string, object> pair in hyperAttributes.UserDictionary)

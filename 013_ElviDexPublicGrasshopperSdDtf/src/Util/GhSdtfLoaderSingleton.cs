@@ -51,7 +51,7 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Util
             {
                 return false;
             }
-            var openFileDialog = new Rhino.UI.OpenFileDialog();
+            var openFileDialog = new global::Rhino.UI.OpenFileDialog();
 
             openFileDialog.Filter = "sdTF (Structured Data Transfer Format)|*.sdtf";
             openFileDialog.Title = "Load an sdTF file (Structured Data Transfer Format)";

@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Castle.Windsor;
+using Castle.Windsor.Installer;
+using Grasshopper.Kernel.Data;
+using Grasshopper.Kernel.Types;
+using Rhino.Geometry;
+using ElviDex.Common.Container;
+using ElviDex.Public.Grasshopper.Parameters;
+using ElviDex.Public.Grasshopper.SdDtf.Util;
+using ElviDex.Public.SdDtf.Reader;
+using ElviDex.Public.SdDtf.Writer;
+
+namespace ElviDex.Examples
+{
+    /// <summary>
+    /// Builds a Grasshopper data tree (two branches: numbers and a complex number; text with
+    /// attributes and a 2D interval), writes it as an sdTF file (first argument), loads the file
+    /// back into a tree and prints both.
+    /// </summary>
+    static class GhSdtfExample
+    {
+        public static int Run(string[] args)
+        {
+            var file = args.Length > 0 ? args[0] : "tree.sdtf";
+
+            // The start the hosts run: installers by assembly name, typed factories, late dependencies.
+            var windsor = new WindsorContainer();
+            windsor.Install(FromAssembly.Named("SdContainerCastleWindsor"));
+            var container = windsor.Resolve<IIocContainer>();
+            container.SetContainer(windsor);
+            foreach (var name in new[] { "SdCommonLib", "SdPublicLib", "SdTfLib", "SdGhPublicLib", "GrasshopperHyperGoo", "SdTfSdPublicLib" })
+                container.InstallFromAssembly(name);
+            container.RegisterTypedFactories();
+            container.ResolveLateDependencies();
+
+            var hyperGooUtils = container.Resolve<IHyperGooUtils>();
+            hyperGooUtils.TryCreateHyperGoo(new GH_String("left"),
+                new Dictionary<string, object> { { "colour", new GH_String("red") }, { "weight", new GH_Number(0.5) } }, out var left);
+            var tree = new GH_Structure<IGH_Goo>();
+            tree.Append(new GH_Number(1), new GH_Path(0));
+            tree.Append(new GH_Number(2.5), new GH_Path(0));
+            tree.Append(new GH_ComplexNumber(new Complex(1, -2)), new GH_Path(0));
+            tree.Append(left, new GH_Path(1));
+            tree.Append(new GH_String("right"), new GH_Path(1));
+            tree.Append(new GH_Interval2D(new UVInterval(new Interval(0, 1), new Interval(2, 3))), new GH_Path(1));
+            Print("tree before", tree);
+
+            var converter = container.Resolve<IGhStructureToSdDtfAssetConverter>();
+            var chunk = converter.CreateChunkData(tree, "tree", new Dictionary<string, object> { { "Name", "Example tree" } });
+            var length = container.Resolve<ISdDtfWriter>().WriteToFile(converter.CreateAsset(new[] { chunk }), file);
+            Console.WriteLine($"wrote {length} bytes to {file}");
+
+            var loaded = converter.ExtractChunkData(container.Resolve<ISdDtfReader>().ReadFromFile(file)).Single();
+            Console.WriteLine($"read chunk {loaded.Name}, Name {loaded.Attributes["Name"]}");
+            Print("tree after", loaded.GH_Structure);
+            return 0;
+        }
+
+        static void Print(string title, GH_Structure<IGH_Goo> tree)
+        {
+            Console.WriteLine(title);
+            foreach (var path in tree.Paths)
+            {
+                Console.WriteLine($"  {path}");
+                foreach (IGH_Goo goo in tree.get_Branch(path))
+                {
+                    var attributes = (goo as IHyperGoo)?.Attributes?.Value.UserDictionary;
+                    Console.WriteLine($"    {goo?.TypeName}: {goo}" + (attributes == null ? "" :
+                        " with attributes " + string.Join(", ", attributes.Select(a => $"{a.Key}={a.Value}"))));
+                }
+            }
+        }
+    }
+}
