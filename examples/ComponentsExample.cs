@@ -74,7 +74,7 @@ namespace ElviDex.Examples
                         Console.WriteLine($"  {level}: {message}");
             }
             Console.WriteLine($"Inject vetting report: {inject.Vet().Status}");
-            return 0;
+            return GhPublicExample.Run(args);
         }
 
         static T Add<T>(GH_Document doc, T obj) where T : IGH_DocumentObject

@@ -17,7 +17,6 @@ namespace ElviDex.Examples
                 case "sdk": return SdkExample.Run(rest);
                 case "geometry": return GeometryExample.Run(rest);
                 case "stargate": return StargateExample.Run(rest);
-                case "ghpublic": return GhPublicExample.Run(rest);
                 case "components": return ComponentsExample.Run(rest);
                 default:
                     Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");

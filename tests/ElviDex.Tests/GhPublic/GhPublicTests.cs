@@ -59,6 +59,8 @@ namespace ElviDex.Tests.GhPublic
         public override Guid ComponentGuid => new Guid("5a2b0735-ba98-4b7d-a7d3-c1dfc04475ad");
     }
 
+    /// <summary>Shares a collection with the other tests that set RhinoDoc.ActiveDoc, so they never run at once.</summary>
+    [Collection("RhinoDoc.ActiveDoc")]
     public class GhPublicTests
     {
         static IIocContainer Start() => ContainerTests.Start("SdCommonLib", "SdPublicLib", "TalviRix", "GrasshopperHyperGoo", "SdGhPublicLib");

@@ -26,6 +26,7 @@ using Xunit;
 
 namespace ElviDex.Tests.RhinoPublic
 {
+    [Collection("RhinoDoc.ActiveDoc")]
     public class RhinoPublicTests
     {
         static IIocContainer Start() => ContainerTests.Start("SdCommonLib", "SdPublicLib", "TalviRix", "SdGhPublicLib");
