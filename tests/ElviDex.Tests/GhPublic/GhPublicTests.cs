@@ -8,6 +8,7 @@ using ElviDex.Common;
 using ElviDex.Common.Container;
 using ElviDex.Public.Export;
 using ElviDex.Public.Grasshopper;
+using ElviDex.Public.Grasshopper.Assets;
 using ElviDex.Public.Grasshopper.Checker;
 using ElviDex.Public.Grasshopper.Display;
 using ElviDex.Public.Grasshopper.Export;
@@ -269,8 +270,11 @@ namespace ElviDex.Tests.GhPublic
 
             var pdf = new PdfDocument();
             pdf.AddPage();
-            var document = exporter.ExportData(Param<Param_GenericObject>(container, pdf), "report.pdf").Single();
+            var pdfParam = Param<Param_GenericObject>(container, pdf);
+            var document = exporter.ExportData(pdfParam, "report.pdf").Single();
             Assert.StartsWith("%PDF", Encoding.ASCII.GetString(Bytes(document.Stream)));
+            // PDFsharp saves a document once; a second export gives the same bytes
+            Assert.Equal(document.Stream.Length, exporter.ExportData(pdfParam, "pdf").Single().Stream.Length);
 
             Assert.Empty(exporter.ExportData(Param<Param_GenericObject>(container, 2.5), "png"));
             Assert.Empty(exporter.ExportData(Param<Param_GenericObject>(container, "a"), "obj"));
@@ -410,6 +414,18 @@ namespace ElviDex.Tests.GhPublic
             Assert.Equal("", report);
             Assert.Equal("glTF", Encoding.ASCII.GetString(Bytes(asset.Stream), 0, 4));
             Assert.Equal("glb", asset.PreferredFileEnding);
+        }
+
+        [Fact]
+        public void SdgtfBuilderUnwrapsGooForTheRhinoBuilder()
+        {
+            using (var builder = Start().Resolve<IGhSdgtfGltfGeometryAssetBuilder>())
+            {
+                Assert.True(builder.AddGeometry(new GH_Mesh(Quad()), "deck", null));
+                Assert.False(builder.AddGeometry(new GH_ObjectWrapper(new object()), "deck", null));
+                Assert.True(builder.HasGeometry && builder.HasBoundingBox);
+                Assert.Equal("glTF", Encoding.ASCII.GetString(Bytes(builder.CreateAsset(true).Stream), 0, 4));
+            }
         }
     }
 }

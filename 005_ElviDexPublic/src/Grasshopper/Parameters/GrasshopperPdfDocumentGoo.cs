@@ -18,15 +18,23 @@ namespace ElviDex.Public.Grasshopper.Parameters
       Value = document;
     }
 
+    private PdfDocument _savedDocument;
+    private byte[] _savedBytes;
+
     /// <summary>
-    /// The document saved into a new stream, rewound to its start. The stream stays open.
+    /// The document saved into a new stream, positioned at its start. PDFsharp saves a document
+    /// only once, so the bytes of that save are kept and handed out again.
     /// </summary>
     public Stream GetStream()
     {
-      var stream = new MemoryStream();
-      Value.Save(stream, false);
-      stream.Seek(0, SeekOrigin.Begin);
-      return stream;
+      if (_savedDocument != Value)
+      {
+        var stream = new MemoryStream();
+        Value.Save(stream, false);
+        _savedBytes = stream.ToArray();
+        _savedDocument = Value;
+      }
+      return new MemoryStream(_savedBytes);
     }
 
     public override bool IsValid { get { return Value != null; } }
