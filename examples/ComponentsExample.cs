@@ -74,7 +74,9 @@ namespace ElviDex.Examples
                         Console.WriteLine($"  {level}: {message}");
             }
             Console.WriteLine($"Inject vetting report: {inject.Vet().Status}");
-            return GhPublicExample.Run(args);
+            if (GhPublicExample.Run(args) != 0)
+                return 1;
+            return GhSdtfExample.Run();
         }
 
         static T Add<T>(GH_Document doc, T obj) where T : IGH_DocumentObject

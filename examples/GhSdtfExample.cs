@@ -15,15 +15,15 @@ using ElviDex.Public.SdDtf.Writer;
 namespace ElviDex.Examples
 {
     /// <summary>
-    /// Builds a Grasshopper data tree (two branches: numbers and a complex number; text with
-    /// attributes and a 2D interval), writes it as an sdTF file (first argument), loads the file
-    /// back into a tree and prints both.
+    /// The components example's last part: builds a Grasshopper data tree (two branches: numbers and
+    /// a complex number; text with attributes and a 2D interval), writes it as an sdTF file
+    /// (tree.sdtf in the current folder), loads the file back into a tree and prints both.
     /// </summary>
     static class GhSdtfExample
     {
-        public static int Run(string[] args)
+        public static int Run()
         {
-            var file = args.Length > 0 ? args[0] : "tree.sdtf";
+            const string file = "tree.sdtf";
 
             // The start the hosts run: installers by assembly name, typed factories, late dependencies.
             var windsor = new WindsorContainer();

@@ -12,7 +12,6 @@ namespace ElviDex.Examples
             switch (args.Length > 0 ? args[0] : "")
             {
                 case "sdtf": return SdtfExample.Run(rest);
-                case "ghsdtf": return GhSdtfExample.Run(rest);
                 case "export": return ExportExample.Run(rest);
                 case "gltf": return GltfExample.Run(rest);
                 case "sdk": return SdkExample.Run(rest);
