@@ -19,10 +19,6 @@ namespace ElviDex.Examples
                 case "stargate": return StargateExample.Run(rest);
                 case "components": return ComponentsExample.Run(rest);
                 case "rhino": return RhinoExample.Run(rest);
-                case "sdtf": return SdtfExample.Run(rest);
-                case "gltf": return GltfExample.Run(rest);
-                case "geometry": return GeometryExample.Run(rest);
-                case "stargate": return StargateExample.Run(rest);
                 default:
                     Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");
                     return 1;
