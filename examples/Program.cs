@@ -11,13 +11,14 @@ namespace ElviDex.Examples
             var rest = args.Skip(1).ToArray();
             switch (args.Length > 0 ? args[0] : "")
             {
-                case "sdk": return SdkExample.Run(rest);
                 case "sdtf": return SdtfExample.Run(rest);
                 case "export": return ExportExample.Run(rest);
                 case "gltf": return GltfExample.Run(rest);
-                case "rhino": return RhinoExample.Run(rest);
+                case "sdk": return SdkExample.Run(rest);
                 case "geometry": return GeometryExample.Run(rest);
                 case "stargate": return StargateExample.Run(rest);
+                case "components": return ComponentsExample.Run(rest);
+                case "rhino": return RhinoExample.Run(rest);
                 default:
                     Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");
                     return 1;
