@@ -18,11 +18,7 @@ using Xunit;
 
 namespace ElviDex.Tests.RhinoClient
 {
-    /// <summary>Tests that use RhinoDoc.ActiveDoc and the scripted input run one at a time.</summary>
-    [CollectionDefinition("ActiveDoc")]
-    public class ActiveDocCollection { }
-
-    [Collection("ActiveDoc")]
+    [Collection("RhinoDoc.ActiveDoc")]
     public class RhinoClientTests
     {
         /// <summary>The plug-in loaded as RhinoHost loads it: the plug-in first, then its commands.</summary>
