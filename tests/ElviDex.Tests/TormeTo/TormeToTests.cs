@@ -44,7 +44,9 @@ namespace ElviDex.Tests.TormeTo
         private static async Task<ModelDto> Model(IPlatformClient platform, string title, ModelStatusEnum status = ModelStatusEnum.ACTIVE, VisibilityEnum? visibility = null)
         {
             var model = (await platform.ModelApi.Create(new ModelCreateDto { Title = title, Filename = "a.ghx", FileType = ModelFileTypeEnum.GhAnyCode, Tags = new List<string> { "client" } })).Data;
-            await platform.ModelApi.Patch(model.Id, new ModelPatchDto { Status = status, Visibility = visibility });
+            // a new model is inactive
+            if (status != ModelStatusEnum.INACTIVE || visibility != null)
+                await platform.ModelApi.Patch(model.Id, new ModelPatchDto { Status = status, Visibility = visibility });
             return model;
         }
 
