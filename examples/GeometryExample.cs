@@ -3,14 +3,12 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using Castle.Windsor;
-using Castle.Windsor.Installer;
 using ElviDex.Common.Container;
 using ElviDex.SDK.Factory;
 using ElviDex.SDK.GeometryBackend;
 using ElviDex.SDK.GeometryBackend.DTO;
 using ElviDex.SDK.PlatformBackend.DTO;
-using ElviDex.SDK.Util;
+using PrivaDor.ViewModels;
 
 namespace ElviDex.Examples
 {
@@ -21,18 +19,6 @@ namespace ElviDex.Examples
     /// </summary>
     static class GeometryExample
     {
-        /// <summary>Parameter data that carries an sdTF, as the sdTF inputs hand it to the SDK.</summary>
-        class SdtfParameterData : ParameterData, ISdtfUploadData
-        {
-            public SdtfParameterData(string id, Stream stream) : base(id, null)
-            {
-                Stream = stream;
-            }
-
-            public Stream Stream { get; }
-            public string Namespace => "pub";
-        }
-
         public static int Run(string[] args)
         {
             if (args.Length < 2)
@@ -40,24 +26,9 @@ namespace ElviDex.Examples
                 Console.WriteLine("usage: ElviDex.Examples.exe geometry [https://127.0.0.1:PORT] <user> <password>");
                 return 1;
             }
-            var container = StartContainer(args);
+            var container = SdkExample.StartContainer(args);
             RunAsync(container, args[args.Length - 2], args[args.Length - 1]).GetAwaiter().GetResult();
             return 0;
-        }
-
-        /// <summary>The container as the hosts start it; a URL argument becomes the SDK's endpoints.</summary>
-        internal static IIocContainer StartContainer(string[] args)
-        {
-            var windsor = new WindsorContainer();
-            windsor.Install(FromAssembly.Named("SdContainerCastleWindsor"));
-            var container = windsor.Resolve<IIocContainer>();
-            container.InstallFromAssembly("TalvoNor");
-            container.RegisterTypedFactories();
-            container.ResolveLateDependencies();
-            if (args.Length > 2)
-                foreach (var key in new[] { "PlatformApiEndPoint", "AuthenticationApiEndPoint" })
-                    container.Resolve<ISdkEnvironment>().SetSdkRegistryKeyValue("", key, args[0]);
-            return container;
         }
 
         static async Task RunAsync(IIocContainer container, string user, string password)
@@ -92,7 +63,7 @@ namespace ElviDex.Examples
 
                 var shape = context.ModelData.Parameters.Values.First(p => util.ParameterTypeRequiresSdtf(p.Type));
                 var sdtf = Encoding.UTF8.GetBytes("sdTF bytes of a mesh");
-                var uploaded = (await geometry.UploadSdtfAsset(context, new IParameterData[] { new SdtfParameterData(shape.Id, new MemoryStream(sdtf)) })).Single();
+                var uploaded = (await geometry.UploadSdtfAsset(context, new IParameterData[] { new SdtfParameterData(shape.Id, new MemoryStream(sdtf), "pub") })).Single();
                 var listed = (await geometry.ListSdtf(context, "pub")).List.SdTF.Select(s => s.Id);
                 Console.WriteLine($"sdTF for {shape.Name} uploaded as asset {uploaded.AssetId}; namespace pub lists {string.Join(", ", listed)}");
                 using (var stream = await geometry.DownloadSdtf(context, uploaded.AssetId))

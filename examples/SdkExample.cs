@@ -26,22 +26,26 @@ namespace ElviDex.Examples
                 Console.WriteLine("usage: ElviDex.Examples.exe sdk [https://127.0.0.1:PORT] <user> <password>");
                 return 1;
             }
+            var container = StartContainer(args);
+            var settings = container.Resolve<ISdkEnvironment>();
+            Console.WriteLine("platform (from the settings): " + settings.GetSdkRegistryKeyValueAsString("", "PlatformApiEndPoint"));
+            RunAsync(container.Resolve<ITalvoNorTypedFactory>(), args[args.Length - 2], args[args.Length - 1]).GetAwaiter().GetResult();
+            return 0;
+        }
+
+        /// <summary>The container as the hosts start it; a URL argument becomes the SDK's endpoints.</summary>
+        internal static IIocContainer StartContainer(string[] args)
+        {
             var windsor = new WindsorContainer();
             windsor.Install(FromAssembly.Named("SdContainerCastleWindsor"));
             var container = windsor.Resolve<IIocContainer>();
             container.InstallFromAssembly("TalvoNor");
             container.RegisterTypedFactories();
             container.ResolveLateDependencies();
-
-            var settings = container.Resolve<ISdkEnvironment>();
             if (args.Length > 2)
-            {
-                settings.SetSdkRegistryKeyValue("", "PlatformApiEndPoint", args[0]);
-                settings.SetSdkRegistryKeyValue("", "AuthenticationApiEndPoint", args[0]);
-            }
-            Console.WriteLine("platform (from the settings): " + settings.GetSdkRegistryKeyValueAsString("", "PlatformApiEndPoint"));
-            RunAsync(container.Resolve<ITalvoNorTypedFactory>(), args[args.Length - 2], args[args.Length - 1]).GetAwaiter().GetResult();
-            return 0;
+                foreach (var key in new[] { "PlatformApiEndPoint", "AuthenticationApiEndPoint" })
+                    container.Resolve<ISdkEnvironment>().SetSdkRegistryKeyValue("", key, args[0]);
+            return container;
         }
 
         static async Task RunAsync(ITalvoNorTypedFactory sdk, string user, string password)

@@ -24,7 +24,7 @@ namespace ElviDex.Examples
                 Console.WriteLine("usage: ElviDex.Examples.exe stargate 127.0.0.1:PORT [https://127.0.0.1:PORT] <user> <password>");
                 return 1;
             }
-            var container = GeometryExample.StartContainer(args.Skip(1).ToArray());
+            var container = SdkExample.StartContainer(args.Skip(1).ToArray());
             var auth = container.Resolve<ITalvoNorTypedFactory>().CreateAuthenticationClient("ElviDexExamples");
             auth.Authenticate(args[args.Length - 2], args[args.Length - 1]).GetAwaiter().GetResult();
             using (var sender = new StargateClient(args[0], auth))

@@ -128,17 +128,12 @@ namespace BackendStandIn
                     record["thumbnail_url"] = $"{server.BaseUrl}/thumbnails/{record["id"]}.png";
                     break;
                 case "tokens":
-                    var ids = body["ids"]?.Select(Text) ?? new[] { Text(body["id"]) };
-                    var models = ids.Select(i => Find("models", i)).ToList();
-                    if (models.Contains(null))
+                    var tokenModel = Find("models", Text(body["id"]));
+                    if (tokenModel == null)
                         return NotFound("models");
                     record["access_token"] = SignIn.Random();
                     record["model_view_url"] = server.BaseUrl;
-                    record["model_mgmt_url"] = server.BaseUrl;
-                    if (body["ids"] != null)
-                        record["guids"] = new JArray(models.Select(m => m["guid"]));
-                    else
-                        record["guid"] = models[0]["guid"];
+                    record["guid"] = tokenModel["guid"];
                     break;
                 case "bookmarks":
                     var model = Find("models", Text(body["model_id"]));
@@ -218,11 +213,9 @@ namespace BackendStandIn
                     return user == null ? null : new JObject(user.Properties());
                 case "bookmark":
                     return new JObject { ["bookmarked"] = Bookmarked(record, caller) };
-                case "ticket":
                 case "backend_ticket":
-                case "author_ticket":
                     // a ticket names the model it opens
-                    var ticket = new JObject { ["id"] = SignIn.Random(), ["model_id"] = record["id"], ["type"] = name };
+                    var ticket = new JObject { ["id"] = SignIn.Random(), ["model_id"] = record["id"] };
                     Records("tickets").Add(ticket);
                     return new JObject { ["ticket"] = ticket["id"] };
             }

@@ -10,6 +10,7 @@ using ElviDex.SDK.GeometryBackend.DTO;
 using ElviDex.SDK.PlatformBackend;
 using ElviDex.SDK.PlatformBackend.DTO;
 using ElviDex.Tests.Sdk;
+using PrivaDor.ViewModels;
 using Xunit;
 using ModelFileTypeEnum = ElviDex.SDK.PlatformBackend.DTO.ModelFileTypeEnum;
 using ModelStatusEnum = ElviDex.SDK.GeometryBackend.DTO.ModelStatusEnum;
@@ -20,11 +21,9 @@ namespace ElviDex.Tests.Geometry
     public class GeometryBackendTests
     {
         /// <summary>Parameter data that carries an sdTF, as the sdTF inputs hand it to the SDK.</summary>
-        private class SdtfData : ParameterData, ISdtfUploadData
+        private static SdtfParameterData SdtfData(string id, byte[] bytes)
         {
-            public SdtfData(string id, byte[] bytes) : base(id, null) { Stream = new MemoryStream(bytes); }
-            public Stream Stream { get; }
-            public string Namespace => "pub";
+            return new SdtfParameterData(id, new MemoryStream(bytes), "pub");
         }
 
         private readonly StandInFixture standIn;
@@ -104,7 +103,7 @@ namespace ElviDex.Tests.Geometry
             var context = await OpenSession();
             var sdtf = Encoding.UTF8.GetBytes("an sdTF");
             int enumerated = 0;
-            var given = new IParameterData[] { new SdtfData(Parameter(context, "Shape").Id, sdtf), Length(context, "3")[0] };
+            var given = new IParameterData[] { SdtfData(Parameter(context, "Shape").Id, sdtf), Length(context, "3")[0] };
             var data = (await client.UploadSdtfAsset(context, given.Select(d => { enumerated++; return d; }))).ToList();
 
             Assert.Equal(2, enumerated);
@@ -116,7 +115,7 @@ namespace ElviDex.Tests.Geometry
             Assert.Equal(sdtf, await Bytes(client.GetAllOutputAssetsForFormat(context, result, "sdtf").Single().GetStream()));
 
             // a stream is sent from where it stands, so less than its announced length arrives
-            var unwound = new SdtfData(Parameter(context, "Shape").Id, sdtf);
+            var unwound = SdtfData(Parameter(context, "Shape").Id, sdtf);
             unwound.Stream.Position = 3;
             var error = await Assert.ThrowsAsync<GeometryBackendError>(() => client.UploadSdtfAsset(context, new[] { unwound }));
             Assert.Equal("sdTF upload failed for parameter " + unwound.Id, error.Message);
@@ -202,7 +201,7 @@ namespace ElviDex.Tests.Geometry
             await Assert.ThrowsAsync<ArgumentException>(() => client.ComputeOutputs(context, Length(context, "1").Concat(Length(context, "2")), 10000));
             // sdTF parameters have no string builder: their data comes as ISdtfUploadData
             Assert.Null(util.CreateParameterData(Parameter(context, "Shape"), "x"));
-            await Assert.ThrowsAsync<ArgumentException>(() => client.ComputeOutputs(context, new[] { new SdtfData(Parameter(context, "Shape").Id, new byte[1]) }, 10000));
+            await Assert.ThrowsAsync<ArgumentException>(() => client.ComputeOutputs(context, new[] { SdtfData(Parameter(context, "Shape").Id, new byte[1]) }, 10000));
         }
 
         [Fact]

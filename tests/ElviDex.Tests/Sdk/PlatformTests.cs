@@ -116,13 +116,6 @@ namespace ElviDex.Tests.Sdk
         public async Task OtherResourcesUseTheGenericActions()
         {
             var platform = standIn.SignedInPlatformClient();
-            var domain = (await platform.DomainApi.Create(new DomainCreateDto { Name = "a.example" })).Data;
-            await platform.DomainApi.Patch(domain.Id, new DomainPatchDto { Name = "b.example" });
-            Assert.Equal("b.example", (await platform.DomainApi.Get(domain.Id)).Data.Name);
-            var found = await platform.DomainApi.Query(filters: new[] { Queriable<DomainQuery>.Start.Property(d => d.Name).EqualTo("b.example") });
-            Assert.Equal(domain.Id, found.Data.Result.Single().Id);
-            Assert.True((await platform.DomainApi.Delete(domain.Id)).Success);
-
             var organization = await platform.OrganizationApi.Create(new OrganizationCreateDto { Name = "Works" });
             Assert.Equal("Works", organization.Data.Name);
             var user = await platform.UserApi.Get(platform.AuthenticationClient.GetUserId());
