@@ -18,7 +18,6 @@ namespace BackendStandIn
         private static readonly Dictionary<string, string> NamedLinks = new Dictionary<string, string>
         {
             { "tags", "tags" },
-            { "accessdomains", "domains" },
         };
 
         private static readonly Regex FilterSegment = new Regex(@"([&|]?)([^\[\]&|]+)\[([^\]]*)\]");
