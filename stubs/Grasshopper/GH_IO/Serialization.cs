@@ -48,8 +48,6 @@ namespace GH_IO.Serialization
 
         public string Name { get; }
 
-        public List<GH_Chunk> Chunks => m_chunks;
-
         public GH_Chunk CreateChunk(string name)
         {
             var chunk = new GH_Chunk(name);

@@ -41,31 +41,6 @@ namespace Grasshopper.Kernel
         public IList<string> RuntimeMessages(GH_RuntimeMessageLevel level) =>
             m_messages.TryGetValue(level, out var list) ? list.AsReadOnly() : new List<string>().AsReadOnly();
 
-        /// <summary>Clears the outputs and messages; with recompute, solves again (in the document when there is one).</summary>
-        public void ExpireSolution(bool recompute)
-        {
-            foreach (var output in Params.Output)
-                output.ExpireSolution(false);
-            m_messages.Clear();
-            if (!recompute)
-                return;
-            var doc = OnPingDocument();
-            if (doc != null)
-                doc.NewSolution(false);
-            else
-            {
-                CollectData();
-                ComputeData();
-            }
-        }
-
-        /// <summary>Each input takes its data from its sources (or its own data when it has none).</summary>
-        public void CollectData()
-        {
-            foreach (IGH_ParamData input in Params.Input)
-                input.CollectData();
-        }
-
         internal override void Solve()
         {
             foreach (GH_DocumentObject input in Params.Input)

@@ -51,18 +51,6 @@ namespace Grasshopper.Kernel
             return true;
         }
 
-        public bool RemoveObject(IGH_DocumentObject obj, bool update)
-        {
-            if (!m_objects.Remove(obj))
-                return false;
-            ((GH_DocumentObject)obj).m_document = null;
-            m_modified = true;
-            ObjectsDeleted?.Invoke(this, new GH_DocObjectEventArgs());
-            if (update)
-                NewSolution(false);
-            return true;
-        }
-
         /// <summary>
         /// Solves every object in order, each after the objects its inputs come from, and raises
         /// SolutionEnd. With expireAllObjects, params lose the data added to them first.

@@ -124,10 +124,7 @@ namespace Grasshopper.Kernel
     {
         public GH_Attributes(T owner)
         {
-            Owner = owner;
         }
-
-        public T Owner { get; }
 
         public PointF Pivot { get; set; }
 

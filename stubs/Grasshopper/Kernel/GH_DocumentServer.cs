@@ -1,5 +1,5 @@
-// Stand-in for Grasshopper's GH_DocumentServer: the open documents, in the order they were added,
-// with events when one is added or removed.
+// Stand-in for Grasshopper's GH_DocumentServer: the open documents (the stand-in opens none) and
+// the events callers subscribe to.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,20 +13,6 @@ namespace Grasshopper.Kernel
         public event Action<GH_DocumentServer, GH_Document> DocumentAdded;
 
         public event Action<GH_DocumentServer, GH_Document> DocumentRemoved;
-
-        public void AddDocument(GH_Document document)
-        {
-            if (document == null || m_documents.Contains(document))
-                return;
-            m_documents.Add(document);
-            DocumentAdded?.Invoke(this, document);
-        }
-
-        public void RemoveDocument(GH_Document document)
-        {
-            if (m_documents.Remove(document))
-                DocumentRemoved?.Invoke(this, document);
-        }
 
         public IEnumerator<GH_Document> GetEnumerator() => m_documents.GetEnumerator();
 

@@ -120,8 +120,7 @@ namespace Rhino.Display
 
     public RhinoViewport ActiveViewport { get; } = new RhinoViewport();
 
-    /// <summary>Stand-in: how many frames Redraw has drawn, and what the last one drew and bounded.</summary>
-    public int RedrawCount { get; private set; }
+    /// <summary>Stand-in: what the last frame Redraw drew and bounded.</summary>
     public DisplayPipeline LastFrame { get; private set; }
     public BoundingBox LastFrameBoundingBox { get; private set; } = BoundingBox.Empty;
 
@@ -134,7 +133,6 @@ namespace Rhino.Display
       DisplayConduit.DrawFrame(pipeline, bounds);
       LastFrame = pipeline;
       LastFrameBoundingBox = bounds.BoundingBox;
-      RedrawCount++;
     }
   }
 

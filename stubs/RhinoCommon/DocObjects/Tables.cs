@@ -49,8 +49,6 @@ namespace Rhino.DocObjects.Tables
     public Guid AddCurve(Curve curve, ObjectAttributes attributes) => Add(curve, attributes);
     public Guid AddBrep(Brep brep, ObjectAttributes attributes) => Add(brep, attributes);
     public Guid AddMesh(Mesh mesh, ObjectAttributes attributes) => Add(mesh, attributes);
-    public Guid AddSurface(Surface surface, ObjectAttributes attributes) => Add(surface, attributes);
-    public Guid AddSubD(SubD subD, ObjectAttributes attributes) => Add(subD, attributes);
     public Guid AddLine(Line line, ObjectAttributes attributes) => Add(new LineCurve(line), attributes);
     public Guid AddPolyline(IEnumerable<Point3d> points, ObjectAttributes attributes) => Add(new PolylineCurve(points), attributes);
     public Guid AddCircle(Circle circle, ObjectAttributes attributes) => Add(circle.ToNurbsCurve(), attributes);

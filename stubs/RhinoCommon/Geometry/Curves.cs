@@ -147,7 +147,6 @@ namespace Rhino.Geometry
   /// <summary>An ordered list of points; reference equality as in RhinoCommon.</summary>
   public class Polyline : List<Point3d>
   {
-    public Polyline() { }
     public Polyline(IEnumerable<Point3d> collection) : base(collection) { }
 
     public BoundingBox BoundingBox => new BoundingBox(this);

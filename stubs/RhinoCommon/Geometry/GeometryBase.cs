@@ -32,7 +32,6 @@ namespace Rhino.Collections
     public IEnumerable<string> Keys => _items.Keys.ToList();
     public object this[string key] => _items[key];
     public bool Set(string key, string value) { _items[key] = value; return true; }
-    public bool Set(string key, Geometry.Transform value) { _items[key] = value; return true; }
   }
 }
 

@@ -68,7 +68,6 @@ namespace Rhino.Geometry
 
   public struct Point4d
   {
-    public Point4d(double x, double y, double z, double w) { X = x; Y = y; Z = z; W = w; }
     public double X { get; set; }
     public double Y { get; set; }
     public double Z { get; set; }
@@ -101,7 +100,6 @@ namespace Rhino.Geometry
     public static Vector3d operator -(Vector3d a, Vector3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
     public static Vector3d operator -(Vector3d a) => new Vector3d(-a.X, -a.Y, -a.Z);
     public static Vector3d operator *(Vector3d a, double t) => new Vector3d(a.X * t, a.Y * t, a.Z * t);
-    public static Vector3d operator *(double t, Vector3d a) => a * t;
     /// <summary>Dot product.</summary>
     public static double operator *(Vector3d a, Vector3d b) => a.X * b.X + a.Y * b.Y + a.Z * b.Z;
     public static bool operator ==(Vector3d a, Vector3d b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z;
@@ -132,14 +130,12 @@ namespace Rhino.Geometry
 
   public struct Vector2d
   {
-    public Vector2d(double x, double y) { X = x; Y = y; }
     public double X { get; set; }
     public double Y { get; set; }
   }
 
   public struct Vector2f
   {
-    public Vector2f(float x, float y) { X = x; Y = y; }
     public float X { get; set; }
     public float Y { get; set; }
   }

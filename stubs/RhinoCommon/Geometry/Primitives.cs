@@ -114,7 +114,6 @@ namespace Rhino.Geometry
 
   public struct Ellipse
   {
-    public Ellipse(Plane plane, double radius1, double radius2) { Plane = plane; Radius1 = radius1; Radius2 = radius2; }
     public Plane Plane { get; set; }
     public double Radius1 { get; set; }
     public double Radius2 { get; set; }

@@ -48,11 +48,6 @@ namespace Rhino.Geometry
 
   public struct Torus
   {
-    public Torus(Plane basePlane, double majorRadius, double minorRadius)
-    {
-      Plane = basePlane; MajorRadius = majorRadius; MinorRadius = minorRadius;
-    }
-
     public Plane Plane { get; set; }
     public double MajorRadius { get; set; }
     public double MinorRadius { get; set; }
@@ -96,8 +91,6 @@ namespace Rhino.Geometry
   public struct Cone
   {
     /// <summary>Apex at the plane's origin, base circle of the radius at height along the plane's normal.</summary>
-    public Cone(Plane plane, double height, double radius) { Plane = plane; Height = height; Radius = radius; }
-
     public Plane Plane { get; set; }
     public double Height { get; set; }
     public double Radius { get; set; }

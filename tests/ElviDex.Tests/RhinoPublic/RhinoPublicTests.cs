@@ -247,6 +247,8 @@ namespace ElviDex.Tests.RhinoPublic
             Assert.Equal("results", back["layer"]);
             Assert.Equal(Color.Green, back["color"]);
             Assert.Equal(Color.Blue.ToArgb(), ((IMaterial)back["material"]).Color.ToArgb());
+            // a picked object comes without settings: nothing is included
+            Assert.Empty(converter.ConvertRhinoObjectAttributesToSdObjectAttributes(objects[0], null, null).UserDictionary);
         }
 
         [Fact]

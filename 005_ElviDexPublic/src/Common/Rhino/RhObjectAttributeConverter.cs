@@ -36,6 +36,8 @@ namespace ElviDex.Common.Rhino.Attributes
 
         public ISdObjectAttributes ConvertRhinoObjectAttributesToSdObjectAttributes(RhinoObject rhinoObject, IAttributeInclusionSettings attributeInclusion, IRhObjectParentHierarchy parent)
         {
+            // No settings (a picked document object) include nothing.
+            attributeInclusion = attributeInclusion ?? SdCommonComponentsFactory.CreateAttributeInclusionSettings();
             var attributes = rhinoObject.Attributes;
             var dict = new Dictionary<string, object>();
             // With priority the user text is written last, so it wins on a key clash.
