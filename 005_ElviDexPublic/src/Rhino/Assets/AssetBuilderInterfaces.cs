@@ -44,8 +44,6 @@ namespace ElviDex.Public.Rhino.Assets
     {
         bool AddGeometry(object geometry, string nodeName, IMaterial material, HashSet<Transform> transformations);
         IAssetGeometry CreateAsset(bool glTFv1 = true);
-        bool IsSupportedGeometry(object geometry);
-        bool HasGeometry { get; }
     }
 
     /// <summary>

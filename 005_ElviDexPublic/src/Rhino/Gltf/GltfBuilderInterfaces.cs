@@ -12,7 +12,6 @@ namespace ElviDex.Public.Rhino.Gltf
         bool AddMeshToNamedNode(Mesh mesh, string nodeName, IMaterial material = null, int? materialHash = null);
         bool AddPolylineToNamedNode(Polyline polyline, string nodeName, IMaterial material = null, int? materialHash = null);
         bool AddPointToNamedNode(Point3d point, string nodeName, IMaterial material = null, int? materialHash = null);
-        void AddNullNode(string name);
         IEnumerable<IGltfV1Node> CreateNodes(bool sortByName, bool glTFv1 = false, Dictionary<int, IMaterial> materials = null);
         void SetTransformationsForNamedNode(HashSet<Transform> transforms, string nodeName);
         bool HasTransformationsForNamedNode(string nodeName);
@@ -33,7 +32,6 @@ namespace ElviDex.Public.Rhino.Gltf
         bool HasTransformationsForNamedNode(string nodeName);
         HashSet<Transform> GetTransformationsForNamedNode(string nodeName);
         bool HasMeshes { get; }
-        string LogMessageScope { get; }
     }
 
     public interface IRhGltfHierarchicalNodeBuilder
