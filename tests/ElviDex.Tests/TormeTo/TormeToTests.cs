@@ -33,12 +33,12 @@ namespace ElviDex.Tests.TormeTo
             this.standIn = standIn;
         }
 
-        /// <summary>The container as the Rhino plug-in starts it; the app client's instance resolves from it.</summary>
+        /// <summary>The container as the Rhino plug-in starts it, with its pipelines; the app client's instance resolves from it.</summary>
         private IIocContainer Start()
         {
             // nothing stored, so the first login page does not sign in by itself
             standIn.Settings.ClearSdkRegistryKeyValue("", "RefreshToken");
-            return ContainerTests.Start("SdCommonLib", "SdPublicLib", "SdTfLib", "TalviRix", "PrivaDor.ViewModels", "TormeTo.ViewModels", "TalvoNor");
+            return ContainerTests.Start("SdCommonLib", "SdPublicLib", "SdTfLib", "TalviRix", "PrivaDor.ViewModels", "TormeTo.ViewModels", "TalvoNor", "SdGhPublicLib", "SdRhinoClient");
         }
 
         private static async Task<ModelDto> Model(IPlatformClient platform, string title, ModelStatusEnum status = ModelStatusEnum.ACTIVE, VisibilityEnum? visibility = null)
