@@ -11,10 +11,6 @@ namespace SdRhinoClient
 {
     public class SdRenderablePlaneBundle : SdRenderableBundleBase<Plane>
     {
-        public SdRenderablePlaneBundle(IoType type, Guid guid) :
-            base(type, guid)
-        {
-        }
         public SdRenderablePlaneBundle(IoType type, Guid guid, IEnumerable<Plane> collection) :
             base(type, guid, collection)
         {

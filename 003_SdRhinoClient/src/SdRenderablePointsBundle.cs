@@ -10,10 +10,6 @@ namespace SdRhinoClient
 {
     public class SdRenderablePointsBundle : SdRhinoRenderableBundle<Point3d>
     {
-        public SdRenderablePointsBundle(IoType type, Guid guid) :
-            base(type, guid)
-        {
-        }
         public SdRenderablePointsBundle(IoType type, Guid guid, IEnumerable<Point3d> collection) :
             base(type, guid, collection)
         {

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using System.Threading.Tasks;
 using ElviDex.Common.Container;
 using ElviDex.Tests.Container;
 using ElviDex.Tests.Sdk;
+using ElviDex.Tests.TormeTo;
 using Grasshopper.Kernel;
 using LanroVio.UI;
 using LanroVio.ViewModels;
@@ -40,20 +40,13 @@ namespace ElviDex.Tests.AppEditor
             return ContainerTests.Start(AppEditorLoader.Assemblies);
         }
 
-        private static void WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 200 && !condition(); i++)
-                Thread.Sleep(50);
-            Assert.True(condition());
-        }
-
         private static void LogIn(IEditorInstance editor)
         {
             var page = (LoginPageViewModel)editor.LoginPageVM;
             page.Username = StandInFixture.User;
             page.Password = StandInFixture.Password;
             page.LoginCommand.Execute(null);
-            WaitFor(() => editor.IsLoggedIn);
+            TormeToTests.WaitFor(() => editor.IsLoggedIn);
         }
 
         [Fact]

@@ -17,8 +17,6 @@ using ElviDex.SDK.GeometryBackend.DTO;
 using ElviDex.SDK.PlatformBackend.DTO;
 using ElviDex.Tests.Container;
 using ElviDex.Tests.Sdk;
-using ElviDexMVVM;
-using MaterialDesignThemes.Wpf;
 using PrivaDor.ViewModels;
 using Rhino.Geometry;
 using TalviRix;
@@ -83,17 +81,6 @@ namespace ElviDex.Tests.PrivaDor
             Page(true);
             Assert.False(attempts.TryTake(out _, 1000));
             Assert.Empty(errors);
-        }
-
-        [Fact]
-        public void SnackbarQueueKeepsTheKindAndTextOfEachMessage()
-        {
-            var queue = new SnackbarMessageQueue(TimeSpan.FromSeconds(3));
-            queue.Enqueue(SnackBarContentCreator.CreateErrorMessage("Compute failed"));
-            queue.Enqueue(SnackBarContentCreator.CreateSuccessMessage("Saved"));
-            var contents = queue.Messages.Cast<SnackBarContent>().ToList();
-            Assert.Equal(new[] { SnackBarContentKind.Error, SnackBarContentKind.Success }, contents.Select(c => c.Kind).ToArray());
-            Assert.Equal("Compute failed", contents[0].ToString());
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ElviDex.Common.Attributes;
 using ElviDex.Common.Container;
+using ElviDex.Public.Model;
 using ElviDex.Public.Rhino.Baking;
 using PrivaDor.ViewModels;
 using Rhino;
@@ -182,6 +183,27 @@ namespace ElviDex.Tests.RhinoClient
             display.AddGeometry(display.CreateBundles(new object[] { new Point3d(1, 1, 1) }, IoType.Input, guid));
             display.Clear();
             Assert.Empty(view.LastFrame.Calls);
+        }
+
+        [Fact]
+        public void GeometryParameterPicksAndShowsItsInputAndBakesItsOutput()
+        {
+            var container = Plugin.Value;
+            var doc = NewActiveDoc();
+            var factory = container.Resolve<IParamViewModelTypedFactory>();
+            var circle = new Circle(Plane.WorldXY, 2);
+            var input = (GeometryInputParamViewModel)factory.CreateGeometryInputParam(ParamTypeCodes.Circle, Guid.NewGuid(), default(Guid), "Rim", "", SdParamDisplayMode.Always, 0, SdStructure.Item, ParamTypeFamily.SdtfParam, null, null, "");
+            RhinoGet.ScriptedAnswers.Clear();
+            RhinoGet.ScriptedAnswers.Enqueue(circle);
+            input.SelectCommand.Execute(null);
+            Assert.Equal(new object[] { circle }, input.Value.Select(h => h.Object));
+            doc.Views.ActiveView.Redraw();
+            Assert.Equal(new[] { "DrawCircle" }, doc.Views.ActiveView.LastFrame.Calls.Select(c => c.Item1));
+            container.Resolve<IDisplayPipeline>().Clear();
+
+            var output = factory.CreateGeometryInputParam(ParamTypeCodes.Circle, Guid.NewGuid(), default(Guid), "Result", "", SdParamDisplayMode.Disabled, 0, SdStructure.Item, ParamTypeFamily.SdtfParam, null, input.Value, "");
+            ((GeometryInputParamViewModel)output).BakeCommand.Execute(null);
+            Assert.Equal(new[] { "NurbsCurve" }, doc.Objects.Select(o => o.Geometry.GetType().Name));
         }
     }
 }

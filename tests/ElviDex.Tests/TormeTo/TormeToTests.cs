@@ -50,7 +50,7 @@ namespace ElviDex.Tests.TormeTo
             return model;
         }
 
-        private static void WaitFor(Func<bool> condition)
+        internal static void WaitFor(Func<bool> condition)
         {
             for (int i = 0; i < 200 && !condition(); i++)
                 Thread.Sleep(50);
