@@ -4,9 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Castle.Windsor;
-using Castle.Windsor.Installer;
-using ElviDex.Common.Container;
 using ElviDex.Common.Rhino.Geometry;
 using ElviDex.Public.Rhino;
 using ElviDex.Public.Rhino.Assets;
@@ -35,15 +32,7 @@ namespace ElviDex.Examples
             }
             var glbPath = Path.GetFullPath(args[0]);
 
-            // the container as the hosts start it
-            var windsor = new WindsorContainer();
-            windsor.Install(FromAssembly.Named("SdContainerCastleWindsor"));
-            var container = windsor.Resolve<IIocContainer>();
-            container.SetContainer(windsor);
-            foreach (var name in new[] { "SdCommonLib", "SdPublicLib", "SdGhPublicLib" })
-                container.InstallFromAssembly(name);
-            container.RegisterTypedFactories();
-            container.ResolveLateDependencies();
+            var container = Program.StartContainer("SdCommonLib", "SdPublicLib", "SdGhPublicLib");
 
             var doc = RhinoDoc.CreateHeadless(null);
             RhinoDoc.ActiveDoc = doc;

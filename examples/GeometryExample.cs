@@ -3,8 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using Castle.Windsor;
-using Castle.Windsor.Installer;
 using ElviDex.Common.Container;
 using ElviDex.SDK.Factory;
 using ElviDex.SDK.GeometryBackend;
@@ -48,12 +46,7 @@ namespace ElviDex.Examples
         /// <summary>The container as the hosts start it; a URL argument becomes the SDK's endpoints.</summary>
         internal static IIocContainer StartContainer(string[] args)
         {
-            var windsor = new WindsorContainer();
-            windsor.Install(FromAssembly.Named("SdContainerCastleWindsor"));
-            var container = windsor.Resolve<IIocContainer>();
-            container.InstallFromAssembly("TalvoNor");
-            container.RegisterTypedFactories();
-            container.ResolveLateDependencies();
+            var container = Program.StartContainer("TalvoNor");
             if (args.Length > 2)
                 foreach (var key in new[] { "PlatformApiEndPoint", "AuthenticationApiEndPoint" })
                     container.Resolve<ISdkEnvironment>().SetSdkRegistryKeyValue("", key, args[0]);

@@ -4,9 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Castle.Windsor;
-using Castle.Windsor.Installer;
-using ElviDex.Common.Container;
 using ElviDex.Public.Grasshopper;
 using ElviDex.Public.Grasshopper.Checker;
 using ElviDex.Public.Grasshopper.Export;
@@ -55,14 +52,7 @@ namespace ElviDex.Examples
 
         public static int Run(string[] args)
         {
-            var windsor = new WindsorContainer();
-            windsor.Install(FromAssembly.Named("SdContainerCastleWindsor"));
-            var container = windsor.Resolve<IIocContainer>();
-            container.SetContainer(windsor);
-            foreach (var name in new[] { "SdCommonLib", "SdPublicLib", "TalviRix", "GrasshopperHyperGoo", "SdGhPublicLib" })
-                container.InstallFromAssembly(name);
-            container.RegisterTypedFactories();
-            container.ResolveLateDependencies();
+            var container = Program.StartContainer("SdCommonLib", "SdPublicLib", "TalviRix", "GrasshopperHyperGoo", "SdGhPublicLib");
             var casting = container.Resolve<IGhCasting>();
 
             var mesh = new Mesh();

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Castle.Windsor;
-using Castle.Windsor.Installer;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
-using ElviDex.Common.Container;
 using ElviDex.Public.Grasshopper.Parameters;
 using ElviDex.Public.Grasshopper.SdDtf.Util;
 using ElviDex.Public.SdDtf.Reader;
@@ -25,15 +22,7 @@ namespace ElviDex.Examples
         {
             const string file = "tree.sdtf";
 
-            // The start the hosts run: installers by assembly name, typed factories, late dependencies.
-            var windsor = new WindsorContainer();
-            windsor.Install(FromAssembly.Named("SdContainerCastleWindsor"));
-            var container = windsor.Resolve<IIocContainer>();
-            container.SetContainer(windsor);
-            foreach (var name in new[] { "SdCommonLib", "SdPublicLib", "SdTfLib", "SdGhPublicLib", "GrasshopperHyperGoo", "SdTfSdPublicLib" })
-                container.InstallFromAssembly(name);
-            container.RegisterTypedFactories();
-            container.ResolveLateDependencies();
+            var container = Program.StartContainer("SdCommonLib", "SdPublicLib", "SdTfLib", "SdGhPublicLib", "GrasshopperHyperGoo", "SdTfSdPublicLib");
 
             var hyperGooUtils = container.Resolve<IHyperGooUtils>();
             hyperGooUtils.TryCreateHyperGoo(new GH_String("left"),

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Text;
-using Castle.Windsor;
-using Castle.Windsor.Installer;
-using ElviDex.Common.Container;
 using ElviDex.Public.Gltf;
 using ElviDex.Public.Material;
 
@@ -19,7 +16,7 @@ namespace ElviDex.Examples
     {
         public static int Run(string[] args)
         {
-            var container = StartContainer();
+            var container = Program.StartContainer("SdCommonLib", "SdPublicLib");
             var factory = container.Resolve<IGltfV1ComponentFactory>();
 
             // a material with a 2x2 checker texture, turned into a glTF material
@@ -57,20 +54,6 @@ namespace ElviDex.Examples
             Console.WriteLine(Encoding.ASCII.GetString(v2, 20, BitConverter.ToInt32(v2, 12)).TrimEnd());
             Console.WriteLine($"wrote {v2File} (glTF 2.0) and {v1File} (glTF 1.0)");
             return 0;
-        }
-
-        /// <summary>The start sequence the hosts run (003, 010).</summary>
-        private static IIocContainer StartContainer()
-        {
-            var windsor = new WindsorContainer();
-            windsor.Install(FromAssembly.Named("SdContainerCastleWindsor"));
-            var container = windsor.Resolve<IIocContainer>();
-            container.SetContainer(windsor);
-            container.InstallFromAssembly("SdCommonLib");
-            container.InstallFromAssembly("SdPublicLib");
-            container.RegisterTypedFactories();
-            container.ResolveLateDependencies();
-            return container;
         }
 
         /// <summary>Appends the values on a 4-byte boundary and returns the view over them.</summary>

@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using Castle.Windsor;
+using Castle.Windsor.Installer;
+using ElviDex.Common.Container;
 
 namespace ElviDex.Examples
 {
@@ -23,6 +26,23 @@ namespace ElviDex.Examples
                     Console.WriteLine("usage: ElviDex.Examples.exe <example> [arguments]");
                     return 1;
             }
+        }
+
+        /// <summary>
+        /// The container as the hosts start it (003, 010): the installer by assembly name, then the
+        /// named assemblies, the typed factories and the late dependencies.
+        /// </summary>
+        internal static IIocContainer StartContainer(params string[] assemblyNames)
+        {
+            var windsor = new WindsorContainer();
+            windsor.Install(FromAssembly.Named("SdContainerCastleWindsor"));
+            var container = windsor.Resolve<IIocContainer>();
+            container.SetContainer(windsor);
+            foreach (var name in assemblyNames)
+                container.InstallFromAssembly(name);
+            container.RegisterTypedFactories();
+            container.ResolveLateDependencies();
+            return container;
         }
     }
 }

@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Castle.Windsor;
-using Castle.Windsor.Installer;
-using ElviDex.Common.Container;
 using ElviDex.SDK.Authentication;
 using ElviDex.SDK.Factory;
 using ElviDex.SDK.PlatformBackend;
@@ -26,12 +23,7 @@ namespace ElviDex.Examples
                 Console.WriteLine("usage: ElviDex.Examples.exe sdk [https://127.0.0.1:PORT] <user> <password>");
                 return 1;
             }
-            var windsor = new WindsorContainer();
-            windsor.Install(FromAssembly.Named("SdContainerCastleWindsor"));
-            var container = windsor.Resolve<IIocContainer>();
-            container.InstallFromAssembly("TalvoNor");
-            container.RegisterTypedFactories();
-            container.ResolveLateDependencies();
+            var container = Program.StartContainer("TalvoNor");
 
             var settings = container.Resolve<ISdkEnvironment>();
             if (args.Length > 2)

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using Castle.Windsor;
-using Castle.Windsor.Installer;
 using ElviDex.Common;
-using ElviDex.Common.Container;
 using ElviDex.Public.SdDtf;
 using ElviDex.Public.SdDtf.Builder;
 using ElviDex.Public.SdDtf.CustomTypes;
@@ -30,15 +27,7 @@ namespace ElviDex.Examples
                 return 1;
             }
 
-            // The start the hosts run: installers by assembly name, typed factories, late dependencies.
-            var windsor = new WindsorContainer();
-            windsor.Install(FromAssembly.Named("SdContainerCastleWindsor"));
-            var container = windsor.Resolve<IIocContainer>();
-            container.SetContainer(windsor);
-            container.InstallFromAssembly("SdCommonLib");
-            container.InstallFromAssembly("SdTfLib");
-            container.RegisterTypedFactories();
-            container.ResolveLateDependencies();
+            var container = Program.StartContainer("SdCommonLib", "SdTfLib");
 
             var types = container.Resolve<ISdTfCustomTypeFactory>();
             var common = container.Resolve<ISdCommonComponentsFactory>();

@@ -10,15 +10,14 @@ namespace ElviDex.Common.Assets
 
     public class AssetUtilitiesSingleton : IAssetUtilities
     {
+        /// <summary>The formats the exporters write (005 ExportFormat).</summary>
         static readonly Dictionary<string, string> ContentTypes = new Dictionary<string, string>
         {
-            { "txt", "text/plain" }, { "csv", "text/csv" }, { "json", "application/json" }, { "xml", "application/xml" },
-            { "png", "image/png" }, { "jpg", "image/jpeg" }, { "jpeg", "image/jpeg" }, { "gif", "image/gif" },
-            { "bmp", "image/bmp" }, { "tif", "image/tiff" }, { "tiff", "image/tiff" }, { "svg", "image/svg+xml" },
-            { "pdf", "application/pdf" }, { "3dm", "model/vnd.3dm" }, { "dwg", "application/acad" },
-            { "dxf", "application/dxf" }, { "obj", "model/obj" }, { "stl", "model/stl" }, { "3ds", "application/x-3ds" },
-            { "fbx", "application/octet-stream" }, { "skp", "application/vnd.sketchup.skp" }, { "gltf", "model/gltf+json" },
-            { "sdtf", "model/vnd.sdtf" },
+            { "3dm", "model/vnd.3dm" }, { "dwf", "model/vnd.dwf" }, { "dwg", "application/acad" }, { "dxf", "application/dxf" },
+            { "fbx", "application/octet-stream" }, { "obj", "model/obj" }, { "skp", "application/vnd.sketchup.skp" },
+            { "stl", "model/stl" }, { "stp", "model/step" }, { "step", "model/step" }, { "wrl", "model/vrml" },
+            { "txt", "text/plain" }, { "csv", "text/csv" }, { "png", "image/png" }, { "jpg", "image/jpeg" },
+            { "bmp", "image/bmp" }, { "gif", "image/gif" }, { "tif", "image/tiff" }, { "pdf", "application/pdf" },
         };
 
         /// <summary>
