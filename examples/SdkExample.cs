@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using ElviDex.Common.Container;
 using ElviDex.SDK.Authentication;
 using ElviDex.SDK.Factory;
 using ElviDex.SDK.PlatformBackend;
