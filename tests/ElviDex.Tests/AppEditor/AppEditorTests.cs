@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Threading.Tasks;
 using ElviDex.Common.Container;
+using ElviDex.SDK.Util;
 using ElviDex.Tests.Container;
 using ElviDex.Tests.Sdk;
 using ElviDex.Tests.TormeTo;
@@ -24,9 +26,10 @@ namespace ElviDex.Tests.AppEditor
     /// does not load under Mono.
     /// </summary>
     [Collection("SdkSettings")]
-    public class AppEditorTests
+    public class AppEditorTests : IDisposable
     {
         private readonly StandInFixture standIn;
+        private readonly List<IEditorInstance> editors = new List<IEditorInstance>();
 
         public AppEditorTests(StandInFixture standIn)
         {
@@ -38,6 +41,24 @@ namespace ElviDex.Tests.AppEditor
             // nothing stored, so the login page does not sign in by itself
             standIn.Settings.ClearSdkRegistryKeyValue("", "RefreshToken");
             return ContainerTests.Start(AppEditorLoader.Assemblies);
+        }
+
+        private IEditorInstance Editor(IIocContainer container)
+        {
+            var editor = Editor(container);
+            editors.Add(editor);
+            return editor;
+        }
+
+        /// <summary>
+        /// An editor watches the stored refresh token and refreshes with it; one left running would
+        /// spend the tokens of the tests after it.
+        /// </summary>
+        public void Dispose()
+        {
+            var monitor = typeof(EditorInstanceSingleton).GetField("_monitor", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (var editor in editors)
+                (monitor.GetValue(editor) as IRegistryMonitor)?.Stop();
         }
 
         private static void LogIn(IEditorInstance editor)
@@ -53,7 +74,7 @@ namespace ElviDex.Tests.AppEditor
         public void EditorSignsInWithThePipelinesClientAndLogsOut()
         {
             var container = Start();
-            var editor = container.Resolve<IEditorInstance>();
+            var editor = Editor(container);
             Assert.Equal(container.Resolve<IPlatformPipeline>().ClientId, editor.PlatformClient.AuthenticationClient.ClientId);
             Assert.False(editor.IsLoggedIn);
 
@@ -71,7 +92,7 @@ namespace ElviDex.Tests.AppEditor
         public async Task UploadCreatesUploadsAndChecksTheModel()
         {
             var container = Start();
-            var editor = container.Resolve<IEditorInstance>();
+            var editor = Editor(container);
             LogIn(editor);
             var dataframe = container.Resolve<IAppEditorViewModelTypedFactory>().CreateSdDefinitionDataframeViewModel(0.01, 0.1, 1, UnitSystem.Millimeters);
             dataframe.AppName = "Upload chair";
