@@ -45,7 +45,7 @@ namespace ElviDex.Tests.AppEditor
 
         private IEditorInstance Editor(IIocContainer container)
         {
-            var editor = Editor(container);
+            var editor = container.Resolve<IEditorInstance>();
             editors.Add(editor);
             return editor;
         }
@@ -56,9 +56,8 @@ namespace ElviDex.Tests.AppEditor
         /// </summary>
         public void Dispose()
         {
-            var monitor = typeof(EditorInstanceSingleton).GetField("_monitor", BindingFlags.NonPublic | BindingFlags.Instance);
             foreach (var editor in editors)
-                (monitor.GetValue(editor) as IRegistryMonitor)?.Stop();
+                (editor.GetType().GetField("_monitor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor) as IRegistryMonitor)?.Stop();
         }
 
         private static void LogIn(IEditorInstance editor)
