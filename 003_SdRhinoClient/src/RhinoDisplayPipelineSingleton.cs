@@ -143,6 +143,7 @@ namespace SdRhinoClient
     {
       foreach (var obj in objects)
         AddGeometry(obj);
+      Redraw();
     }
 
     private void Render(object args)

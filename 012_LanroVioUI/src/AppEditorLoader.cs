@@ -51,7 +51,7 @@ namespace LanroVio.UI
                 return GH_LoadingInstruction.Proceed;
 
             var editor = Container_.Resolve<IAppEditor>().EditorInstance;
-            editor.WriteToDocumentInvoked += (sender, e) => WriteToDocument(editor, ((ReadWriteEventArgs)e).Dataframe);
+            editor.WriteToDocumentInvoked += (sender, e) => WriteToDocument(((ReadWriteEventArgs)e).Dataframe);
             editor.TabSelected += (sender, e) =>
                 Instances.ActiveCanvas.Document = editor.FetchGrasshopperDocument(((TabSelectedEventArgs)e).TabGuid);
 
@@ -65,12 +65,12 @@ namespace LanroVio.UI
         }
 
         /// <summary>
-        /// Stores the metadata in the hidden dataframe parameter of the document whose definition
-        /// carries that document name, where reading the document finds it again.
+        /// Stores the metadata in the hidden dataframe parameter of the selected tab's document (put
+        /// on the canvas when the tab is selected), where reading the document finds it again.
         /// </summary>
-        private static void WriteToDocument(IEditorInstance editor, SdDefinitionDataframe dataframe)
+        private static void WriteToDocument(SdDefinitionDataframe dataframe)
         {
-            var doc = editor.DocumentRegistry.FirstOrDefault(o => o.Value != null && o.Value.Dataframe.DocumentName == dataframe.DocumentName).Key;
+            var doc = Instances.ActiveCanvas?.Document;
             if (doc == null)
                 return;
 

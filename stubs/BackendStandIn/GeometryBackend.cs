@@ -122,7 +122,7 @@ namespace BackendStandIn
             if (problem != null)
                 return Error(401, "SdUnauthorizedError", problem);
             if (path.Length < 4)
-                return Json(new JObject());
+                return NotServed(request);
             var body = string.IsNullOrEmpty(request.Body) ? new JObject() : JToken.Parse(request.Body);
             string route = request.Method + " " + string.Join("/", path.Skip(2).Take(2)) + (path.Length > 4 ? "/" + string.Join("/", path.Skip(4)) : "");
             var model = path[2] == "model" ? Find(path[3]) : null;
@@ -143,7 +143,12 @@ namespace BackendStandIn
                     return Error(410, "SdSessionGoneError", "The session is gone, please open a new one");
                 return SessionRequest(session, string.Join("/", path.Skip(4)), request.Method, body);
             }
-            return Json(new JObject());
+            return NotServed(request);
+        }
+
+        private static Reply NotServed(Request request)
+        {
+            return Error(404, "SdNotFoundError", "Not found: " + request.Method + " " + request.Path);
         }
 
         private Reply SessionRequest(Session session, string rest, string method, JToken body)

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using ElviDex.SDK.GeometryBackend.DTO;
 
 namespace ElviDex.SDK.GeometryBackend
@@ -23,7 +25,7 @@ namespace ElviDex.SDK.GeometryBackend
     public override IParameterData Create(string id, object data, IDictionary<string, object> attributes)
     {
       // A null value makes this throw a NullReferenceException.
-      string stringData = data.ToString();
+      string stringData = data is IFormattable formattable ? formattable.ToString(null, CultureInfo.InvariantCulture) : data.ToString();
       return new ParameterData(id, stringData);
     }
 

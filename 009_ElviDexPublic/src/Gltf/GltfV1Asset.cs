@@ -313,9 +313,7 @@ namespace ElviDex.Public.Gltf
             }
 
             var jsonString = Newtonsoft.Json.JsonConvert.SerializeObject(this.ToJObject(), Newtonsoft.Json.Formatting.None, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
-            // Byte counts use ASCII, so any non-ASCII character in the JSON becomes '?' and the
-            // count matches what is written.
-            var jsonByteCount = System.Text.Encoding.ASCII.GetByteCount(jsonString);
+            var jsonByteCount = System.Text.Encoding.UTF8.GetByteCount(jsonString);
             var missing = 0;
             if (jsonByteCount % 4 != 0)
             {
@@ -336,7 +334,7 @@ namespace ElviDex.Public.Gltf
             stream.Write(BitConverter.GetBytes(jsonByteCountAligned), 0, 4);
             uint contentType = 0; //0=JSON
             stream.Write(BitConverter.GetBytes(contentType), 0, 4);
-            stream.Write(Encoding.ASCII.GetBytes(jsonString), 0, jsonByteCount);
+            stream.Write(Encoding.UTF8.GetBytes(jsonString), 0, jsonByteCount);
             if (missing > 0)
             {
                 for (int i = 0; i < missing; i++)
@@ -378,7 +376,7 @@ namespace ElviDex.Public.Gltf
 
             var glTFv1 = false;
             var jsonString = Newtonsoft.Json.JsonConvert.SerializeObject(this.ToJObject(glTFv1), Newtonsoft.Json.Formatting.None, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
-            var jsonByteCount = System.Text.Encoding.ASCII.GetByteCount(jsonString);
+            var jsonByteCount = System.Text.Encoding.UTF8.GetByteCount(jsonString);
             var missing = 0;
             if (jsonByteCount % 4 != 0)
             {
@@ -410,7 +408,7 @@ namespace ElviDex.Public.Gltf
             uint contentTypeJson = 0x4E4F534A; //0x4E4F534A==textual==JSON
             stream.Write(BitConverter.GetBytes(contentTypeJson), 0, 4);
             //chunk content
-            stream.Write(Encoding.ASCII.GetBytes(jsonString), 0, jsonByteCount);
+            stream.Write(Encoding.UTF8.GetBytes(jsonString), 0, jsonByteCount);
             if (missing > 0)
             {
                 for (int i = 0; i < missing; i++)

@@ -1,18 +1,23 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using ElviDex.Common.Container;
+using ElviDex.Public.Interfaces.Grasshopper.IO;
 using ElviDex.SDK.Util;
 using ElviDex.Tests.Container;
 using ElviDex.Tests.Sdk;
 using ElviDex.Tests.TormeTo;
+using Grasshopper;
+using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
 using LanroVio.UI;
 using LanroVio.ViewModels;
 using PrivaDor.ViewModels;
 using Rhino;
+using TalviRix;
 using TalviRix.Enums;
 using TalviRix.Models;
 using TalviRix.Pipeline;
@@ -110,6 +115,26 @@ namespace ElviDex.Tests.AppEditor
             // WPF dispatcher, which Mono lacks)
             Assert.Equal(SdModelStatus.Confirmed, status);
             File.Delete(path);
+        }
+
+        [Fact]
+        public void MetadataIsWrittenIntoTheSelectedTabsDocument()
+        {
+            var parsing = Start().Resolve<IGhInputParsing>();
+            var (one, other) = (new GH_Document(), new GH_Document());
+            var canvas = Instances.ActiveCanvas;
+            Instances.ActiveCanvas = new GH_Canvas { Document = other };
+            try
+            {
+                var dataframe = new SdDefinitionDataframe { AppName = "Stool", DocumentName = one.DisplayName };
+                typeof(AppEditorLoader).GetMethod("WriteToDocument", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { dataframe });
+            }
+            finally
+            {
+                Instances.ActiveCanvas = canvas;
+            }
+            Assert.Equal("Stool", parsing.ReadGrasshopperDocumentMetadata(other).AppName);
+            Assert.Null(parsing.ReadGrasshopperDocumentMetadata(one).AppName);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -81,9 +82,15 @@ namespace ElviDex.Tests.Geometry
             var done = await client.WaitForCachedOutputs(context, pending, 10000);
             Assert.Contains("Length=5\n", await OutputText(context, done));
 
-            var other = await client.ComputeOutputs(context, Length(context, "7.5"), 10000);
+            // numbers go in the invariant culture, whatever the user's
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            IParameterData length;
+            try { length = util.CreateParameterData(Parameter(context, "Length"), 12.25); }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
+            var other = await client.ComputeOutputs(context, new[] { length }, 10000);
             Assert.False(other.HasFailed);
-            Assert.Contains("Length=7.5\n", await OutputText(context, other));
+            Assert.Contains("Length=12.25\n", await OutputText(context, other));
         }
 
         [Fact]

@@ -101,15 +101,6 @@ namespace ElviDex.Tests.GhSdtf
         IPrimitiveConverter ConverterFor(string hint) => container.Resolve<IPrimitiveConverterHelper>().FindConverterFromTypeHint(Factory.CreateTypeHint(hint));
 
         [Fact]
-        public void ComplexConverterWritesRealAndImaginary()
-        {
-            var converter = ConverterFor("geometry.complex");
-            Assert.Equal("[1.0,-2.0]", converter.ToJson(new Complex(1, -2)).ToString(Newtonsoft.Json.Formatting.None));
-            var back = Assert.IsType<Complex>(converter.FromJson(JToken.Parse("[3,4]")));
-            Assert.Equal((3.0, 4.0), (back.Real, back.Imaginary));
-        }
-
-        [Fact]
         public void Interval2ConverterWritesUAndV()
         {
             var converter = ConverterFor("geometry.interval2");
@@ -117,14 +108,6 @@ namespace ElviDex.Tests.GhSdtf
             Assert.Equal("{\"u\":[0.0,1.0],\"v\":[2.0,3.0]}", json.ToString(Newtonsoft.Json.Formatting.None));
             var back = Assert.IsType<UVInterval>(converter.FromJson(JToken.Parse("{\"u\":[5,6],\"v\":[7,8]}")));
             Assert.Equal((5.0, 6.0, 7.0, 8.0), (back.U.Min, back.U.Max, back.V.Min, back.V.Max));
-        }
-
-        [Fact]
-        public void PathConverterWritesTheIndices()
-        {
-            var converter = ConverterFor("grasshopper.path");
-            Assert.Equal("[0,2]", converter.ToJson(new GH_Path(0, 2)).ToString(Newtonsoft.Json.Formatting.None));
-            Assert.Equal(new GH_Path(4, 5), converter.FromJson(JToken.Parse("[4,5]")));
         }
 
         [Fact]

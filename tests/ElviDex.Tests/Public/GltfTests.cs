@@ -24,7 +24,7 @@ namespace ElviDex.Tests.Public
             Assert.Equal(bytes.Length, BitConverter.ToInt32(bytes, 8));
             int jsonLength = BitConverter.ToInt32(bytes, 12);
             body = bytes.Skip(20 + jsonLength + (version == 1 ? 0 : 8)).ToArray();
-            return JObject.Parse(Encoding.ASCII.GetString(bytes, 20, jsonLength));
+            return JObject.Parse(Encoding.UTF8.GetString(bytes, 20, jsonLength));
         }
 
         private static IGltfV1BufferView View(IGltfV1ComponentFactory factory, IGltfV1Buffer buffer, float[] values, GltfBufferViewTarget target)
@@ -44,12 +44,12 @@ namespace ElviDex.Tests.Public
                 factory.GltfV1AttributeAccessor(indexView, 2 * i, GltfAccessorComponentType.UNSIGNED_SHORT, 1, GltfAccessorType.SCALAR, GltfAccessorAttributeType.INDICES),
                 new[] { factory.GltfV1AttributeAccessor(positionView, 12 * i, GltfAccessorComponentType.FLOAT, 1, GltfAccessorType.VEC3, GltfAccessorAttributeType.POSITION) },
                 GltfMeshPrimitiveMode.POINTS)).ToList();
-            var node = factory.GltfV1Node(factory.GltfV1Mesh(primitives), new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 5, 0, 0, 1 }, "points");
+            var node = factory.GltfV1Node(factory.GltfV1Mesh(primitives), new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 5, 0, 0, 1 }, "Gruppe Süd");
             return factory.GltfV1Asset(new[] { factory.GltfV1Node(new[] { node }, "root") });
         }
 
         [Fact]
-        public void GlbV1AndV2ListASharedBufferViewOnce()
+        public void GlbV1AndV2ListASharedBufferViewOnceAndKeepUtf8Names()
         {
             var factory = ContainerTests.Start("SdCommonLib", "SdPublicLib").Resolve<IGltfV1ComponentFactory>();
 
@@ -58,6 +58,7 @@ namespace ElviDex.Tests.Public
             Assert.Equal(2, ((JObject)v1["bufferViews"]).Count);
             Assert.Equal(4, ((JObject)v1["accessors"]).Count);
             Assert.Equal(body1.Length, (int)v1["buffers"]["binary_glTF"]["byteLength"]);
+            Assert.Contains(((JObject)v1["nodes"]).Properties(), n => (string)n.Value["name"] == "Gruppe Süd");
 
             var v2 = ReadGlb(SharedViewAsset(factory).CreateBinaryGltfV2(), out int version2, out var body2);
             Assert.Equal(2, version2);
@@ -66,6 +67,7 @@ namespace ElviDex.Tests.Public
             Assert.Equal(body2.Length, (int)v2["buffers"][0]["byteLength"]);
             Assert.Equal(1, (int)v2["nodes"][0]["children"][0]);
             Assert.Equal(0, (int)v2["nodes"][1]["mesh"]);
+            Assert.Equal("Gruppe Süd", (string)v2["nodes"][1]["name"]);
         }
 
         [Fact]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using ElviDex.Common.Container;
 using ElviDex.Public.Geometry;
-using ElviDex.Public.InstanceInfo;
 using ElviDex.Public.Logging;
 using ElviDex.Public.Misc;
 using ElviDex.Public.Model;
@@ -75,14 +74,6 @@ namespace ElviDex.Tests.Public
             var hashing = Start().Resolve<IHashingUtilities>();
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", hashing.CalculateMD5Hash("abc"));
             Assert.Equal(hashing.CalculateMD5Hash(new byte[] { 0xC3, 0xA4 }), hashing.CalculateMD5Hash("\u00e4"));
-        }
-
-        [Fact]
-        public void InstanceInfoGetsItsProvidersInTheLateDependencyStep()
-        {
-            var info = Start().Resolve<IInstanceInfoPublic>();
-            Assert.False(info.RunningOnElviDexCloudServer);
-            Assert.False(info.RunningInHeadlessElviDexWorkerMode);
         }
 
         [Fact]

@@ -165,7 +165,6 @@ namespace ElviDex.Tests.RhinoClient
             Assert.All(bundles, b => Assert.Equal(guid, b.BundleGuid));
 
             display.AddGeometry(bundles);
-            view.Redraw();
             Assert.Equal(new[] { "DrawBox", "DrawBrepShaded", "DrawCircle", "DrawLine", "DrawPoints" }, view.LastFrame.Calls.Select(c => c.Item1));
             // the box holds the bundles only, not the origin
             Assert.Equal(new Point3d(1, 1, 1), view.LastFrameBoundingBox.Min);

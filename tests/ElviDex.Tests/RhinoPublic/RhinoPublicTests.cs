@@ -31,13 +31,16 @@ namespace ElviDex.Tests.RhinoPublic
     {
         static IIocContainer Start() => ContainerTests.Start("SdCommonLib", "SdPublicLib", "TalviRix", "SdGhPublicLib");
 
-        /// <summary>A textured quad, a red box brep, a circle curve, a point and a grid block placed at x = 10 and x = 20.</summary>
+        /// <summary>A textured, vertex-coloured quad, a red box brep, a circle curve, a point and a grid block placed at x = 10 and x = 20.</summary>
         static RhinoDoc Document()
         {
             var doc = RhinoDoc.CreateHeadless(null);
             var quad = Grid(1);
             foreach (var i in Enumerable.Range(0, 4))
+            {
                 quad.TextureCoordinates.Add(quad.Vertices[i].X, quad.Vertices[i].Y);
+                quad.VertexColors.Add(Color.Green);
+            }
             doc.Objects.AddMesh(quad, new ObjectAttributes { Name = "quad" });
             var box = new Box(Plane.WorldXY, new Interval(2, 3), new Interval(0, 1), new Interval(0, 1));
             doc.Objects.AddBrep(box.ToBrep(), new ObjectAttributes { ColorSource = ObjectColorSource.ColorFromObject, ObjectColor = Color.Red });
@@ -98,11 +101,11 @@ namespace ElviDex.Tests.RhinoPublic
             var nodes = (JArray)json["nodes"];
             var root = nodes[(int)json["scenes"][0]["nodes"][0]];
             Assert.Equal("TransformZUpToYUp", (string)root["name"]);
-            // every primitive has its indices and positions; the quad keeps its texture coordinates
+            // every primitive has its indices and positions; the quad keeps its texture coordinates and colours
             var primitives = json["meshes"].SelectMany(m => m["primitives"]).ToList();
             Assert.All(primitives, p => Assert.NotNull(p["indices"]));
             Assert.All(primitives, p => Assert.NotNull(p["attributes"]["POSITION"]));
-            Assert.Contains(primitives, p => p["attributes"]["TEXCOORD_0"] != null);
+            Assert.Contains(primitives, p => p["attributes"]["TEXCOORD_0"] != null && p["attributes"]["COLOR_0"] != null);
             Assert.Equal(new[] { 0, 1, 4 }, primitives.Select(p => (int)p["mode"]).Distinct().OrderBy(m => m));
             // red box and the layer-coloured objects
             Assert.Equal(2, json["materials"].Count());
@@ -134,7 +137,7 @@ namespace ElviDex.Tests.RhinoPublic
         }
 
         [Fact]
-        public void SdgtfExtensionAppendsTheCurvesAfterTheGlb()
+        public void SdgtfExtensionAppendsTheCurvesAndPointsAfterTheGlb()
         {
             var container = Start();
             var doc = Document();
@@ -149,15 +152,15 @@ namespace ElviDex.Tests.RhinoPublic
             Assert.Equal(bytes.Length - glbLength, BitConverter.ToInt32(bytes, glbLength + 9));
             var sdgtf = JObject.Parse(Encoding.ASCII.GetString(bytes, glbLength + 21, BitConverter.ToInt32(bytes, glbLength + 13)));
             Assert.Single(sdgtf["bezierCurves"]);
-            // the point object is neither a mesh nor an sdgTF type
-            Assert.Single(messages);
+            Assert.Single(sdgtf["pointArrays"]);
+            Assert.Empty(messages);
         }
 
         [Fact]
         public void ObjLoaderSplitsGroupsOfCrlfText()
         {
             var text = "g first\r\nv 0 0 0 255 0 0\r\nv 1 0 0 0 255 0\r\nv 0 1 0 0 0 255\r\nf 1 2 3\r\n"
-                + "g second\r\nv 0 0 1\r\nv 1 0 1\r\nv 1 1 1\r\nv 0 1 1\r\nf 4 5 6 7\r\n";
+                + "g second\r\nv 0 0 1\r\nv 1 0 1\r\nv 1 1 1\r\nv 0 1 1\r\nf -4 -3 -2 -1\r\n";
             var loader = Start().Resolve<IObjLoader>();
 
             Assert.True(loader.LoadMultiple(text, out var meshes, out var names));
@@ -165,7 +168,7 @@ namespace ElviDex.Tests.RhinoPublic
             Assert.Equal(Color.FromArgb(0, 255, 0).ToArgb(), meshes[0].VertexColors[1].ToArgb());
             Assert.Equal(0, meshes[1].VertexColors.Count);
             Assert.Equal(new[] { 0, 1, 2, 3 }, meshes[1].Faces.ToIntArray(false).Distinct());
-            Assert.Equal(7, loader.Load(text).Vertices.Count);
+            Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, loader.Load(text).Faces.ToIntArray(false).Distinct());
         }
 
         [Fact]

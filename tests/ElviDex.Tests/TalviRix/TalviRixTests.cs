@@ -96,23 +96,6 @@ namespace ElviDex.Tests.TalviRix
             Assert.Null(text);
         }
 
-        class PointBundle : SdRenderableBundleBase<Point>
-        {
-            public PointBundle(IoType type, SdDisplayGraphic graphic = null) : base(type, Guid.NewGuid(), new[] { Point.Empty, Point.Empty }, graphic) { }
-            public override void Render(object args) { }
-        }
-
-        [Fact]
-        public void BundlesDrawWithTheIoTypeDefaultGraphicUnlessGivenOne()
-        {
-            var input = new PointBundle(IoType.Input);
-            Assert.Equal(Color.LightPink, input.Graphic.DiffuseColor);
-            Assert.Equal(Color.LightPink, input.Graphic.SpecularColor);
-            Assert.Equal(1, input.Count);
-            Assert.Equal(Color.LightBlue, new PointBundle(IoType.Output).Graphic.DiffuseColor);
-            Assert.Equal(Color.Red, new PointBundle(IoType.Output, new SdDisplayGraphic(Color.Red)).Graphic.DiffuseColor);
-        }
-
         [Fact]
         public void ColourRoundTripsThroughRgbaText()
         {

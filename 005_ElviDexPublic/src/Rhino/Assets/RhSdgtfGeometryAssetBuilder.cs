@@ -61,7 +61,8 @@ namespace ElviDex.Public.Rhino.Assets
         public bool IsSupportedGeometry(object geometry)
         {
             return geometry is RH.Arc || geometry is RH.Circle || geometry is RH.Cylinder || geometry is RH.Sphere
-                || geometry is RH.NurbsCurve || geometry is RH.NurbsSurface || geometry is RH.Polyline || geometry is RH.Point3d;
+                || geometry is RH.NurbsCurve || geometry is RH.NurbsSurface || geometry is RH.Polyline || geometry is RH.Point3d
+                || geometry is RH.Point;
         }
 
         /// <inheritdoc />
@@ -104,6 +105,8 @@ namespace ElviDex.Public.Rhino.Assets
                     PointArrays.Add(RhSdgtfComponentFactory.SdgtfPointArray(new[] { point }, null));
                     bbox = new RH.BoundingBox(point, point);
                     break;
+                case RH.Point pointObject:
+                    return AddGeometry(pointObject.Location, group);
                 default:
                     return false;
             }

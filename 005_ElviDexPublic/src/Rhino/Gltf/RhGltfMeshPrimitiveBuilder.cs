@@ -176,13 +176,20 @@ namespace ElviDex.Public.Rhino.Gltf
                 }
             }
 
-            // Texture coordinates and tangents are optional; each is added only when the builder
+            // Texture coordinates, colours and tangents are optional; each is added only when the builder
             // returns an accessor.
             var uvAttribute =
                 AttributeAccessorBuilder.CreateAttributeAccessor(mesh, GltfAccessorAttributeType.TEXCOORD, glTFv1);
             if (uvAttribute != null)
             {
                 attribs.Add(uvAttribute);
+            }
+
+            var colorAttribute =
+                AttributeAccessorBuilder.CreateAttributeAccessor(mesh, GltfAccessorAttributeType.COLOR, glTFv1);
+            if (colorAttribute != null)
+            {
+                attribs.Add(colorAttribute);
             }
 
             var tangentAttribute =

@@ -135,20 +135,19 @@ namespace ElviDex.Public.Rhino.Import
                             var subparts = parts[i + 1].Split(new char[] { '/' });
 
                             int result;
-                            // NumberStyles.Any accepts a sign, so a negative relative index parses
-                            // but is then offset like an absolute one.
+                            // A negative index is relative: it counts back from the last one read.
                             if (!Int32.TryParse(subparts[0], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
                                 throw new ArgumentException("Could not parse parameter as int");
                             else
-                                indices[i] = result - 1 - vertexIndexOffset;
+                                indices[i] = result < 0 ? objMesh.Vertices.Count + result : result - 1 - vertexIndexOffset;
 
                             if (subparts.Count() > 1)
                             {
                                 if(Int32.TryParse(subparts[1], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
-                                    uvs[i] = result - 1 - vertexIndexOffset;
+                                    uvs[i] = result < 0 ? objMesh.TextureCoordinates.Count + result : result - 1 - vertexIndexOffset;
 
                                 if (subparts.Count() > 2 && Int32.TryParse(subparts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
-                                    normals[i] = result - 1 - vertexIndexOffset;
+                                    normals[i] = result < 0 ? objMesh.Normals.Count + result : result - 1 - vertexIndexOffset;
                             }
                         }
 
@@ -241,7 +240,7 @@ namespace ElviDex.Public.Rhino.Import
         public Mesh Load(IEnumerable<string> lineData)
         {
             // Reads every line into one mesh with no group splitting; face indices are global
-            // 1-based and simply shifted down by one.
+            // 1-based and shifted down by one, or negative and counted back from the last one read.
             var objMesh = new Mesh();
             var addColors = true;
             foreach (var line in lineData)
@@ -322,15 +321,15 @@ namespace ElviDex.Public.Rhino.Import
                             if (!Int32.TryParse(subparts[0], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
                                 throw new ArgumentException("Could not parse parameter as int");
                             else
-                                indices[i] = result - 1;
+                                indices[i] = result < 0 ? objMesh.Vertices.Count + result : result - 1;
 
                             if (subparts.Count() > 1)
                             {
                                 if (Int32.TryParse(subparts[1], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
-                                    uvs[i] = result - 1;
+                                    uvs[i] = result < 0 ? objMesh.TextureCoordinates.Count + result : result - 1;
 
                                 if (subparts.Count() > 2 && Int32.TryParse(subparts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
-                                    normals[i] = result - 1;
+                                    normals[i] = result < 0 ? objMesh.Normals.Count + result : result - 1;
                             }
                         }
 
