@@ -196,7 +196,7 @@ namespace ElviDex.Tests.RhinoClient
             RhinoGet.ScriptedAnswers.Enqueue(circle);
             input.SelectCommand.Execute(null);
             Assert.Equal(new object[] { circle }, input.Value.Select(h => h.Object));
-            doc.Views.ActiveView.Redraw();
+            // drawn at once
             Assert.Equal(new[] { "DrawCircle" }, doc.Views.ActiveView.LastFrame.Calls.Select(c => c.Item1));
             container.Resolve<IDisplayPipeline>().Clear();
 
