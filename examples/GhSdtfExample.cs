@@ -12,9 +12,10 @@ using ElviDex.Public.SdDtf.Writer;
 namespace ElviDex.Examples
 {
     /// <summary>
-    /// The components example's last part: builds a Grasshopper data tree (two branches: numbers and
-    /// a complex number; text with attributes and a 2D interval), writes it as an sdTF file
-    /// (tree.sdtf in the current folder), loads the file back into a tree and prints both.
+    /// The components example's last part: builds a Grasshopper data tree (three branches: numbers and
+    /// a complex number; text with attributes and a 2D interval; points, a domain and a date), writes
+    /// it as an sdTF file (tree.sdtf in the current folder), loads the file back into a tree and
+    /// prints both.
     /// </summary>
     static class GhSdtfExample
     {
@@ -22,7 +23,7 @@ namespace ElviDex.Examples
         {
             const string file = "tree.sdtf";
 
-            var container = Program.StartContainer("SdCommonLib", "SdPublicLib", "SdTfLib", "SdGhPublicLib", "GrasshopperHyperGoo", "SdTfSdPublicLib");
+            var container = Program.StartContainer("SdCommonLib", "SdPublicLib", "SdTfLib", "SdRhTfLib", "SdGhPublicLib", "GrasshopperHyperGoo", "SdTfSdPublicLib");
 
             var hyperGooUtils = container.Resolve<IHyperGooUtils>();
             hyperGooUtils.TryCreateHyperGoo(new GH_String("left"),
@@ -34,6 +35,10 @@ namespace ElviDex.Examples
             tree.Append(left, new GH_Path(1));
             tree.Append(new GH_String("right"), new GH_Path(1));
             tree.Append(new GH_Interval2D(new UVInterval(new Interval(0, 1), new Interval(2, 3))), new GH_Path(1));
+            tree.Append(new GH_Point(new Point3d(1, 2, 3)), new GH_Path(2));
+            tree.Append(new GH_Point(new Point3d(-4, 0, 5.5)), new GH_Path(2));
+            tree.Append(new GH_Interval(new Interval(0, 10)), new GH_Path(2));
+            tree.Append(new GH_Time(new DateTime(2024, 5, 6, 7, 8, 9, DateTimeKind.Utc)), new GH_Path(2));
             Print("tree before", tree);
 
             var converter = container.Resolve<IGhStructureToSdDtfAssetConverter>();

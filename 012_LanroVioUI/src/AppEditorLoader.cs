@@ -27,7 +27,7 @@ namespace LanroVio.UI
         /// </summary>
         public static readonly string[] Assemblies =
         {
-            "SdCommonLib", "SdPublicLib", "SdTfLib", "SdGhPublicLib", "TalviRix", "TalvoNor",
+            "SdCommonLib", "SdPublicLib", "SdTfLib", "SdRhTfLib", "SdGhPublicLib", "TalviRix", "TalvoNor",
             "PrivaDor.ViewModels", "SdRhinoClient", "LanroVio.ViewModels", "LanroVio.UI"
         };
 

@@ -14,6 +14,11 @@ namespace Rhino.Runtime
     /// <summary>Created on first read; Duplicate copies it.</summary>
     public ArchivableDictionary UserDictionary => _userDictionary ?? (_userDictionary = new ArchivableDictionary());
 
+    /// <summary>The geometry as JSON (the stand-in's own encoding, see GeometryJson); the options are not read.</summary>
+    public string ToJSON(FileIO.SerializationOptions options) => GeometryJson.Write(this).ToString(Newtonsoft.Json.Formatting.None);
+
+    public static CommonObject FromJSON(string json) => GeometryJson.Read(Newtonsoft.Json.Linq.JToken.Parse(json));
+
     internal void CopyUserDictionary(CommonObject source) =>
       _userDictionary = source._userDictionary == null ? null : new ArchivableDictionary(source._userDictionary);
   }

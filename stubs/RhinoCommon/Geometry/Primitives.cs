@@ -133,6 +133,13 @@ namespace Rhino.Geometry
       _y = new Interval((cornerA - plane.Origin) * plane.YAxis, (cornerB - plane.Origin) * plane.YAxis);
     }
 
+    /// <summary>The rectangle spanning the two intervals along the plane's X and Y axes.</summary>
+    public Rectangle3d(Plane plane, Interval x, Interval y) { _plane = plane; _x = x; _y = y; }
+
+    public Plane Plane => _plane;
+    public Interval X => _x;
+    public Interval Y => _y;
+
     /// <summary>The four corners, closed by repeating the first.</summary>
     public Polyline ToPolyline()
     {
