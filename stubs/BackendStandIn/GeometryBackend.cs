@@ -228,7 +228,9 @@ namespace BackendStandIn
             return new JObject
             {
                 ["id"] = OutputId, ["name"] = "Result", ["order"] = 0,
-                ["chunks"] = new JArray(new JObject { ["id"] = "d4f9a2c6-5e3a-4b9d-8b77-2c6f4e9abd30", ["name"] = "Result", ["typeHint"] = "string" })
+                // the sdTF given to the Shape parameter comes back as it is: its chunk is named by the parameter id
+                ["chunks"] = new JArray(new JObject { ["id"] = "d4f9a2c6-5e3a-4b9d-8b77-2c6f4e9abd30", ["name"] = "Result", ["typeHint"] = "string" },
+                    new JObject { ["id"] = Parameters[2].Id, ["name"] = Parameters[2].Name, ["typeHint"] = "rhino.mesh" })
             };
         }
 

@@ -16,6 +16,9 @@ using ElviDex.Tests.Sdk;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PrivaDor.ViewModels;
+using Rhino;
+using Rhino.Geometry;
+using Rhino.Input;
 using TalviRix;
 using TalviRix.Enums;
 using TormeTo.ViewModels;
@@ -38,7 +41,7 @@ namespace ElviDex.Tests.TormeTo
         {
             // nothing stored, so the first login page does not sign in by itself
             standIn.Settings.ClearSdkRegistryKeyValue("", "RefreshToken");
-            return ContainerTests.Start("SdCommonLib", "SdPublicLib", "SdTfLib", "TalviRix", "PrivaDor.ViewModels", "TormeTo.ViewModels", "TalvoNor", "SdGhPublicLib", "SdRhinoClient");
+            return ContainerTests.Start("SdCommonLib", "SdPublicLib", "SdTfLib", "SdRhTfLib", "TalviRix", "PrivaDor.ViewModels", "TormeTo.ViewModels", "TalvoNor", "SdGhPublicLib", "SdRhinoClient");
         }
 
         private static async Task<ModelDto> Model(IPlatformClient platform, string title, ModelStatusEnum status = ModelStatusEnum.ACTIVE, VisibilityEnum? visibility = null)
@@ -144,9 +147,38 @@ namespace ElviDex.Tests.TormeTo
             Assert.Null(inputs["Attachment"]);
 
             var output = context.ModelData.Outputs.Values.Single();
-            var result = Assert.IsAssignableFrom<ITextInputParamViewModel>(instance.ParseOutput(output).Single());
+            var result = Assert.IsAssignableFrom<ITextInputParamViewModel>(instance.ParseOutput(output).First());
             Assert.Equal((Guid.Parse(output.Chunks[0].Id), Guid.Parse(output.Id), "Result"), (result.Guid, ((BaseParamViewModel)result).TempGuid, result.Name));
             Assert.Equal((SdParamDisplayMode.Disabled, ParamTypeFamily.SdtfParam), (((BaseParamViewModel)result).DisplayMode, result.TypeFamily));
+        }
+
+        [Fact]
+        public async Task AMeshGivenToTheMeshParameterIsComputedAndItsOutputDrawn()
+        {
+            var container = Start();
+            var instance = (TormeToInstanceSingleton)container.Resolve<ITormeToInstance>();
+            var platform = standIn.SignedInPlatformClient();
+            var client = container.Resolve<IGeometryBackendClient>();
+            var context = await client.GetSessionContext((await Model(platform, "Meshed")).Id, platform);
+            var doc = RhinoDoc.ActiveDoc = RhinoDoc.CreateHeadless(null);
+            doc.Objects.AddMesh(Mesh.CreateFromBrep(new Box(new BoundingBox(new Point3d(0, 0, 0), new Point3d(1, 2, 3))).ToBrep(), null)[0], null);
+            var shape = (GeometryInputParamViewModel)instance.ParseParameter(context.ModelData.Parameters.Values.Single(p => p.Name == "Shape"));
+            RhinoGet.ScriptedAnswers.Clear();
+            RhinoGet.ScriptedAnswers.Enqueue(doc.Objects.Single());
+            shape.SelectCommand.Execute(null);
+
+            // the dashboard's compute: the inputs exported as sdTF and uploaded, the outputs computed and shown
+            var display = container.Resolve<IDisplayPipeline>();
+            await display.OpenModelAsync(context);
+            var uploaded = await context.GeometryBackendClient.UploadSdtfAsset(context, new[] { shape.Export(container.Resolve<IGeometryBackendUtil>(), context) });
+            Assert.True(await display.LoadGeometryAsync(client.ConvertParameterData(uploaded)));
+            doc.Views.ActiveView.Redraw();
+            var drawn = doc.Views.ActiveView.LastFrame.Calls.Where(c => c.Item1 == "DrawMeshShaded").Select(c => (Mesh)c.Item2[0]).ToList();
+            // the picked mesh as input, then the output's mesh read from the computed sdTF
+            Assert.Equal(2, drawn.Count);
+            Assert.NotSame(drawn[0], drawn[1]);
+            Assert.Equal(drawn[0].Vertices.ToFloatArray(), drawn[1].Vertices.ToFloatArray());
+            display.Clear();
         }
 
         private static string Control(IBaseParamViewModel viewModel)
