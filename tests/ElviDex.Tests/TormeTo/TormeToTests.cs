@@ -172,7 +172,6 @@ namespace ElviDex.Tests.TormeTo
             await display.OpenModelAsync(context);
             var uploaded = await context.GeometryBackendClient.UploadSdtfAsset(context, new[] { shape.Export(container.Resolve<IGeometryBackendUtil>(), context) });
             Assert.True(await display.LoadGeometryAsync(client.ConvertParameterData(uploaded)));
-            doc.Views.ActiveView.Redraw();
             var drawn = doc.Views.ActiveView.LastFrame.Calls.Where(c => c.Item1 == "DrawMeshShaded").Select(c => (Mesh)c.Item2[0]).ToList();
             // the picked mesh as input, then the output's mesh read from the computed sdTF
             Assert.Equal(2, drawn.Count);
