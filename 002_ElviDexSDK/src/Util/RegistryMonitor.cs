@@ -14,6 +14,9 @@ namespace ElviDex.SDK.Util
     {
         private const int PollMilliseconds = 500;
 
+        /// <summary>Mono's registry is not safe for keys opened from several threads at once: every access takes this lock.</summary>
+        internal static readonly object RegistryLock = new object();
+
         private readonly string keyPath;
         private readonly string valueName;
         private readonly object sync = new object();
@@ -39,8 +42,9 @@ namespace ElviDex.SDK.Util
 
         internal static string ReadValue(string keyPath, string valueName)
         {
-            using (var key = Registry.CurrentUser.OpenSubKey(keyPath))
-                return key?.GetValue(valueName)?.ToString();
+            lock (RegistryLock)
+                using (var key = Registry.CurrentUser.OpenSubKey(keyPath))
+                    return key?.GetValue(valueName)?.ToString();
         }
 
         public void Start()

@@ -30,8 +30,9 @@ namespace ElviDex.SDK.Util
         {
             try
             {
-                using (var registryKey = Registry.CurrentUser.CreateSubKey(KeyPath(path)))
-                    registryKey.SetValue(key, value);
+                lock (RegistryMonitor.RegistryLock)
+                    using (var registryKey = Registry.CurrentUser.CreateSubKey(KeyPath(path)))
+                        registryKey.SetValue(key, value);
                 return true;
             }
             catch (Exception)
@@ -51,8 +52,9 @@ namespace ElviDex.SDK.Util
         {
             try
             {
-                using (var registryKey = Registry.CurrentUser.OpenSubKey(KeyPath(path), true))
-                    registryKey?.DeleteValue(key, false);
+                lock (RegistryMonitor.RegistryLock)
+                    using (var registryKey = Registry.CurrentUser.OpenSubKey(KeyPath(path), true))
+                        registryKey?.DeleteValue(key, false);
                 return true;
             }
             catch (Exception)
