@@ -22,12 +22,13 @@ namespace TormeTo.UI
         }
 
         /// <summary>
-        /// Scrolling down to the end of the list loads the next page of apps, unless a page is
-        /// loading.
+        /// Whenever the list stands at its end after a change (a scroll, its content or its size,
+        /// so also when the loaded cards fit without scrolling), the next page of apps is loaded,
+        /// unless a page is loading.
         /// </summary>
         private void Scroller_ScrollChanged(object sender, ScrollChangedEventArgs e)
         {
-            if (e.VerticalChange > 0 && Scroller.VerticalOffset >= Scroller.ScrollableHeight
+            if (Scroller.VerticalOffset >= Scroller.ScrollableHeight
                 && DataContext is ISdAppsPageViewModel page && !page.ScrollFreeze)
                 page.Scroll();
         }

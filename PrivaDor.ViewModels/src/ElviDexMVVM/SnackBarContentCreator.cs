@@ -8,7 +8,7 @@ namespace ElviDexMVVM
     }
 
     /// <summary>
-    /// The content of one snackbar message; a view templates it by <see cref="Kind"/>.
+    /// The content of one snackbar message; the snackbar shows it as its <see cref="ToString"/>, the message.
     /// </summary>
     public class SnackBarContent
     {

@@ -27,8 +27,11 @@ namespace ElviDex.Tests.TormeTo
         public void BindingsNameMembersOfTheirViewModels()
         {
             Check("Views.xaml", null);
-            Check("ElviDexDocPanel.xaml", "SdRhinoClient.Views.SdDocPanelViewModel");
-            Check("AppEditor.xaml", "LanroVio.ViewModels.EditorInstanceSingleton");
+            foreach (var (file, viewModel) in new[] { ("ElviDexDocPanel.xaml", "SdRhinoClient.Views.SdDocPanelViewModel"), ("AppEditor.xaml", "LanroVio.ViewModels.EditorInstanceSingleton") })
+            {
+                Assert.True(Types.ContainsKey(viewModel), $"{file}: no type {viewModel}");
+                Check(file, viewModel);
+            }
         }
 
         private static void Check(string file, string type) => Walk(XElement.Load(Path.Combine(XamlDir, file)), type, file);
