@@ -690,9 +690,8 @@ namespace LanroVio.ViewModels
                     {
                         break;
                     }
-                    // This sleeps the current thread rather than awaiting, so the thread running
-                    // this method is held for each second between checks.
-                    System.Threading.Thread.Sleep(1000);
+                    // This waits one second between checks without holding the calling thread.
+                    await Task.Delay(1000);
                     checkTime = DateTime.Now;
                 }
 
@@ -857,6 +856,10 @@ namespace LanroVio.ViewModels
             catch(Exception ex) when (ex is AuthenticationRefreshTokenExpiredError || ex is AuthenticationRefreshTokenMissingError)
             {
                 LogOut();
+            }
+            catch (Exception ex)
+            {
+                ShowErrorMessage(ex.Message);
             }
 
         }
