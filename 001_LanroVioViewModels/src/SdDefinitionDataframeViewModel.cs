@@ -429,12 +429,12 @@ namespace LanroVio.ViewModels
                 AngleTolerance = dframe.AngleTolerance;
 
             // A unit system of zero or below keeps the current selection. If no option matches,
-            // FirstOrDefault yields null; the change handler then skips the sync, so UnitSystem
-            // and SelectedUnitIndex keep their old values.
+            // the current selection is kept as well, so UnitSystem and SelectedUnitIndex keep
+            // their old values.
             if (dframe.UnitSystem > 0)
                 SelectedUnitSystem = UnitOptions
                     .Where(o => (int) o.UnitSystem == dframe.UnitSystem)
-                    .FirstOrDefault();
+                    .FirstOrDefault() ?? SelectedUnitSystem;
         }
 
         /// <summary>
