@@ -356,7 +356,7 @@ namespace ElviDex.SDK.GeometryBackend.DTO
         [JsonProperty("err")]
         public string Err { get; set; }
         [JsonProperty("href")]
-        public int Href { get; set; }
+        public string Href { get; set; }
     }
 
     /// <summary>
