@@ -936,7 +936,7 @@ namespace ElviDex.SDK.GeometryBackend
         public T GetTokenClaim<T>(string token, string claim)
         {
             // decode base 64 string: https://en.wikipedia.org/wiki/JSON_Web_Token
-            string base64 = token.Split('.')[1];
+            string base64 = token.Split('.')[1].Replace('-', '+').Replace('_', '/');
 
             // pad string with "=" to ensure correct padding
             int emod4 = (4 - base64.Length % 4) % 4;
