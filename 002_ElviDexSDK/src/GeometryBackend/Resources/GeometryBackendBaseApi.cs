@@ -128,7 +128,7 @@ namespace ElviDex.SDK.GeometryBackend.Resources
             string requestUri = MakeRequestUri( path );
             
             HttpHeadersType headers = new HttpHeadersType();
-            if( requestUri.StartsWith( ModelViewUrl ) )
+            if( requestUri == ModelViewUrl || requestUri.StartsWith( ModelViewUrl + "/" ) )
                 headers.Add( "Authorization", $"Bearer {Token}", HttpHeaderTypeEnum.Request );
             
             // The uri is built a second time here; MakeRequestUri only depends on the path and
