@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Net;
 using System.Threading.Tasks;
 using ElviDex.SDK.Authentication;
@@ -89,7 +90,14 @@ namespace ElviDex.SDK.PlatformBackend
         return null;
       // The whole image is decoded from the response stream. A failed request or undecodable data
       // throws instead of returning null.
-      return new Bitmap((await WebRequest.Create(thumbnailUrl).GetResponseAsync()).GetResponseStream());
+      using (var response = await WebRequest.Create(thumbnailUrl).GetResponseAsync())
+      using (var stream = response.GetResponseStream())
+      {
+        var buffer = new MemoryStream();
+        stream.CopyTo(buffer);
+        buffer.Position = 0;
+        return new Bitmap(buffer);
+      }
     }
 
     public string GetPlatformFrontendUrl()
