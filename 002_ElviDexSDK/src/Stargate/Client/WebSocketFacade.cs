@@ -153,6 +153,7 @@ namespace ElviDex.SDK.Stargate.Client
                         catch (InvalidOperationException e)
                         {
                             OnErrorExceptionsHandled(new StargateErrorEvent("Exception receiving data from websocket.", e));
+                            return;
                         }
                     }
                     while (!receiveResult.EndOfMessage);
