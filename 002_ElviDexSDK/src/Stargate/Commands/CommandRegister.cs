@@ -34,28 +34,31 @@ namespace ElviDex.SDK.Stargate.Commands
 
         public async Task<List<Treply>> RegisterCommand<Treply>(string topic, string[] client_ids, TimeSpan timeout)
         {
-            // Topics must be unique while open; a repeat throws before any state is touched.
-            if (this.OpenCommands.ContainsKey(topic))
-            {
-                throw new StargateException("Cannot register command: Topic " + topic + " already exists.");
-            }
-
             var tasks = new List<Task<Object>>();
 
-            var openClientCommands = new List<OpenClientCommand>();
-            // With an empty client list, WhenAll completes at once and the result is an empty
-            // list.
-            foreach (var client_id in client_ids)
+            lock (this.OpenCommands)
             {
-                var taskSource = new TaskCompletionSource<Object>();
-                openClientCommands.Add(new OpenClientCommand{
-                    ClientId = client_id,
-                    TaskCompletionSource = taskSource
-                });
-                tasks.Add(taskSource.Task);
-            }
+                // Topics must be unique while open; a repeat throws before any state is touched.
+                if (this.OpenCommands.ContainsKey(topic))
+                {
+                    throw new StargateException("Cannot register command: Topic " + topic + " already exists.");
+                }
 
-            this.OpenCommands[topic] = openClientCommands;
+                var openClientCommands = new List<OpenClientCommand>();
+                // With an empty client list, WhenAll completes at once and the result is an empty
+                // list.
+                foreach (var client_id in client_ids)
+                {
+                    var taskSource = new TaskCompletionSource<Object>();
+                    openClientCommands.Add(new OpenClientCommand{
+                        ClientId = client_id,
+                        TaskCompletionSource = taskSource
+                    });
+                    tasks.Add(taskSource.Task);
+                }
+
+                this.OpenCommands[topic] = openClientCommands;
+            }
             var all_task = Task.WhenAll(tasks);
 
             using (var timeout_cancellation_token_source = new CancellationTokenSource())
@@ -68,7 +71,10 @@ namespace ElviDex.SDK.Stargate.Commands
                     List<Object> objs = (await all_task).ToList();
                     // The topic is removed on both success and timeout. Later replies for it then
                     // fail in UpdateCommand with "not found".
-                    this.OpenCommands.Remove(topic);
+                    lock (this.OpenCommands)
+                    {
+                        this.OpenCommands.Remove(topic);
+                    }
                     return objs.Select(data =>
                     {
                         // Replies from the wire are JObjects. A value set locally may already be
@@ -89,7 +95,10 @@ namespace ElviDex.SDK.Stargate.Commands
                 }
                 else
                 {
-                    this.OpenCommands.Remove(topic);
+                    lock (this.OpenCommands)
+                    {
+                        this.OpenCommands.Remove(topic);
+                    }
                     throw new StargateCommandTimeoutException("Command with topic '" + topic + "' timed out.");
                 }
             }
@@ -101,12 +110,16 @@ namespace ElviDex.SDK.Stargate.Commands
         /// </summary>
         public void UpdateCommand(string topic, string client_id, object data)
         {
-            if (!this.OpenCommands.ContainsKey(topic))
+            OpenClientCommand command;
+            lock (this.OpenCommands)
             {
-                throw new StargateException("Cannot update registered command: Topic '" + topic + "' was not found.");
-            }
+                if (!this.OpenCommands.ContainsKey(topic))
+                {
+                    throw new StargateException("Cannot update registered command: Topic '" + topic + "' was not found.");
+                }
 
-            var command = this.OpenCommands[topic].FirstOrDefault(x => x.ClientId == client_id);
+                command = this.OpenCommands[topic].FirstOrDefault(x => x.ClientId == client_id);
+            }
             if (command == null)
             {
                 throw new StargateException("Cannot update registered command with topic '" + topic + "': Client '" + client_id + " was not found.'");
@@ -133,12 +146,15 @@ namespace ElviDex.SDK.Stargate.Commands
         /// </summary>
         public IEnumerable<string> PendingClients(string topic)
         { 
-            return this.OpenCommands
-                .Where(kvp => kvp.Key == topic)
-                .SelectMany(kvp =>
-                {
-                    return kvp.Value.Select(c => c.ClientId);
-                }); 
+            lock (this.OpenCommands)
+            {
+                return this.OpenCommands
+                    .Where(kvp => kvp.Key == topic)
+                    .SelectMany(kvp =>
+                    {
+                        return kvp.Value.Select(c => c.ClientId);
+                    }).ToList(); 
+            }
         }
     }
 
