@@ -547,10 +547,12 @@ namespace SdRhinoClient
       Result result = Result.Success;
       if (options.Structure == SdStructure.Item)
       {
-        // In item mode the vector is returned whatever the get result, so the collection always
-        // holds exactly one entry.
+        // In item mode the vector is returned only when the get succeeds; otherwise the
+        // collection is empty.
         var vector = GetVector(out result);
-        return CreatePlatformPipelineDataCollectionFromSingleGenericObject<T>(vector, null);
+        if (result == Result.Success)
+          vectors.Add(vector);
+        return CreatePlatformPipelineDataCollectionFromCollection<T>(vectors);
       }
       do
       {

@@ -113,10 +113,10 @@ namespace ElviDex.Tests.RhinoClient
             Assert.Equal(new[] { line, line }, Get<Line>(SdStructure.List, line, line, Result.Cancel));
             Assert.Equal(new[] { new Vector3d(2, 3, 4) }, Get<Vector3d>(SdStructure.Item, new Point3d(1, 1, 1), new Point3d(3, 4, 5)));
 
-            // a get that does not succeed adds nothing; an item vector is returned all the same
+            // a get that does not succeed adds nothing
             Assert.Empty(Get<Circle>(SdStructure.Item, Result.Nothing));
             Assert.Empty(Get<Line>(SdStructure.List));
-            Assert.Equal(new[] { new Vector3d(0, 0, 0) }, Get<Vector3d>(SdStructure.Item, Result.Cancel));
+            Assert.Empty(Get<Vector3d>(SdStructure.Item, Result.Cancel));
             Assert.Throws<NotImplementedException>(() => Get<string>(SdStructure.Item));
         }
 
