@@ -76,12 +76,11 @@ namespace ElviDex.Public.SdDtf
 
         public bool Equals(ISdDtfAccessor other)
         {
-            // A null Id on this side matches any Id on the other, so Equals is not symmetric for
-            // null Ids.
+            // Ids are compared exactly; a null Id only matches another null Id.
             if (!BufferView.Equals(other.BufferView))
                 return false;
 
-            if (Id != null && !Id.Equals(other.Id))
+            if (!string.Equals(Id, other.Id))
                 return false;
 
             return true;
