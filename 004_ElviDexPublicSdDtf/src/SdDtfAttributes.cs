@@ -97,17 +97,14 @@ namespace ElviDex.Public.SdDtf
             if (Count != other.Count)
                 return false;
 
-            // Compares by position, so two sets with equal pairs in a different enumeration order
-            // are not equal. ElementAt re-enumerates each time, making this quadratic in Count.
-            for (int i = 0; i < Count; i++)
+            // Compares by key, so two sets with equal pairs in a different enumeration order
+            // are equal.
+            foreach (var pairOther in other)
             {
-                var pairThis = this.ElementAt(i);
-                var pairOther = other.ElementAt(i);
-
-                if (!pairThis.Key.Equals(pairOther.Key))
+                if (!_innerDictionary.TryGetValue(pairOther.Key, out var valueThis))
                     return false;
 
-                if (!pairThis.Value.Equals(pairOther.Value))
+                if (!valueThis.Equals(pairOther.Value))
                     return false;
             }
 
@@ -125,18 +122,10 @@ namespace ElviDex.Public.SdDtf
             {
                 var hash = 13;
 
+                // Each pair adds its own hash, so the order of the pairs does not change the
+                // result, as in Equals.
                 foreach (var item in _innerDictionary)
-                {
-                    hash *= 7;
-
-                    // If a key hashes to null the running hash resets to 0 instead of propagating;
-                    // with non-null keys this is hash*7 + keyHash.
-                    hash = item.Key?.GetHashCode() + hash ?? 0;
-
-                    hash *= 7;
-
-                    hash = item.Value?.GetHashCode() + hash ?? 0;
-                }
+                    hash += 7 * item.Key.GetHashCode() + (item.Value?.GetHashCode() ?? 0);
 
                 return hash;
             }
