@@ -121,13 +121,13 @@ namespace ElviDex.Public.SdDtf
         /// <returns></returns>
         private bool TryReadPrimitiveType(JToken value, out Type t, out string typeHint)
         {
-            // Integers always map to int, so a JSON integer beyond the int range fails in
-            // ToObject.
+            // Integers map to int32, or to int64 when the value lies outside the int range.
             switch(value.Type)
             {
                 case JTokenType.Integer:
-                    t = typeof(int);
-                    typeHint = "int32";
+                    var isLong = (long)value < int.MinValue || (long)value > int.MaxValue;
+                    t = isLong ? typeof(long) : typeof(int);
+                    typeHint = isLong ? "int64" : "int32";
                     return true;
                 case JTokenType.Float:
                     t = typeof(double);

@@ -205,11 +205,12 @@ namespace ElviDex.Tests.Sdtf
         [Fact]
         public void ItemsWithoutHintGetOneOnRead()
         {
-            var read = Read(Sdtf("{\"attributes\":[],\"typeHints\":[],\"chunks\":[{\"name\":\"c\",\"nodes\":[0]}],\"nodes\":[{\"name\":\"n\",\"items\":[0,1,2,3,4]}],"
-                + "\"items\":[{\"value\":1},{\"value\":1.5},{\"value\":\"s\"},{\"value\":false},{\"value\":[1]}],\"accessors\":[],\"bufferViews\":[],\"buffers\":[]}"));
+            var read = Read(Sdtf("{\"attributes\":[],\"typeHints\":[],\"chunks\":[{\"name\":\"c\",\"nodes\":[0]}],\"nodes\":[{\"name\":\"n\",\"items\":[0,1,2,3,4,5]}],"
+                + "\"items\":[{\"value\":1},{\"value\":1.5},{\"value\":\"s\"},{\"value\":false},{\"value\":[1]},{\"value\":3000000000}],\"accessors\":[],\"bufferViews\":[],\"buffers\":[]}"));
 
-            Assert.Equal(new[] { "int32", "double", "string", "boolean", "object" }, Items(read).Select(i => i.TypeHint.Name));
+            Assert.Equal(new[] { "int32", "double", "string", "boolean", "object", "int64" }, Items(read).Select(i => i.TypeHint.Name));
             Assert.Equal(new object[] { 1, 1.5, "s", false }, Items(read).Take(4).Select(i => i.Value));
+            Assert.Equal(3000000000L, Items(read).Last().Value);
             Assert.Null(read.FileInfo);
         }
 
