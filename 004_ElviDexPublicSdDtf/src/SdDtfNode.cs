@@ -66,9 +66,9 @@ namespace ElviDex.Public.SdDtf
             List<int> nodesIndices = new List<int>();
             foreach (ISdDtfNode node in this.Nodes)
             {                
-                // Unlike items, any non-null property id is used here even when its serial is
-                // negative.
-                int nodeIndex = node.PropertyId != null ? node.PropertyId.Serial : context.Asset.Nodes.IndexOf(node);
+                // As with items, negative serials fall back to the index in the asset's node
+                // list.
+                int nodeIndex = node.PropertyId != null && node.PropertyId.Serial >= 0 ? node.PropertyId.Serial : context.Asset.Nodes.IndexOf(node);
                 nodesIndices.Add(nodeIndex);
             }
             int? typeHintIndex = (TypeHint == null) ? -1 : ((TypeHint.PropertyId != null) && (TypeHint.PropertyId.Serial >= 0)) ? TypeHint.PropertyId.Serial : context.Asset.TypeHints.IndexOf(TypeHint);
