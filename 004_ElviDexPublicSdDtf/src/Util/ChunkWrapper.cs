@@ -78,7 +78,7 @@ namespace ElviDex.Public.SdDtf.Util
 
         /// <summary>
         /// Tries, in order, a direct type check, Convert.ChangeType, then a constructor of T taking
-        /// the value; other exceptions from ChangeType, such as a FormatException, are not caught.
+        /// the value; a FormatException or OverflowException from ChangeType returns false.
         /// </summary>
         private bool TryCastObject<T>(object objectToCast, out T castObject)
         {
@@ -98,6 +98,14 @@ namespace ElviDex.Public.SdDtf.Util
             {
                 castObject = (T)System.Convert.ChangeType(objectToCast, typeof(T));
                 return true;
+            }
+            catch (System.FormatException)
+            {
+                return false;
+            }
+            catch (System.OverflowException)
+            {
+                return false;
             }
             catch (System.InvalidCastException)
             {
