@@ -134,6 +134,7 @@ namespace ElviDex.Public.Grasshopper.Export
                 // Any value other than "CR" or "LF", including a missing one, leaves the text
                 // unchanged, so it behaves as CRLF on Windows.
                 var endOfLine = options.HasProperty( "EndOfLine" ) ? options.GetPropertyValueAsString( "EndOfLine" ) : "CRLF";
+                var newLine = endOfLine == "CR" ? "\r" : endOfLine == "LF" ? "\n" : Environment.NewLine;
 
                 var encoding = Encoding.UTF8;
                 // Only the exact value "ASCII" switches the encoding; every other value falls back
@@ -149,8 +150,7 @@ namespace ElviDex.Public.Grasshopper.Export
                     {
                         var sData = goo.Value;
                         // Only platform newlines inside an item are replaced. The newline appended
-                        // after each item below is still the platform newline, so "CR" output ends
-                        // each item with "\r\n".
+                        // after each item below follows the same line-ending choice.
                         if( endOfLine == "CR" )
                             sData = goo.Value.Replace( Environment.NewLine, "\r" );
                         else if( endOfLine == "LF" )
@@ -170,8 +170,8 @@ namespace ElviDex.Public.Grasshopper.Export
                 while( i < len )
                 {
                     var s = data[i];
-                    if( !s.EndsWith( Environment.NewLine ) )
-                        s += Environment.NewLine;
+                    if( !s.EndsWith( newLine ) )
+                        s += newLine;
                     writer.Write( s );
                     i++;
                 }
