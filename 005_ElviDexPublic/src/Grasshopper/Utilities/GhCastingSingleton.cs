@@ -889,10 +889,9 @@ GeometryBase geomObj;
         var dataList = new List<T>();
         foreach (var inputObj in structure.get_Branch(i))
         {
-          // With bIncludeNulls set, only null items become default entries; items that are not
-          // null but of the wrong type are always dropped, which shifts the later indices in that
-          // branch.
-          if (bIncludeNulls && inputObj == null)
+          // With bIncludeNulls set, null items and items of the wrong type become default
+          // entries; without it they are dropped, which shifts the later indices in that branch.
+          if (bIncludeNulls && (inputObj == null || !typeof(T).IsAssignableFrom(inputObj.GetType())))
             dataList.Add(default(T));
           else if (inputObj != null && typeof(T).IsAssignableFrom(inputObj.GetType()))
           {
