@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using Rhino.DocObjects;
 using Rhino.Geometry;
@@ -44,9 +45,10 @@ namespace ElviDex.Public.Rhino.Assets
             if (strVal == null || strVal.Length == 0)
                 return defaultValue;
 
-            // Parsing uses the current culture, so "0,5" or "0.5" may be read differently
-            // depending on system settings. Unparsable text yields the default.
-            var converted = double.TryParse(strVal, out double result);
+            // Parsing tries the invariant culture first, then the current culture, so "0.5" reads
+            // the same on every system. Unparsable text yields the default.
+            var converted = double.TryParse(strVal, NumberStyles.Float, CultureInfo.InvariantCulture, out double result)
+                || double.TryParse(strVal, out result);
             if(converted)
                 return result;
 
