@@ -150,12 +150,18 @@ namespace ElviDex.Public.Rhino.Export
                 }
 
                 bool echoCommand = true;
-                // RunScript's result is not checked, so a failed export still returns
-                // EXPORT_SUCCESS.
-                RhinoApp.RunScript(cmd, echoCommand);
+                // A failed export script is reported as EXPORT_ERROR after the selection and
+                // redraw are restored.
+                bool exported = RhinoApp.RunScript(cmd, echoCommand);
 
                 doc.Objects.UnselectAll();
                 doc.Views.RedrawEnabled = true;
+
+                if (!exported)
+                {
+                    msg.Error("Export command failed for " + filepath);
+                    return ExportStatus.EXPORT_ERROR;
+                }
 
                 // Done
                 msg.SetTimestampEnd();
@@ -232,11 +238,17 @@ namespace ElviDex.Public.Rhino.Export
                 // the others off.
                 string script = options.GetRhinoExportCommand(filepath);
                 bool echoCommand = true;
-                RhinoApp.RunScript(script, echoCommand);
+                bool exported = RhinoApp.RunScript(script, echoCommand);
 
                 // Redraw is turned back on only on this path; if RunScript throws, it stays off.
                 doc.Objects.UnselectAll();
                 doc.Views.RedrawEnabled = true;
+
+                if (!exported)
+                {
+                    msg.Error("Export command failed for " + filepath);
+                    return ExportStatus.EXPORT_ERROR;
+                }
 
                 // Done
                 msg.SetTimestampEnd();
