@@ -169,6 +169,12 @@ namespace ElviDex.Tests.RhinoPublic
             Assert.Equal(0, meshes[1].VertexColors.Count);
             Assert.Equal(new[] { 0, 1, 2, 3 }, meshes[1].Faces.ToIntArray(false).Distinct());
             Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, loader.Load(text).Faces.ToIntArray(false).Distinct());
+
+            // a pentagon becomes three triangles; colours given as fractions are left out
+            var pentagon = "v 0 0 0 0.5 0.5 0.5\nv 1 0 0\nv 2 1 0\nv 1 2 0\nv 0 1 0\nf 1 2 3 4 5\n";
+            Assert.Equal(3, loader.Load(pentagon).Faces.Count);
+            Assert.True(loader.LoadMultiple(pentagon, out meshes, out names));
+            Assert.Equal((3, 0), (meshes.Single().Faces.Count, meshes.Single().VertexColors.Count));
         }
 
         [Fact]

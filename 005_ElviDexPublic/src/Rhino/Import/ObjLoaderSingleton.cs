@@ -151,12 +151,15 @@ namespace ElviDex.Public.Rhino.Import
                             }
                         }
 
-                        // Only triangles and quads are added; faces with five or more corners are
-                        // dropped silently.
+                        // Triangles and quads are added directly; faces with five or more corners
+                        // are split into a fan of triangles.
                         if (indexCount == 3)
                             objMesh.Faces.AddFace(indices[0], indices[1], indices[2]);
                         else if (indexCount == 4)
                             objMesh.Faces.AddFace(indices[0], indices[1], indices[2], indices[3]);
+                        else
+                            for (int k = 1; k < indexCount - 1; k++)
+                                objMesh.Faces.AddFace(indices[0], indices[k], indices[k + 1]);
                         break;
                     case ("vt"):
                         if (parts.Length < 3)
@@ -219,8 +222,8 @@ namespace ElviDex.Public.Rhino.Import
                 int result;
                 success = Int32.TryParse(parts[i], NumberStyles.Integer, CultureInfo.InvariantCulture, out result);
                 if (!success)
-                    throw new ArgumentException("Could not parse parameter as color coordinate");
-                // An unparsable value or one outside 0 to 255 throws rather than returning false,
+                    return false;
+                // A value outside 0 to 255 throws rather than returning false,
                 // so the whole load fails.
                 if (result < 0 || result > 255)
                     throw new ArgumentException("Color coordinate must be between 0 and 255");
@@ -337,6 +340,9 @@ namespace ElviDex.Public.Rhino.Import
                             objMesh.Faces.AddFace(indices[0], indices[1], indices[2]);
                         else if (indexCount == 4)
                             objMesh.Faces.AddFace(indices[0], indices[1], indices[2], indices[3]);
+                        else
+                            for (int k = 1; k < indexCount - 1; k++)
+                                objMesh.Faces.AddFace(indices[0], indices[k], indices[k + 1]);
                         break;
                     case ("vt"):
                         if (parts.Length < 3)
