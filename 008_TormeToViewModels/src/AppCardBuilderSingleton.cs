@@ -236,8 +236,8 @@ namespace TormeTo.ViewModels
 
             var appCards = new List<ISdAppCardViewModel>();
 
-            // On failure no cards are built, yet the offset is still read from result.Data, which
-            // must then be non-null.
+            // On failure no cards are built, and the offset is read from result.Data only when it
+            // is present.
             if (result.Success)
             {
                 var models = result.Data.Result;
@@ -253,7 +253,7 @@ namespace TormeTo.ViewModels
             return new LoadAppsOutput()
             {
                 Apps = appCards,
-                NextOffset = result.Data.Pagination.NextOffset,
+                NextOffset = result.Data?.Pagination.NextOffset,
             };
         }
 
