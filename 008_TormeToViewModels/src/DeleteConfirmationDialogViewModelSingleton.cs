@@ -175,37 +175,45 @@ namespace TormeTo.ViewModels
             // twice for the same deletion.
             ConfirmDeleteDialogVisible = false;
 
+            // The pending state is copied locally because it could be replaced while the
+            // request is awaited.
+            string appId = AppId;
+            string name = Name;
+            Action deleteCompletedCallback = DeleteCompletedCallback;
+
             try
             {
-                // The id is copied locally because the pending state could be replaced while the
-                // request is awaited.
-                string appId = AppId;
                 BaseResponseDto result = await ClientInstance.DeleteModel(appId);
 
                 // A response that is not successful shows no message; only an exception reaches
                 // the error path.
                 if (result.Success)
                 {
-                    ClientInstance.ShowSuccessMessage(string.Format("Successfully deleted '{0}.'", Name));
+                    ClientInstance.ShowSuccessMessage(string.Format("Successfully deleted '{0}.'", name));
 
                     // Remove the card view from client instance model.
-                    if (DeleteCompletedCallback != null)
+                    if (deleteCompletedCallback != null)
                     {
                         // BeginInvoke runs the callback on a thread-pool thread, so IsDirty is set
                         // off the UI thread and the call returns without waiting for it.
-                        DeleteCompletedCallback.BeginInvoke(null, null);
+                        deleteCompletedCallback.BeginInvoke(null, null);
                     }
                 }
             }
             catch 
             {
-                ClientInstance.ShowErrorMessage(string.Format("Failed to delete '{0}'", Name));
+                ClientInstance.ShowErrorMessage(string.Format("Failed to delete '{0}'", name));
             }
             finally
             {
-                // The pending state is cleared whatever the outcome, so a later confirm without
-                // CommenceAppDeletion passes a null id.
-                Cleanup();
+                // The pending state is cleared whatever the outcome unless a new deletion has
+                // replaced it, so a later confirm without CommenceAppDeletion passes a null id.
+                if (string.Equals(AppId, appId, StringComparison.Ordinal)
+                    && string.Equals(Name, name, StringComparison.Ordinal)
+                    && Equals(DeleteCompletedCallback, deleteCompletedCallback))
+                {
+                    Cleanup();
+                }
             }
         }
 
