@@ -54,6 +54,8 @@ namespace TormeTo.ViewModels
 
     private string m_lastOffset;
 
+    private int m_loadGeneration;
+
     private bool m_scrollFreeze;
 
     private IAuthenticationClient m_authenticationClient;
@@ -345,10 +347,13 @@ namespace TormeTo.ViewModels
       ClientInstance.IsRefreshingApps = true;
       // A fresh load empties the list before awaiting, so the old tab's cards vanish at once;
       // appended pages keep what is shown.
-      if (!append ) this.LoadedApps.Clear();
+      if (!append ) { m_loadGeneration++; this.LoadedApps.Clear(); }
+      var generation = m_loadGeneration;
       try 
       {
         var res = await appsTask;
+        // A newer first-page load has started since this one; its result is no longer shown.
+        if ( generation != m_loadGeneration ) return res;
         foreach ( var card in res.Apps )
         {
           card.PropertyChanged += SdAppCardViewModel_PropertyChanged;
