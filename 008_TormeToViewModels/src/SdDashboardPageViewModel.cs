@@ -549,9 +549,9 @@ namespace TormeTo.ViewModels
             ViewOnlineCommand = new RelayCommand(ViewOnline);
             ToggleBookmarkCommand = new RelayCommand(ToggleBookmark);
 
-            // Requires a non-null Container; the parameterless constructor never sets one, so this
-            // line decides whether that constructor can succeed.
-            ClientInstance = Container.Resolve<ITormeToInstance>();
+            // Left unset when Container is null, as with the parameterless constructor, which
+            // never sets one.
+            ClientInstance = Container?.Resolve<ITormeToInstance>();
         }
 
         public async void LoadDefaultSavedStatesOfSTypeParametersWithExceptionHandling(IEnumerable<IBaseParamViewModel> inputs, IGeometryBackendClient geometryBackendClient, IGeometryBackendContext sessionContext)
