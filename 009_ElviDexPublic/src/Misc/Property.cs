@@ -58,6 +58,10 @@ namespace ElviDex.Public.Misc {
         /// <returns>True if the cast succeded, otherwise false.</returns>
         public virtual bool CastTo<T>(out T target, CultureInfo cultureInfo = null) {
             try {
+                if(typeof(T) == typeof(string)) {
+                    target = (T)(object)ValueToString(cultureInfo);
+                    return true;
+                }
                 // This is a plain unboxing cast, so an int value cast to long fails and returns
                 // false.
                 target = (T)Value;
