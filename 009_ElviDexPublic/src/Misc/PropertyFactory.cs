@@ -109,7 +109,7 @@ namespace ElviDex.Public.Misc {
 					case JTokenType.Integer: 
 						// Every JSON integer is read as long, never int, so large values are not
 						// lost.
-						list.AddProperty(this.FromJToken(k.Key, token, PropertyType.Long));
+						list.AddProperty(this.FromJToken(k.Key, token, PropertyType.Long) ?? this.FromJToken(k.Key, token, PropertyType.Object));
 						break;
 					case JTokenType.Float: 
 						list.AddProperty(this.FromJToken(k.Key, token, PropertyType.Double));

@@ -52,7 +52,7 @@ namespace ElviDex.Tests.Public
         public void PropertyListsGoToAndFromJsonAndCastToString()
         {
             var factory = Start().Resolve<IPropertyFactory>();
-            var json = JObject.Parse("{\"name\":\"a\",\"count\":42,\"scale\":1.5,\"on\":true,\"options\":{\"x\":[1,2]}}");
+            var json = JObject.Parse("{\"name\":\"a\",\"count\":42,\"scale\":1.5,\"on\":true,\"options\":{\"x\":[1,2]},\"big\":100000000000000000000}");
             var list = factory.PropertyList(json.ToString());
             Assert.True(JToken.DeepEquals(json, list.ToJObject()));
             Assert.Equal("1.5", list.GetPropertyValueAsString("scale"));
