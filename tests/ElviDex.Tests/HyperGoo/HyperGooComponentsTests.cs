@@ -83,8 +83,8 @@ namespace ElviDex.Tests.HyperGoo
             Assert.Single(existing.Value.UserDictionary);
 
             var duplicate = Solve(new AddKeyValuePairComponent(), In(existing), In(new GH_String("a")), In(new GH_Number(2)));
-            Assert.Contains("Duplicated key found in the attribute.", Messages(duplicate, GH_RuntimeMessageLevel.Error));
-            Assert.Empty(Out(duplicate));
+            Assert.Equal(new[] { "Duplicated key found in the attribute." }, Messages(duplicate, GH_RuntimeMessageLevel.Error));
+            Assert.Equal("1", ((SdObjectAttributesGoo)Out(duplicate).Single()).Value.UserDictionary["a"].ToString());
 
             var missing = Solve(new AddKeyValuePairComponent(), In(existing), In(new GH_String("b")), In((IGH_Goo)null));
             Assert.Equal(new[] { "Missing key/value inputs." }, Messages(missing, GH_RuntimeMessageLevel.Warning));

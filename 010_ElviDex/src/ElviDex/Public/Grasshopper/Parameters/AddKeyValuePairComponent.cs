@@ -89,7 +89,8 @@ namespace ElviDex.Public.Grasshopper.Parameters
         }
 
         // The value is stored as the IGH_Goo wrapper it arrived in, not unwrapped.
-        dictionary.Add(key, value);
+        if (!dictionary.ContainsKey(key))
+          dictionary.Add(key, value);
       }
       else
       {
