@@ -68,6 +68,7 @@ namespace Grasshopper.Kernel
             }
             var driving = Params.Input.Where(p => p.Access != GH_ParamAccess.tree).OrderByDescending(p => p.VolatileData.PathCount).FirstOrDefault();
             int branches = Math.Max(1, driving?.VolatileData.PathCount ?? 0);
+            int iteration = 0;
             for (int b = 0; b < branches; b++)
             {
                 var path = driving != null && driving.VolatileData.PathCount > 0 ? driving.VolatileData.get_Path(b) : new GH_Path(0);
@@ -75,7 +76,7 @@ namespace Grasshopper.Kernel
                 items = Math.Max(1, items);
                 for (int k = 0; k < items; k++)
                 {
-                    var access = new GH_DataAccess(this, b, k, items > 1 ? path.AppendElement(k) : path, path);
+                    var access = new GH_DataAccess(this, b, k, items > 1 ? path.AppendElement(k) : path, path, iteration++);
                     try
                     {
                         SolveInstance(access);
@@ -183,6 +184,8 @@ namespace Grasshopper.Kernel
         bool GetDataTree<T>(int index, out GH_Structure<T> tree) where T : IGH_Goo;
         bool SetData(int index, object data);
         bool SetDataList(int index, IEnumerable data);
+        /// <summary>The number of SolveInstance runs before this one in the current solution.</summary>
+        int Iteration { get; }
     }
 
     /// <summary>One SolveInstance run: hands over the inputs' current data and collects the outputs'.</summary>
@@ -194,14 +197,17 @@ namespace Grasshopper.Kernel
         private readonly GH_Path m_listPath;
         private readonly GH_Path m_itemPath;
 
-        internal GH_DataAccess(GH_Component component, int branch, int item, GH_Path listPath, GH_Path itemPath)
+        internal GH_DataAccess(GH_Component component, int branch, int item, GH_Path listPath, GH_Path itemPath, int iteration)
         {
+            Iteration = iteration;
             m_component = component;
             m_branch = branch;
             m_item = item;
             m_listPath = listPath;
             m_itemPath = itemPath;
         }
+
+        public int Iteration { get; }
 
         public bool GetData<T>(int index, ref T destination)
         {

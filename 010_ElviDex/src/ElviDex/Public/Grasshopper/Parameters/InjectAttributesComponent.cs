@@ -49,7 +49,7 @@ namespace ElviDex.Public.Grasshopper.Parameters
         {
             // Warnings from the previous solve are dropped so that Vet reports only the most
             // recent run.
-            WarningMessages.Clear();
+            if (DA.Iteration == 0) WarningMessages.Clear();
 
             IGH_Goo gooType = null;
             SdObjectAttributesGoo newAttrGoo = null;
