@@ -166,7 +166,7 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Util
         {
             name = null;
             ISdDtfDataItem item;
-            if (attributes.TryGetValue("Name",out item) && item.Value is string)
+            if (attributes != null && attributes.TryGetValue("Name",out item) && item.Value is string)
             {
                 name = (string)item.Value;
                 return true;

@@ -146,6 +146,12 @@ namespace ElviDex.Tests.GhSdtf
             Assert.Equal("{0}:GH_Number=1,GH_Number=2 {1}:GH_Number=3", Describe(Converter.CastGhStructureGoo(param.VolatileData)));
             Assert.Equal(2, doc.Objects.Count);
             File.Delete(file);
+
+            // a chunk without attributes keeps its id as its name
+            var unnamed = Read(Write(Converter.CreateAsset(new[] { Converter.CreateChunkData(Tree((new GH_Path(0), new IGH_Goo[] { new GH_Number(1) })), "c", null) })));
+            var other = new GH_Document();
+            Assert.True(loader.LoadSdtf(unnamed, other, new PointF(0, 0), "g", out error), error);
+            Assert.Equal("Chunk id and name: c, typehint: double", other.Objects.OfType<Param_Number>().Single().Description);
         }
 
         class Host : GH_Component
