@@ -1171,6 +1171,10 @@ namespace TormeTo.ViewModels
                 {
                     LogOut();
                 }
+                catch (Exception ex)
+                {
+                    ShowErrorMessage(ex.Message);
+                }
             }, DispatcherPriority.ContextIdle);
         }
 
