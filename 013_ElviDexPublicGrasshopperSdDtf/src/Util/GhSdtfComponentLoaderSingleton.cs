@@ -88,9 +88,9 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Util
                     chunkEnumerator.MoveNext();
                     var chunk = chunkEnumerator.Current;
                     var structure = groupCreatorHelperArgs.GH_Structure;
-                    // Chunks without a "Name" attribute get no parameter and no input; this throws
-                    // if the chunk has no attributes at all.
-                    if (groupCreatorHelperArgs.Attributes.TryGetValue("Name",out object chunkName)) {
+                    // Chunks without a "Name" attribute, or without any attributes, get no
+                    // parameter and no input.
+                    if (groupCreatorHelperArgs.Attributes != null && groupCreatorHelperArgs.Attributes.TryGetValue("Name",out object chunkName)) {
                         var strChunkName = chunkName as string;
                         var paramLocation = CalculateFloatingParamCenter(component.Attributes.Pivot, i++, totalChunks-1, maxCharCount);
                         var param = AddParamToCanvas(component, chunk.TypeHint.Name, strChunkName, paramLocation);
@@ -116,7 +116,7 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Util
             int maxCharCount = 0;
             foreach (var chunkArg in chunkConverterArgs)
             {
-                if (chunkArg.Attributes.TryGetValue("Name",out object chunkName)) { 
+                if (chunkArg.Attributes != null && chunkArg.Attributes.TryGetValue("Name",out object chunkName)) { 
                     // A non-string name makes the cast null and this line throws.
                     int charCount = (chunkName as string).Length;
                     if (charCount > maxCharCount) {
