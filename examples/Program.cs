@@ -29,7 +29,7 @@ namespace ElviDex.Examples
         }
 
         /// <summary>
-        /// The container as the hosts start it (003, 010): the installer by assembly name, then the
+        /// The container as the hosts start it (SdRhinoClient, GrasshopperHyperGooComponents): the installer by assembly name, then the
         /// named assemblies, the typed factories and the late dependencies.
         /// </summary>
         internal static IIocContainer StartContainer(params string[] assemblyNames)

@@ -28,7 +28,7 @@ namespace ElviDex.Public.Rhino.SdDtf.PrimitiveConverter
         public override JToken ToJson(object rhinoObject)
         {
             var i = (Interval)rhinoObject;
-            // [Min, Max] as 013 writes each interval of a 2-D one, so a reversed interval comes back increasing.
+            // [Min, Max] as SdTfSdPublicLib writes each interval of a 2-D one, so a reversed interval comes back increasing.
             return new JArray() { i.Min, i.Max };
         }
 

@@ -27,7 +27,7 @@ namespace ElviDex.Tests.Container
 
     public class ContainerTests
     {
-        /// <summary>The start sequence the hosts run (003 SdForRhinoIocContainer, 010 components container).</summary>
+        /// <summary>The start sequence the hosts run (SdRhinoClient's SdForRhinoIocContainer, the components container).</summary>
         internal static IIocContainer Start(params string[] assemblyNames)
         {
             var windsor = new WindsorContainer();

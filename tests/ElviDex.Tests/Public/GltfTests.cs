@@ -34,7 +34,7 @@ namespace ElviDex.Tests.Public
             return factory.GltfV1BufferView(buffer, buffer.Append(bytes, 0, bytes.Length), bytes.Length, target);
         }
 
-        /// <summary>Two point primitives whose accessors share one position and one index view, as 005 writes points.</summary>
+        /// <summary>Two point primitives whose accessors share one position and one index view, as SdGhPublicLib writes points.</summary>
         private static IGltfV1Asset SharedViewAsset(IGltfV1ComponentFactory factory)
         {
             var buffer = factory.GltfV1Buffer();

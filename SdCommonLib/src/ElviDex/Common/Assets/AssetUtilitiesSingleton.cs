@@ -10,7 +10,7 @@ namespace ElviDex.Common.Assets
 
     public class AssetUtilitiesSingleton : IAssetUtilities
     {
-        /// <summary>The formats the exporters write (005 ExportFormat).</summary>
+        /// <summary>The formats the exporters write (SdGhPublicLib's ExportFormat).</summary>
         static readonly Dictionary<string, string> ContentTypes = new Dictionary<string, string>
         {
             { "3dm", "model/vnd.3dm" }, { "dwf", "model/vnd.dwf" }, { "dwg", "application/acad" }, { "dxf", "application/dxf" },
