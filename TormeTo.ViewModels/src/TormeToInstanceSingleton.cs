@@ -863,8 +863,8 @@ namespace TormeTo.ViewModels
             switch (param.Visualization)
             {
                 case ParameterVisualisationEnum.Slider:
-                    double defInt = 0;
-                    double.TryParse(param.Defval, out defInt);
+                    double defSlider = 0;
+                    double.TryParse(param.Defval, out defSlider);
                     double defaultSnap = 10;
                     // Slider snap is ten to the minus DecimalPaces, so 2 decimal places gives
                     // 0.01. EVEN and ODD sliders use a step of 2 instead, so values keep their
@@ -876,7 +876,7 @@ namespace TormeTo.ViewModels
                     // Min and Max are cast straight to double here, so a null Min or Max throws
                     // for a slider.
                     return ParamViewModelFactory.CreateSliderParam(new Guid(param.Id), default(Guid), param.Name, tooltip, displayMode, uiOrder, typeFamily,
-                        (double)param.Min, (double)param.Max, propSnap, defInt);
+                        (double)param.Min, (double)param.Max, propSnap, defSlider);
 
                 case ParameterVisualisationEnum.Dropdown:
                     var dropdownlistItems = new List<SdValueListItem>();
@@ -895,43 +895,43 @@ namespace TormeTo.ViewModels
                     // int.Parse throws on an empty or non-numeric entry, and a null Defval throws
                     // before Split.
                     var idxarray = param.Defval.Split(',').Select(str => int.Parse(str));
-                    int indexPilot = 0;
+                    int checkboxlistIndex = 0;
                     foreach (var item in param.Choices)
                     {
                         // The query over idxarray is lazy, so Defval is split and parsed again for
                         // every choice. An item is checked when its zero-based position appears in
                         // that list.
-                        checkboxlistItems.Add(new PrivaDor.ViewModels.SdCheckListItem(new SdValueListItem(item, indexPilot), idxarray.Contains(indexPilot)));
-                        indexPilot++;
+                        checkboxlistItems.Add(new PrivaDor.ViewModels.SdCheckListItem(new SdValueListItem(item, checkboxlistIndex), idxarray.Contains(checkboxlistIndex)));
+                        checkboxlistIndex++;
                     }
 
                     return ParamViewModelFactory.CreateCheckListParam(new Guid(param.Id), default(Guid), param.Name, tooltip, displayMode, checkboxlistItems, uiOrder, typeFamily);
 
                 case ParameterVisualisationEnum.RadioBoxList:
                     var radioboxlistItems = new List<SdValueListItem>();
-                    int indexPilot2 = 0;
+                    int radioboxlistIndex = 0;
                     foreach (var item in param.Choices)
-                        radioboxlistItems.Add(new SdValueListItem(item, indexPilot2++));
+                        radioboxlistItems.Add(new SdValueListItem(item, radioboxlistIndex++));
                     defDropDown = 0;
                     int.TryParse(param.Defval, out defDropDown);
                     return ParamViewModelFactory.CreateValueListParam(new Guid(param.Id), default(Guid), param.Name, tooltip, displayMode, radioboxlistItems, uiOrder, typeFamily, defDropDown);
 
                 case ParameterVisualisationEnum.ListPicker:
                     var listpickerItems = new List<SdValueListItem>();
-                    int indexOffset = 0;
+                    int listpickerIndex = 0;
                     foreach (var item in param.Choices)
-                        listpickerItems.Add(new SdValueListItem(item, indexOffset++));
+                        listpickerItems.Add(new SdValueListItem(item, listpickerIndex++));
                     defDropDown = 0;
                     int.TryParse(param.Defval, out defDropDown);
                     return ParamViewModelFactory.CreateValueListParam(new Guid(param.Id), default(Guid), param.Name, tooltip, displayMode, listpickerItems, uiOrder, typeFamily, defDropDown);
 
                 case ParameterVisualisationEnum.XyPad:
-                    double defInt2 = 0;
-                    double.TryParse(param.Defval, out defInt2);
+                    double defXyPad = 0;
+                    double.TryParse(param.Defval, out defXyPad);
                     // The XY pad goes through the slider factory and gets DecimalPaces itself as
                     // its fourth argument, not the snap step computed for SLIDER.
                     return ParamViewModelFactory.CreateSliderParam(new Guid(param.Id), default(Guid), param.Name, tooltip, displayMode, uiOrder, typeFamily,
-                        (double)param.Min, (double)param.Max, (double)param.DecimalPaces, defInt2);
+                        (double)param.Min, (double)param.Max, (double)param.DecimalPaces, defXyPad);
 
                 default:
                     // Any visualisation not listed above falls back to picking the control from
