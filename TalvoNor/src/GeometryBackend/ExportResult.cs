@@ -25,18 +25,18 @@ namespace ElviDex.SDK.GeometryBackend
             // non-empty messages join with newlines.
             foreach( var item in ResultDto.Exports )
             {
-                string output_key = item.Key;
-                GeometryBackendExportDto output_value = item.Value;
+                string export_key = item.Key;
+                GeometryBackendExportDto export_value = item.Value;
 
-                if( output_value.Delay != null )
-                    result_delay = Math.Max( result_delay, (int)output_value.Delay );
+                if( export_value.Delay != null )
+                    result_delay = Math.Max( result_delay, (int)export_value.Delay );
 
-                if( !String.IsNullOrEmpty( output_value.Msg ) )
+                if( !String.IsNullOrEmpty( export_value.Msg ) )
                 {
                     if( String.IsNullOrEmpty( result_message ) )
-                        result_message = output_value.Msg;
+                        result_message = export_value.Msg;
                     else
-                        result_message += Environment.NewLine + output_value.Msg;
+                        result_message += Environment.NewLine + export_value.Msg;
                 }
             }
 

@@ -421,8 +421,8 @@ namespace ElviDex.SDK.GeometryBackend
         /// </summary>
         public async Task<IComputationResult> ComputeExport(IGeometryBackendContext context, string exportId, IEnumerable<IParameterData> parameterValues, int maxWaitMsecs = 0)
         {
-            var outputDict = ConvertParameterData(parameterValues);
-            return await ComputeExport(context, exportId, outputDict, maxWaitMsecs);
+            var parameterDict = ConvertParameterData(parameterValues);
+            return await ComputeExport(context, exportId, parameterDict, maxWaitMsecs);
         }
 
         /// <summary>
@@ -577,8 +577,8 @@ namespace ElviDex.SDK.GeometryBackend
 
             var fileTransmittable = new HttpTransmittableStream(stream);
             // No bearer header is passed; the upload url is used as given.
-            var x = await ApiRequest<Stream>(context.ModelData?.File?.Upload, RequestType.PUT, null, fileTransmittable);
-            return x.Response.StatusCode == HttpStatusCode.OK || x.Response.StatusCode == HttpStatusCode.Created;
+            var response = await ApiRequest<Stream>(context.ModelData?.File?.Upload, RequestType.PUT, null, fileTransmittable);
+            return response.Response.StatusCode == HttpStatusCode.OK || response.Response.StatusCode == HttpStatusCode.Created;
         }
 
         /// <summary>
@@ -591,10 +591,10 @@ namespace ElviDex.SDK.GeometryBackend
             {
                 var file = new FileInfo(filePath);
                 // accept filePath without extension, and with with or without dot separator
-                var pathWODot = file.Extension.StartsWith(".") ? file.Extension.Substring(1) : file.Extension;
+                var extension = file.Extension.StartsWith(".") ? file.Extension.Substring(1) : file.Extension;
                 // Any extension other than gh or ghx maps to -1. That never equals the configured
                 // type, so UploadModel throws ArgumentOutOfRangeException.
-                ModelFileTypeEnum fileType = pathWODot == "ghx" ? ModelFileTypeEnum.GrasshopperXml : pathWODot == "gh" ? ModelFileTypeEnum.GrasshopperBinary : (ModelFileTypeEnum)(-1);
+                ModelFileTypeEnum fileType = extension == "ghx" ? ModelFileTypeEnum.GrasshopperXml : extension == "gh" ? ModelFileTypeEnum.GrasshopperBinary : (ModelFileTypeEnum)(-1);
                 return await UploadModel(context, stream, fileType);
             }
         }
@@ -722,7 +722,7 @@ namespace ElviDex.SDK.GeometryBackend
                 Size = s.Stream.Length,
                 Format = s.ContentType
             });
-            var sdtfUploadTransmittable = new HttpTransmittableJson<Dictionary<string, RequestFileUploadPart>>(requestDtos, null);
+            var fileUploadTransmittable = new HttpTransmittableJson<Dictionary<string, RequestFileUploadPart>>(requestDtos, null);
             var action = GetActionByName(context.ModelData, "file-upload");
             if (action == null)
             {
@@ -732,7 +732,7 @@ namespace ElviDex.SDK.GeometryBackend
                 context,
                 action.Href,
                 RequestType.POST,
-                sdtfUploadTransmittable);
+                fileUploadTransmittable);
             List<IFileUploadResult> uploadResults = new List<IFileUploadResult>();
 
             foreach (var file in files)
@@ -891,11 +891,10 @@ namespace ElviDex.SDK.GeometryBackend
                 throw new GeometryBackendError("Please use a session-based context for listing sdTF assets.");
             }
             var url = context.BaseRequestUri + "/session/" + context.SessionId + "/sdtf/" + nameSpace + "/list";
-            var result = await GenericGeometryBackendRequestRetryOnRateLimit<GeometryBackendResultDto, EmptyGeometryBackendRequestDto>(
+            return await GenericGeometryBackendRequestRetryOnRateLimit<GeometryBackendResultDto, EmptyGeometryBackendRequestDto>(
                 context,
                 url,
                 RequestType.GET);
-            return result;
         }
 
         /// <summary>
@@ -922,11 +921,10 @@ namespace ElviDex.SDK.GeometryBackend
                 throw new GeometryBackendError("Please use a session-based context for listing file assets.");
             }
             var url = context.BaseRequestUri + "/session/" + context.SessionId + "/file/" + paramId + "/list";
-            var result = await GenericGeometryBackendRequestRetryOnRateLimit<GeometryBackendResultDto, EmptyGeometryBackendRequestDto>(
+            return await GenericGeometryBackendRequestRetryOnRateLimit<GeometryBackendResultDto, EmptyGeometryBackendRequestDto>(
                 context,
                 url,
                 RequestType.GET);
-            return result;
         }
 
         /// <summary>
@@ -939,8 +937,8 @@ namespace ElviDex.SDK.GeometryBackend
             string base64 = token.Split('.')[1].Replace('-', '+').Replace('_', '/');
 
             // pad string with "=" to ensure correct padding
-            int emod4 = (4 - base64.Length % 4) % 4;
-            for (int i = 0; i < emod4; i++)
+            int paddingLength = (4 - base64.Length % 4) % 4;
+            for (int i = 0; i < paddingLength; i++)
             {
                 base64 += "=";
             }
@@ -980,13 +978,13 @@ namespace ElviDex.SDK.GeometryBackend
             var file = new FileInfo(filePath);
 
             // accept filePath without extension, and with with or without dot separator
-            var pathWODot = file.Extension.StartsWith(".") ? file.Extension.Substring(1) : file.Extension;
-            if (pathWODot != "ghx" && pathWODot != "gh")
+            var extension = file.Extension.StartsWith(".") ? file.Extension.Substring(1) : file.Extension;
+            if (extension != "ghx" && extension != "gh")
             {
                 throw new ArgumentException("Unsupported file type");
             }
 
-            dto.FileType = pathWODot == "ghx" ? PlatformBackend.DTO.ModelFileTypeEnum.GhAnyCode : PlatformBackend.DTO.ModelFileTypeEnum.Gh;
+            dto.FileType = extension == "ghx" ? PlatformBackend.DTO.ModelFileTypeEnum.GhAnyCode : PlatformBackend.DTO.ModelFileTypeEnum.Gh;
             if (String.IsNullOrEmpty(dto.Filename))
             {
                 dto.Filename = file.Name;

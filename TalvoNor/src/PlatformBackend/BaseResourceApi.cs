@@ -158,7 +158,7 @@ namespace ElviDex.SDK.PlatformBackend
             IEnumerable<ISorter> sorters = null,
             IEnumerable<TQueryEmbeddable> embeddable_fields = null)
         {
-            var query = new QueryBody<TQueryEmbeddable, TQueryFilterable>
+            return new QueryBody<TQueryEmbeddable, TQueryFilterable>
             {
                 Limit = limit,
                 StrictLimit = strict_limit,
@@ -167,14 +167,11 @@ namespace ElviDex.SDK.PlatformBackend
                 Sorters = sorters?.ToList() ?? new List<ISorter>(),
                 EmbeddableFields = embeddable_fields?.ToList() ?? new List<TQueryEmbeddable>()
             };
-
-            return query;
         }
 
         public Queriable<TQueryFilterable> CreateQueryFilter()
         {
-            var queriable = new Queriable<TQueryFilterable>();
-            return queriable;
+            return new Queriable<TQueryFilterable>();
         }
 
         public virtual Task<PatchResponseDto<TResource>> Patch(string id, TPatchResourceParam data)

@@ -106,9 +106,7 @@ namespace ElviDex.SDK.PlatformBackend
 
             // Returns null when nothing matches or any level of the response is missing, rather
             // than throwing.
-            var model = models?.Data?.Result?.FirstOrDefault();
-
-            return model;
+            return models?.Data?.Result?.FirstOrDefault();
         }
 
         /// <summary>

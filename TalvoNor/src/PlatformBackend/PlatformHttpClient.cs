@@ -57,8 +57,7 @@ namespace ElviDex.SDK.PlatformBackend
             // Lets callers pass routes with or without a leading slash; e.g. "models" and
             // "/models" both become Endpoint + "/api/v1/models".
             var sep = postfix.StartsWith("/") ? "" : "/";
-            var url = this.BaseRequestUri + sep + postfix;
-            return url;
+            return this.BaseRequestUri + sep + postfix;
         }
 
         /// <summary>
@@ -308,9 +307,7 @@ namespace ElviDex.SDK.PlatformBackend
             // Uses enum names lowercased, e.g. User and Backend_System give
             // "embed=user,backend_system".
             var fieldsString = string.Join(",", fields.Select(f => f.ToString().ToLowerInvariant()));
-            var request = string.Format("embed={0}", fieldsString);
-
-            return request;
+            return string.Format("embed={0}", fieldsString);
         }
 
         /// <summary>

@@ -333,13 +333,12 @@ namespace ElviDex.SDK.Stargate
 
       internal static WebSocketMessage<T> From(StargateMessage<T> message, Guid requestId)
       {
-        var result = new WebSocketMessage<T>
+        return new WebSocketMessage<T>
         {
           RequestId = requestId,
           Header = message.Header,
           Payload = message.Payload
         };
-        return result;
       }
     }
 
