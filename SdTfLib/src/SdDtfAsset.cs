@@ -52,9 +52,9 @@ namespace ElviDex.Public.SdDtf
                 // Every chunk is treated as a node and seeds a breadth-first walk; chunks
                 // themselves are left out of the result unless another node also lists them as a
                 // child.
-                var childrenOfChunks = Chunks.Select(c => (ISdDtfNode) c).ToList();
+                var chunkNodes = Chunks.Select(c => (ISdDtfNode) c).ToList();
                 var additional = new List<ISdDtfNode>();
-                var lastAdditional = childrenOfChunks;
+                var lastAdditional = chunkNodes;
                 // Each pass collects the children of the previous pass and stops once a pass finds
                 // none. A cycle in the node graph never yields an empty pass, so this loop would
                 // not end.
@@ -171,11 +171,11 @@ namespace ElviDex.Public.SdDtf
                 // Hints of chunks and nodes come first, then those of items. Items inside
                 // attributes are added without a null-hint filter, so a null hint can appear in
                 // the list.
-                var hints   = ChunksAndNodes.Where(c => ((IHasTypeHint) c).TypeHint != null).Select(c => ((IHasTypeHint) c).TypeHint)
-                    .Distinct().Concat(Items.Where(c => ((IHasTypeHint) c).TypeHint != null)
-                        .Select(c => ((IHasTypeHint) c).TypeHint).Distinct()).Concat(
+                var hints   = ChunksAndNodes.Where(c => c.TypeHint != null).Select(c => c.TypeHint)
+                    .Distinct().Concat(Items.Where(c => c.TypeHint != null)
+                        .Select(c => c.TypeHint).Distinct()).Concat(
                         Attributes.SelectMany(att => att.Items).Where(item => item != null)
-                            .Select(item => ((IHasTypeHint) item).TypeHint).Distinct()).ToList().Distinct().ToList();
+                            .Select(item => item.TypeHint).Distinct()).ToList().Distinct().ToList();
                 if (CacheToplevelProperties)
                 {
                     EnumerateProperties(hints);
@@ -224,11 +224,11 @@ namespace ElviDex.Public.SdDtf
             if (Buffers.Count() < 2)
                 return false;
 
-            var cur = Buffers.ToList();
-            var main    = cur.First();
-            for (int i = 1, n = cur.Count; i < n; i++)
+            var buffers = Buffers.ToList();
+            var main    = buffers.First();
+            for (int i = 1, n = buffers.Count; i < n; i++)
             {
-                var buffer = cur[i];
+                var buffer = buffers[i];
                 // Pads the main buffer to a 4-byte boundary before each append, so every appended
                 // buffer starts 4-byte aligned; the offset Append returns is where the appended
                 // data begins inside main.

@@ -38,12 +38,12 @@ namespace ElviDex.Public.SdDtf
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            ISdDtfBase converter = value as ISdDtfBase;
-            if (converter != null)
+            ISdDtfBase component = value as ISdDtfBase;
+            if (component != null)
             {
                 // Output is the component's own JSON, which refers to other parts by index in the
                 // serialization context.
-                converter.GetJson(SerializationContext).WriteTo(writer);
+                component.GetJson(SerializationContext).WriteTo(writer);
             }
             else
             {

@@ -217,9 +217,9 @@ namespace ElviDex.Public.Factory
         return asm;
 
       // MaterialGoo?
-      var meshAsIgm = obj as MaterialGoo;
-      if (meshAsIgm != null)
-        return ((MaterialGoo)obj).Value;
+      var materialGoo = obj as MaterialGoo;
+      if (materialGoo != null)
+        return materialGoo.Value;
 
       var rhMat = obj as DisplayMaterial;
       if (rhMat != null)

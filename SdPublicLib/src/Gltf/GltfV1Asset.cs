@@ -394,7 +394,7 @@ namespace ElviDex.Public.Gltf
                 //bin content
                 (int)bufferStream.Length);
 
-            Stream stream = new MemoryStream((int)(length));
+            Stream stream = new MemoryStream(length);
             stream.Write(Encoding.ASCII.GetBytes("glTF"), 0, 4);
             uint ver = 2;
             stream.Write(BitConverter.GetBytes(ver), 0, 4);

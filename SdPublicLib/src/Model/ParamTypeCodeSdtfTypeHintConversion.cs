@@ -10,51 +10,51 @@ namespace ElviDex.Public.Model
     /// </summary>
     public static string GetSdtfTypehintFromParamTypeCode(ParamTypeCodes code)
     {
-      switch ((int)code)
+      switch (code)
       {
-        case 000:
+        case ParamTypeCodes.Unknown:
           return "unknown";
-        case 101:
+        case ParamTypeCodes.Bool:
           return "boolean";
-        case 104:
+        case ParamTypeCodes.Integer:
           return "int32";
-        case 105:
+        case ParamTypeCodes.Number:
           return "double";
-        case 106:
+        case ParamTypeCodes.String:
           return "string";
-        case 116:
+        case ParamTypeCodes.Time:
           return "datetime";
-        case 201:
+        case ParamTypeCodes.Point:
           return "geometry.point3d";
-        case 202:
+        case ParamTypeCodes.Vector:
           return "geometry.vector3d";
-        case 203:
+        case ParamTypeCodes.Line:
           return "geometry.line";
-        case 204:
+        case ParamTypeCodes.Curve:
           return "rhino.curve";
-        case 205:
+        case ParamTypeCodes.Circle:
           return "geometry.circle";
-        case 206:
+        case ParamTypeCodes.Plane:
           return "geometry.plane";
-        case 207:
+        case ParamTypeCodes.Rectangle:
           return "geometry.rectangle";
-        case 208:
+        case ParamTypeCodes.Box:
           return "geometry.box";
-        case 209:
+        case ParamTypeCodes.Surface:
           return "rhino.surface";
-        case 210:
+        case ParamTypeCodes.Brep:
           return "rhino.brep";
-        case 211:
+        case ParamTypeCodes.Mesh:
           return "rhino.mesh";
-        case 117:
+        case ParamTypeCodes.Color:
           return "color";
-        case 118:
+        case ParamTypeCodes.Domain:
           return "geometry.interval";
-        case 119:
+        case ParamTypeCodes.Domain2D:
           return "geometry.interval2";
-        case 120:
+        case ParamTypeCodes.Bitmap:
           return "image";
-        case 212:
+        case ParamTypeCodes.Subdiv:
           return "rhino.subd";
         // Any unlisted code throws instead of falling back to "unknown"; only code 0 yields
         // "unknown".

@@ -245,13 +245,13 @@ namespace ElviDex.Public.Sdgtf
           version = 1,
         },
         polylines = this.IsEmpty(this.Polylines) ? null : this.Polylines.Select(o => o)
-                        .ToDictionary(o => o.Id.Value, o => ((IJsonSerializable)o).ToJObject()),
+                        .ToDictionary(o => o.Id.Value, o => o.ToJObject()),
         bezierCurves = this.IsEmpty(this.BezierCurves) ? null : this.BezierCurves.Select(o => o)
-                        .ToDictionary(o => o.Id.Value, o => ((IJsonSerializable)o).ToJObject()),
+                        .ToDictionary(o => o.Id.Value, o => o.ToJObject()),
         pointArrays = this.IsEmpty(this.PointArrays) ? null : this.PointArrays.Select(o => o)
-                        .ToDictionary(o => o.Id.Value, o => ((IJsonSerializable)o).ToJObject()),
+                        .ToDictionary(o => o.Id.Value, o => o.ToJObject()),
         surfacePatches = this.IsEmpty(this.SurfacePatches) ? null : this.SurfacePatches.Select(o => o)
-                        .ToDictionary(o => o.Id.Value, o => ((IJsonSerializable)o).ToJObject()),
+                        .ToDictionary(o => o.Id.Value, o => o.ToJObject()),
 
         spheres = this.Spheres.IsEmpty ? null : this.Spheres.ToJObject(),
         cylinders = this.Cylinders.IsEmpty ? null : this.Cylinders.ToJObject(),
@@ -259,11 +259,11 @@ namespace ElviDex.Public.Sdgtf
         arcs = this.Arcs.IsEmpty ? null : this.Arcs.ToJObject(),
 
         accessors = this.IsEmpty(this.Accessors) ? null : this.Accessors.Select(o => o)
-                        .ToDictionary(o => o.Id.Value, o => ((IJsonSerializable)o).ToJObject()),
+                        .ToDictionary(o => o.Id.Value, o => o.ToJObject()),
 
         transformations = this.IsEmpty(this.Transformations) ? null : this.Transformations.OrderBy(o => o.Id.Value)
                         .Select(o => o)
-                        .Select(o => ((IJsonSerializable)o).ToJObject()),
+                        .Select(o => o.ToJObject()),
       },
           new JsonSerializer
           {

@@ -13,8 +13,7 @@ namespace ElviDex.Public.SdDtf.Reader
         public ISdDtfTypeHint Create(JToken jToken, ISdDtfDeserializationContext context)
         {
             var jObject = jToken as JObject;
-            var node = context.ComponentFactory.CreateTypeHint(jObject, context);
-            return node;
+            return context.ComponentFactory.CreateTypeHint(jObject, context);
         }
 
         /// <summary>

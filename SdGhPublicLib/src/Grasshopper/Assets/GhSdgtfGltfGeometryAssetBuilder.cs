@@ -61,9 +61,7 @@ namespace ElviDex.Public.Grasshopper.Assets
     #region IBoundingBoxable
     public bool HasBoundingBox
     {
-      // The cast picks the IBoundingBoxable member explicitly, and the cast fails if the injected
-      // builder does not implement that interface.
-      get { return ((IBoundingBoxable)RhSdgtfGltfGeometryAssetBuilder).HasBoundingBox; }
+      get { return RhSdgtfGltfGeometryAssetBuilder.HasBoundingBox; }
     }
     public IBoundingBox BoundingBox
     {

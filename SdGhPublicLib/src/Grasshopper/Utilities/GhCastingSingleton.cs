@@ -646,17 +646,17 @@ if (objectIn is Vector3d v3dObj)
 
       if (objectIn is GH_Surface surfObj)
       {
-        var finBrep = surfObj.Value;
+        var brep = surfObj.Value;
 
         // A single-face brep held by GH_Surface comes back as a duplicated Surface, to mirror the
         // Surface branch of the wrap method; a brep with several faces is returned as a brep.
-        if (finBrep.IsSurface)
+        if (brep.IsSurface)
         {
-          var surface = finBrep.Faces[0].DuplicateSurface();
+          var surface = brep.Faces[0].DuplicateSurface();
           objectOut = surface;
         }
         else
-          objectOut = finBrep;
+          objectOut = brep;
 
         return true;
       }
@@ -818,12 +818,12 @@ GeometryBase geomObj;
     public bool GetRhRuntimeCommonObjFromGhObject(object objectIn, ref CommonObject objectOut)
     {
       // Query attribute
-      SdObjectAttributesGoo phaseIn = null;
+      SdObjectAttributesGoo attributesGoo = null;
       // Attributes are only read from hyper goo, and are copied onto the geometry's UserDictionary
       // after the value is found.
       if (objectIn is IHyperGoo goo)
       {
-        phaseIn = goo.Attributes;
+        attributesGoo = goo.Attributes;
       }
 
       CommonObject gooValue = null;
@@ -860,8 +860,8 @@ GeometryBase geomObj;
       // Every attribute value is stored as its ToString text, so a non-string value loses its
       // type, and a null value would throw. The copy writes onto the unwrapped object itself, so
       // it changes the geometry held by the input goo.
-      if (phaseIn != null)
-        foreach (var pair in phaseIn.Value.UserDictionary)
+      if (attributesGoo != null)
+        foreach (var pair in attributesGoo.Value.UserDictionary)
           gooValue?.UserDictionary.Set(pair.Key, pair.Value.ToString());
 
       objectOut = gooValue;
@@ -877,8 +877,7 @@ GeometryBase geomObj;
     /// <returns>a <see cref="GH_Structure{T}"/>.</returns>
     public GH_Structure<T> GH_Structure_CastType<T>(IGH_Structure structure, bool bIncludeNulls) where T : IGH_Goo
     {
-      var onStructure =
-        new GH_Structure<T>();
+      var result = new GH_Structure<T>();
 
       // Every path is kept, even when its branch ends up empty, so the output keeps the input's
       // tree shape.
@@ -900,10 +899,10 @@ GeometryBase geomObj;
           }
         }
 
-        onStructure.AppendRange(dataList, path);
+        result.AppendRange(dataList, path);
       }
 
-      return onStructure;
+      return result;
     }
 
     /// <summary>

@@ -70,8 +70,8 @@ namespace ElviDex.Public.Rhino.Assets
                 CreateRhSdgtfGeometryAssetBuilder();
                 // Combines the glTF part and the custom data part, so the reported box covers both
                 // halves of the asset.
-                return ((IBoundingBoxable) RhGltfMeshGeometryAssetBuilder).BoundingBox.Merge(
-                    ((IBoundingBoxable) RhSdgtfGeometryAssetBuilder).BoundingBox);
+                return RhGltfMeshGeometryAssetBuilder.BoundingBox.Merge(
+                    RhSdgtfGeometryAssetBuilder.BoundingBox);
             }
         }
 

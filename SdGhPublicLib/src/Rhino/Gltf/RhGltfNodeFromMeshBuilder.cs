@@ -34,7 +34,7 @@ namespace ElviDex.Public.Rhino.Gltf
     {
       // Meshes are first split so that no part exceeds 65535 vertices, which keeps vertex indices
       // within 16 bits; a null result counts as failure and nothing is stored.
-      var meshes = MeshReducer.SplitAndReduceToMaxVertexCount(mesh, 65535, false);
+      var meshes = MeshReducer.SplitAndReduceToMaxVertexCount(mesh, RhGltfNodeBuilder.MAX_VERTEX_COUNT, false);
 
       if (meshes == null)
         return false;
@@ -126,7 +126,7 @@ namespace ElviDex.Public.Rhino.Gltf
           // Split parts are merged again up to the same 65535-vertex limit, so meshes sharing a
           // name and material need as few primitives as possible.
           var primitives = MeshJoiner.JoinMeshesToMaxVertexCount(
-            meshesPerMaterial[materialHash], 65535
+            meshesPerMaterial[materialHash], RhGltfNodeBuilder.MAX_VERTEX_COUNT
           ).Select(
             m => MeshPrimitiveBuilder.CreateMeshPrimitive(
               m,
