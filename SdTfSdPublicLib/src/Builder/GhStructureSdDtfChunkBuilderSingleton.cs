@@ -81,9 +81,9 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Builder
         {
             // Only the first attribute builder that accepts the whole dictionary is used. When
             // none accepts it, null is returned and the item or chunk carries no attributes.
-            ISdDtfAttributeBuilder converter = attributeBuilders.Where(b => b.IsObjectSupported(keyValuePairs)).FirstOrDefault();
-            if (converter != null)
-                return converter.CreateAttributes(keyValuePairs, itemBuilders);
+            ISdDtfAttributeBuilder attributeBuilder = attributeBuilders.Where(b => b.IsObjectSupported(keyValuePairs)).FirstOrDefault();
+            if (attributeBuilder != null)
+                return attributeBuilder.CreateAttributes(keyValuePairs, itemBuilders);
             return null;
         }
 
@@ -182,14 +182,13 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Builder
             // ignored as well.
             SdtfUtils.TryGetCommonTypeHint(dataItems.Cast<IHasTypeHint>(), out commonHint);
 
-            ISdDtfNode node = ComponentFactory.CreateNode(
+            return ComponentFactory.CreateNode(
                 branchName,
                 null,           // child nodes
                 dataItems,      // data items
                 commonHint,     // type hint
                 null            // attributes
                 );
-            return node;
         }
 
         public bool IsObjectSupported(object obj)

@@ -83,14 +83,14 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Util
                 var i = 0;
                 var totalChunks = chunkConverterArgs.Count();
                 var maxCharCount = CalcParamMaxWidth(chunkConverterArgs);
-                foreach (var groupCreatorHelperArgs in chunkConverterArgs)
+                foreach (var chunkData in chunkConverterArgs)
                 {
                     chunkEnumerator.MoveNext();
                     var chunk = chunkEnumerator.Current;
-                    var structure = groupCreatorHelperArgs.GH_Structure;
+                    var structure = chunkData.GH_Structure;
                     // Chunks without a "Name" attribute, or without any attributes, get no
                     // parameter and no input.
-                    if (groupCreatorHelperArgs.Attributes != null && groupCreatorHelperArgs.Attributes.TryGetValue("Name",out object chunkName)) {
+                    if (chunkData.Attributes != null && chunkData.Attributes.TryGetValue("Name",out object chunkName)) {
                         var strChunkName = chunkName as string;
                         var paramLocation = CalculateFloatingParamCenter(component.Attributes.Pivot, i++, totalChunks-1, maxCharCount);
                         var param = AddParamToCanvas(component, chunk.TypeHint.Name, strChunkName, paramLocation);
@@ -150,9 +150,8 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Util
         private IGH_Param CreateComponentInput(GH_Component component, string name) {
             var input = new Param_GenericObject();
             input.NickName = name;
-            IGH_Param inputConverted = input;
-            component.Params.RegisterInputParam(inputConverted);
-            return inputConverted;
+            component.Params.RegisterInputParam(input);
+            return input;
         }
 
         private IGH_Param AddParamToCanvas(GH_Component component, string typeHint, string name, PointF pivot)

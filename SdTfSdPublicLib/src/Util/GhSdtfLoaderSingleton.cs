@@ -103,11 +103,11 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Util
                 newGroup.Colour = System.Drawing.Color.Cyan;
             }
             var success = true;
-            foreach (var groupCreatorHelperArgs in chunkConverterArgs)
+            foreach (var chunkData in chunkConverterArgs)
             {
                 chunkEnumerator.MoveNext();
                 var chunk = chunkEnumerator.Current;
-                var structure = groupCreatorHelperArgs.GH_Structure;
+                var structure = chunkData.GH_Structure;
                 // SdDTF specification states names of chunks must be unique
                 var chunkId = chunk.Name;
                 var chunkName = chunk.Name;

@@ -45,8 +45,8 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Util
             List<IGhSdDtfChunkData> result = new List<IGhSdDtfChunkData>();
             foreach (var chunk in content.Chunks)
             {
-                IGhSdDtfChunkData cad = ExtractChunkData(chunk);
-                result.Add(cad);
+                IGhSdDtfChunkData chunkData = ExtractChunkData(chunk);
+                result.Add(chunkData);
             }
             return result;
         }
@@ -72,19 +72,19 @@ namespace ElviDex.Public.Grasshopper.SdDtf.Util
                         obj = RhCommon3dmConverter.ConvertObjectToRhinoCommon(obj);
                     }
                     // .NET and RhinoCommon objects are converted to Grasshopper objects...
-                    IGH_Goo obj2 = null;
-                    GhCasting.WrapObjectForGrasshopper(obj, ref obj2);
+                    IGH_Goo wrappedGoo = null;
+                    GhCasting.WrapObjectForGrasshopper(obj, ref wrappedGoo);
                     // ...or wrapped in IHyperGoos if they have attributes
                     IGH_Goo finalObj;
                     // Attributes are only attached when the item has at least one and the hyper
                     // goo can be created; otherwise the plain goo is kept.
-                    if (ItemHasAttributes(item) && TryAddAttributes(obj2, item.Attributes, out IHyperGoo hyperGoo))
+                    if (ItemHasAttributes(item) && TryAddAttributes(wrappedGoo, item.Attributes, out IHyperGoo hyperGoo))
                     {
                         finalObj = hyperGoo;
                     }
                     else
                     {
-                        finalObj = obj2;
+                        finalObj = wrappedGoo;
                     }
                     structure.Append(finalObj, path);
                 }

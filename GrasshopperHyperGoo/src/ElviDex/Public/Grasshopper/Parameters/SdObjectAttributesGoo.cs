@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Grasshopper.Kernel.Types;
 using ElviDex.Common.Attributes;
 
@@ -44,7 +43,7 @@ namespace ElviDex.Public.Grasshopper.Parameters
         public override string ToString()
         {
             // Assumes Value is set; a goo made by the empty constructor throws here.
-            return $"SD Attributes [{((IDictionary<string, object>)Value.UserDictionary).Count}]";
+            return $"SD Attributes [{Value.UserDictionary.Count}]";
         }
 
         #endregion

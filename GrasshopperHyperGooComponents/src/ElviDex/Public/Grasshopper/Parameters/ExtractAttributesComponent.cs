@@ -33,13 +33,13 @@ namespace ElviDex.Public.Grasshopper.Parameters
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            IGH_Goo hyperGoo = null;
+            IGH_Goo inputGoo = null;
 
-            DA.GetData(0, ref hyperGoo);
+            DA.GetData(0, ref inputGoo);
 
             // Only IHyperGoo carries attributes, so the type test decides both whether there is
             // output and which message appears.
-            if (hyperGoo is IHyperGoo hg)
+            if (inputGoo is IHyperGoo hg)
             {
                 SdObjectAttributesGoo attrGoo = hg.Attributes;
                 // The attribute goo is passed on as it is held by the object, even when it is null
@@ -48,7 +48,7 @@ namespace ElviDex.Public.Grasshopper.Parameters
             }
             else
             {
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"{hyperGoo.TypeName} does not have any attributes.");
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"{inputGoo.TypeName} does not have any attributes.");
                 return;
             }
         }

@@ -51,13 +51,13 @@ namespace ElviDex.Public.Grasshopper.Parameters
             // recent run.
             if (DA.Iteration == 0) WarningMessages.Clear();
 
-            IGH_Goo gooType = null;
+            IGH_Goo inputGoo = null;
             SdObjectAttributesGoo newAttrGoo = null;
 
-            DA.GetData(0, ref gooType);
+            DA.GetData(0, ref inputGoo);
             DA.GetData(1, ref newAttrGoo);
 
-            if (gooType is IHyperGoo hg)
+            if (inputGoo is IHyperGoo hg)
             {
                 // The warning fires only when the incoming object already holds at least one user
                 // entry, which is the case where injecting replaces existing attributes. A null at
@@ -76,19 +76,19 @@ namespace ElviDex.Public.Grasshopper.Parameters
 
             // Creation is left to the shared utility, which also decides which input types are
             // supported. The attribute input is optional, so newAttrGoo may be null here.
-            if (GrasshopperHyperGooComponents.GrasshopperHyperGooComponentsContainer.HyperGooUtils.TryCreateHyperGoo(gooType, newAttrGoo, out hyperGoo))
+            if (GrasshopperHyperGooComponents.GrasshopperHyperGooComponentsContainer.HyperGooUtils.TryCreateHyperGoo(inputGoo, newAttrGoo, out hyperGoo))
             {
                 DA.SetData(0, hyperGoo);
             }
             else
             {
                 // A missing input has no TypeName, so a generic message is used instead.
-                if (gooType == null)
+                if (inputGoo == null)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, $"Type is not supported.");
                     return;
                 }
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, $"{gooType.TypeName} is not supported.");
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, $"{inputGoo.TypeName} is not supported.");
             }
         }
 
