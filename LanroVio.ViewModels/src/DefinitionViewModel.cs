@@ -967,8 +967,7 @@ namespace LanroVio.ViewModels
       GeometryBackendUtil = Container.Resolve<IGeometryBackendUtil>();
       InstanceInfoPublic = Container.Resolve<IInstanceInfoPublic>();
 
-      // The Rhino unit system is cast through byte before use.
-      var modelUnitSystem = (Rhino.UnitSystem)(byte)Rhino.RhinoDoc.ActiveDoc.ModelUnitSystem;
+      var modelUnitSystem = Rhino.RhinoDoc.ActiveDoc.ModelUnitSystem;
 
       var absoluteTolerance = Rhino.RhinoDoc.ActiveDoc.ModelAbsoluteTolerance;
       var relativeTolerance = Rhino.RhinoDoc.ActiveDoc.ModelRelativeTolerance;

@@ -697,8 +697,7 @@ namespace LanroVio.ViewModels
 
                 // The model is fetched once more after the loop, so the caller always gets the
                 // latest state, whether polling stopped on a final status or ran out of time.
-                var modelResponse = await GeometryBackendClient.GetModel(context);
-                return modelResponse;
+                return await GeometryBackendClient.GetModel(context);
             }
             catch (Exception e)
             {
@@ -780,12 +779,12 @@ namespace LanroVio.ViewModels
         public IDefinitionViewModel GetDefinitionViewModel(GH_Document doc)
         {
             var defVM = Factory.CreateDefinitionViewModel(Container, doc);
-            var camInput = InputParsingService.ReadGrasshopperDocumentMetadata(doc);
+            var payload = InputParsingService.ReadGrasshopperDocumentMetadata(doc);
             // A document without stored metadata takes its display name, without asterisks, as the
             // app name, while the document name keeps the display name unchanged.
-            camInput.AppName = camInput.AppName ?? doc.DisplayName.Replace("*", "");
-            camInput.DocumentName = doc.DisplayName;
-            defVM.LoadDocumentPayload(camInput);
+            payload.AppName = payload.AppName ?? doc.DisplayName.Replace("*", "");
+            payload.DocumentName = doc.DisplayName;
+            defVM.LoadDocumentPayload(payload);
             return defVM;
         }
 

@@ -150,14 +150,14 @@ namespace SdRhinoClient
     {
       if (args is DrawEventArgs)
       {
-        var capture = (DrawEventArgs)args;
+        var drawArgs = (DrawEventArgs)args;
         // Runs the base pre-draw step first, then draws input bundles and after them output
         // bundles, so outputs are drawn over inputs.
-        base.PreDrawObjects(capture);
+        base.PreDrawObjects(drawArgs);
         foreach (var bundle in InputBundles)
-          bundle.Render(capture);
+          bundle.Render(drawArgs);
         foreach (var bundle in OutputBundles)
-          bundle.Render(capture);
+          bundle.Render(drawArgs);
       }
     }
 

@@ -157,7 +157,7 @@ namespace SdRhinoClient
           if (obj == null)
             continue;
               
-          var obj_ = obj.Object();
+          var rhinoObject = obj.Object();
           object geomObject = null;
           switch (type)
           {
@@ -204,7 +204,7 @@ namespace SdRhinoClient
 
           if ((objectsAndAttributes != null) && (geomObject != null))
           {
-            ISdObjectAttributes attributes = RhObjectAttributeConverter.ConvertRhinoObjectAttributesToSdObjectAttributes(obj_, options.AttributeInclusion, null);
+            ISdObjectAttributes attributes = RhObjectAttributeConverter.ConvertRhinoObjectAttributesToSdObjectAttributes(rhinoObject, options.AttributeInclusion, null);
             objectsAndAttributes.Add(new Tuple<object, ISdObjectAttributes>(geomObject, attributes));
           }
         }

@@ -173,9 +173,7 @@ namespace TormeTo.ViewModels
             }
 
             // Assumes a successful auth response exists; if it is null this line throws.
-            var userId = authClient.GetUserId(authClient.LatestSuccessResponse.AccessToken);
-
-            return userId;
+            return authClient.GetUserId(authClient.LatestSuccessResponse.AccessToken);
         }
 
         /// <summary>
@@ -202,7 +200,7 @@ namespace TormeTo.ViewModels
             };
 
             // Newest first.
-            var s = new Sorter(SorterType.Created_At, SortOrder.Desc);
+            var sorter = new Sorter(SorterType.Created_At, SortOrder.Desc);
 
             // Add search parameter, if available
             if (!String.IsNullOrEmpty(search))
@@ -229,7 +227,7 @@ namespace TormeTo.ViewModels
             q.StrictLimit = true;
             q.Offset = lastOffset;
             q.Filters = query.ToList();
-            q.Sorters.Add(s);
+            q.Sorters.Add(sorter);
             q.EmbeddableFields = embeddableFields;
 
             var result = await platformClient.ModelApi.Query<ModelDto>(q);

@@ -587,7 +587,7 @@ namespace TormeTo.ViewModels
                     // S-type inputs with a null or empty default URL are skipped and keep their
                     // current values.
                     if (!string.IsNullOrEmpty(sdtfURL))
-                        defaultSavedStateAssetUrls.Add(sdtfURL.ToString());
+                        defaultSavedStateAssetUrls.Add(sdtfURL);
                 }
             }
             var assets = new List<ISdDtfAsset>();

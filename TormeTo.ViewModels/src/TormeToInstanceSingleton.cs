@@ -55,18 +55,18 @@ namespace TormeTo.ViewModels
             }
         }
 
-        private ICommand _nextAppsPageCommand;
+        private ICommand _goToWebAppCommand;
         /// <summary>
         /// Command for the next page button (go to the web app).
         /// </summary>
         public ICommand GoToWebAppCommand
         {
-            get { return _nextAppsPageCommand; }
+            get { return _goToWebAppCommand; }
             set
             {
-                if (object.Equals(_nextAppsPageCommand, value))
+                if (object.Equals(_goToWebAppCommand, value))
                     return;
-                _nextAppsPageCommand = value;
+                _goToWebAppCommand = value;
                 RaisePropertyChanged("GoToWebAppCommand");
             }
         }
@@ -87,18 +87,18 @@ namespace TormeTo.ViewModels
             }
         }
 
-        private ICommand _viewTestPageCommand;
+        private ICommand _viewMyLibraryCommand;
         /// <summary>
         /// Command for the view library button (go to the web library).
         /// </summary>
         public ICommand ViewMyLibraryCommand
         {
-            get { return _viewTestPageCommand; }
+            get { return _viewMyLibraryCommand; }
             set
             {
-                if (object.Equals(_viewTestPageCommand, value))
+                if (object.Equals(_viewMyLibraryCommand, value))
                     return;
-                _viewTestPageCommand = value;
+                _viewMyLibraryCommand = value;
                 RaisePropertyChanged("ViewMyLibraryCommand");
             }
         }
@@ -712,11 +712,11 @@ namespace TormeTo.ViewModels
                             // last byte pair becomes alpha. Example: "0xFF000080" gives A=0x80,
                             // R=0xFF, G=0, B=0. A string shorter than eight hex digits or with bad
                             // digits throws, and the catch keeps the default colour.
-                            var intCol = (param.Defval.Replace("0x", "") ?? "").ToUpper();
-                            var i0 = int.Parse(intCol.Substring(0, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
-                            var i1 = int.Parse(intCol.Substring(2, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
-                            var i2 = int.Parse(intCol.Substring(4, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
-                            var i3 = int.Parse(intCol.Substring(6, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
+                            var hexColor = (param.Defval.Replace("0x", "") ?? "").ToUpper();
+                            var i0 = int.Parse(hexColor.Substring(0, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
+                            var i1 = int.Parse(hexColor.Substring(2, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
+                            var i2 = int.Parse(hexColor.Substring(4, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
+                            var i3 = int.Parse(hexColor.Substring(6, 2), System.Globalization.NumberStyles.AllowHexSpecifier);
                             // Color.FromArgb takes alpha first, so i3 (the trailing pair) goes in
                             // front of i0, i1, i2.
                             defColor = System.Drawing.Color.FromArgb(i3, i0, i1, i2);
@@ -778,18 +778,18 @@ namespace TormeTo.ViewModels
 
                 case ParameterTypeEnum.sDomain: // Create a domain param view model
                     return ParamViewModelFactory.CreateDomainInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily,
-                        (double)(param.Min ?? 0),
-                        (double)(param.Max ?? 100),
-                        (double)(param.Interval ?? 1),
+                        param.Min ?? 0,
+                        param.Max ?? 100,
+                        param.Interval ?? 1,
                         default(Interval));
 
                 case ParameterTypeEnum.sDomain2D: // Create a 2D domain param view model
                     return ParamViewModelFactory.CreateDomain2DInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily,
-                        (double)(param.UMin ?? 0),
-                        (double)(param.UMax ?? 100),
-                        (double)(param.VMin ?? 0),
-                        (double)(param.VMax ?? 100),
-                        (double)(param.Interval ?? 1),
+                        param.UMin ?? 0,
+                        param.UMax ?? 100,
+                        param.VMin ?? 0,
+                        param.VMax ?? 100,
+                        param.Interval ?? 1,
                         null);
 
                 case ParameterTypeEnum.sTime:
@@ -961,10 +961,10 @@ namespace TormeTo.ViewModels
             {
                 // Chunks that cannot be turned into a control come back null and are skipped, so
                 // one output can give zero or more view models.
-                IBaseParamViewModel orvm = ParseOutputChunkFallback(outputChunkDto, outp.Id);
-                if (orvm != null)
+                IBaseParamViewModel chunkViewModel = ParseOutputChunkFallback(outputChunkDto, outp.Id);
+                if (chunkViewModel != null)
                 {
-                    newOutputViewModels.Add(orvm);
+                    newOutputViewModels.Add(chunkViewModel);
                 }
             }
 
@@ -1031,8 +1031,8 @@ namespace TormeTo.ViewModels
             var outputViewModels = new List<IBaseParamViewModel>();
             foreach (var outp in outputs)
             {
-                var nor = ParseOutput(outp);
-                outputViewModels.AddRange(nor);
+                var chunkViewModels = ParseOutput(outp);
+                outputViewModels.AddRange(chunkViewModels);
             }
 
             // Set ui indices for outputs
