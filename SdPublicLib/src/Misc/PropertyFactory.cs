@@ -107,8 +107,8 @@ namespace ElviDex.Public.Misc {
 						list.AddProperty(this.FromJToken(k.Key, token, PropertyType.Boolean));
 						break;
 					case JTokenType.Integer: 
-						// Every JSON integer is read as long, never int, so large values are not
-						// lost.
+						// Every JSON integer is read as long, never int; one beyond the long range
+						// is kept as its JSON value, so large values are not lost.
 						list.AddProperty(this.FromJToken(k.Key, token, PropertyType.Long) ?? this.FromJToken(k.Key, token, PropertyType.Object));
 						break;
 					case JTokenType.Float: 
