@@ -99,6 +99,7 @@ namespace ElviDex.SDK.Client
         }
         public async Task<T> TryParseJson<T, TException>() where TException : Exception
         {
+            Response.EnsureSuccessStatusCode();
             try
             {
                 return JsonConvert.DeserializeObject<T>(await this.AsString());

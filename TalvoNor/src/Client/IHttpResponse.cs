@@ -43,14 +43,14 @@ namespace ElviDex.SDK.Client
 		/// <summary>
 		/// Method to try and parse this response as JSON with the specified type (using Netwonsoft.Json) 
 		/// or transform its exception according to the passed generic type.
-		/// This will check the <see cref="Response"/> for success before continuing, calling <see cref="HttpResponseValidator.CheckStatus(HttpResponseMessage)"/>
+		/// This will check the <see cref="Response"/> for success before continuing, calling <see cref="HttpResponseMessage.EnsureSuccessStatusCode"/>
 		/// </summary>
 		/// <typeparam name="T">The type of the JSON to parse into</typeparam>
 		/// <typeparam name="TException">The type of exception to wrap the parser error into, if JSON parsing fails.</typeparam>
-		/// <exception cref="StatusCodeException">Is thrown if the http response fails, 
-		/// see <see cref="HttpResponseValidator.CheckStatus(HttpResponseMessage)"/></exception>
-		/// <exception cref="TException">Is thrown if <b>TException</b> is not <see cref="StatusCodeException"/>
-		/// and the <see cref="Response"/> fails with anything but the <see cref="StatusCodeException"/>.
+		/// <exception cref="HttpRequestException">Is thrown if the http response fails, 
+		/// see <see cref="HttpResponseMessage.EnsureSuccessStatusCode"/></exception>
+		/// <exception cref="TException">Is thrown if <b>TException</b> is not <see cref="HttpRequestException"/>
+		/// and the <see cref="Response"/> fails with anything but the <see cref="HttpRequestException"/>.
 		/// In that case, the JSON exception is wrapped in this type and rethrown.</exception>
 		/// <returns>The JSON parsed response of the specified type.</returns>
 		Task<T> TryParseJson<T, TException>() where TException : Exception;

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Threading.Tasks;
+using ElviDex.SDK.Client;
 using ElviDex.SDK.PlatformBackend;
 using ElviDex.SDK.PlatformBackend.DTO;
 using Xunit;
@@ -20,6 +23,13 @@ namespace ElviDex.Tests.Sdk
         private static Task<CreateResponseDto<ModelDto>> CreateModel(IPlatformClient platform, string title)
         {
             return platform.ModelApi.Create(new ModelCreateDto { Title = title, Filename = "a.ghx", FileType = ModelFileTypeEnum.GhAnyCode, Tags = new List<string> { "t1" } });
+        }
+
+        [Fact]
+        public async Task AFailedResponseIsNotParsedAsAResult()
+        {
+            var failed = new HttpResponse(new HttpResponseMessage(HttpStatusCode.NotFound) { Content = new StringContent("{\"data\":{\"title\":\"x\"}}") });
+            await Assert.ThrowsAsync<HttpRequestException>(() => failed.TryParseJson<GetResponseDto<ModelDto>, PlatformBackendError>());
         }
 
         [Fact]
