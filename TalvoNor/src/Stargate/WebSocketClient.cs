@@ -134,7 +134,8 @@ namespace ElviDex.SDK.Stargate
       var wrapper = WebSocketMessage<TParam>.From(message, this.GenerateRequestId());
       var json = JsonConvert.SerializeObject(wrapper, this.JsonSerializerSettings);
       var request = this.openRequests[wrapper.RequestId] = new TaskCompletionSource<object>();
-      this.ws.SendAsync(json);
+      // A failed send fails the request, so its caller does not wait for an answer that never comes.
+      this.ws.SendAsync(json).ContinueWith(send => { if (this.openRequests.TryRemove(wrapper.RequestId, out var _)) request.TrySetException(send.Exception.InnerException); }, TaskContinuationOptions.OnlyOnFaulted);
       // Any outgoing message counts as activity, so the ping is pushed back by a full interval.
       this.UpdateKeepAlive();
       return request.Task;

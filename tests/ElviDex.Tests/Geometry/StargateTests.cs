@@ -1,9 +1,12 @@
 using System;
 using System.Linq;
+using System.Net.WebSockets;
 using System.Threading.Tasks;
 using ElviDex.SDK.Stargate;
+using ElviDex.SDK.Stargate.Client;
 using ElviDex.SDK.Stargate.Commands;
 using ElviDex.SDK.Stargate.Dto.Commands;
+using ElviDex.SDK.Stargate.DTO;
 using ElviDex.Tests.Sdk;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -87,6 +90,21 @@ namespace ElviDex.Tests.Geometry
             await Register();
             new DummyCommand(receiver);
             await Assert.ThrowsAsync<StargateCommandTimeoutException>(() => new DummyCommand(sender).SendBatchReplyExampleCommand(new DummyBatchReplyExampleCommandDto(), 1, receiverId));
+        }
+
+        private class UnsentSocket : WebSocketFacade
+        {
+            public override Task SendAsync(string message) => Task.FromException(new WebSocketException("not sent"));
+        }
+
+        [Fact]
+        public async Task AFailedSendFailsItsRequest()
+        {
+            var client = new WebSocketClient();
+            client.Init(new UnsentSocket());
+            var request = client.SendAsync(new StargateMessage());
+            Assert.Same(request, await Task.WhenAny(request, Task.Delay(10000)));
+            await Assert.ThrowsAsync<WebSocketException>(() => request);
         }
 
         [Fact]
