@@ -524,6 +524,14 @@ namespace ElviDex.SDK.Authentication
                         response.SetException(new AuthenticationViaPlatformError(error, errorDescription));
                         return;
                     }
+                    catch (Exception e)
+                    {
+                        // A server error or a failed connection fails the login too, instead of
+                        // leaving the task pending.
+                        context.OutputHtmlContent($"<h1>{HttpUtility.HtmlEncode(e.Message)}</h1>");
+                        httpListener.Stop();
+                        response.SetException(e);
+                    }
                 }
                 else
                 {
