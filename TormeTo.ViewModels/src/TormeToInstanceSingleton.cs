@@ -674,14 +674,14 @@ namespace TormeTo.ViewModels
                 case ParameterTypeEnum.Odd:
                     defDouble = 0;
                     double.TryParse(param.Defval, out defDouble);
-                    // ODD and EVEN pass DecimalPaces itself as the slider step and need Min, Max
-                    // and DecimalPaces to be non-null.
-                    return ParamViewModelFactory.CreateSliderParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, typeFamily, (double)param.Min, (double)param.Max, (double)param.DecimalPaces, defDouble);
+                    // ODD and EVEN step by 2, as on the SLIDER path, so values keep their parity;
+                    // they need Min and Max to be non-null.
+                    return ParamViewModelFactory.CreateSliderParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, typeFamily, (double)param.Min, (double)param.Max, 2, defDouble);
 
                 case ParameterTypeEnum.Even:
                     defDouble = 0;
                     double.TryParse(param.Defval, out defDouble);
-                    return ParamViewModelFactory.CreateSliderParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, typeFamily, (double)param.Min, (double)param.Max, (double)param.DecimalPaces, defDouble);
+                    return ParamViewModelFactory.CreateSliderParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, typeFamily, (double)param.Min, (double)param.Max, 2, defDouble);
 
                 case ParameterTypeEnum.Bool:
                     bool defBool = false;
@@ -755,9 +755,8 @@ namespace TormeTo.ViewModels
                 case ParameterTypeEnum.sInteger:
                     defInt = 0;
                     int.TryParse(param.Defval, out defInt);
-                    // The parsed defInt is not passed on; the control is created with 0 and the
-                    // full int range.
-                    return ParamViewModelFactory.CreateIntegerInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, int.MinValue, int.MaxValue, 0, rh_defval);
+                    // The control is created with the parsed default and the full int range.
+                    return ParamViewModelFactory.CreateIntegerInputParam(idPerm, idTemp, name, tooltip, displayMode, uiOrder, structure, typeFamily, int.MinValue, int.MaxValue, defInt, rh_defval);
 
                 case ParameterTypeEnum.sColor:
                     defColor = default(System.Drawing.Color);
@@ -891,10 +890,9 @@ namespace TormeTo.ViewModels
 
                 case ParameterVisualisationEnum.Checklist:
                     var checkboxlistItems = new List<PrivaDor.ViewModels.SdCheckListItem>();
-                    // Defval must be a comma-separated list of integer indices such as "0,2";
-                    // int.Parse throws on an empty or non-numeric entry, and a null Defval throws
-                    // before Split.
-                    var idxarray = param.Defval.Split(',').Select(str => int.Parse(str));
+                    // Defval is a comma-separated list of integer indices such as "0,2"; an empty
+                    // or null Defval checks nothing, and int.Parse throws on a non-numeric entry.
+                    var idxarray = (param.Defval ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(str => int.Parse(str));
                     int checkboxlistIndex = 0;
                     foreach (var item in param.Choices)
                     {

@@ -221,6 +221,22 @@ namespace ElviDex.Tests.TormeTo
         }
 
         [Fact]
+        public void ParameterDefaultsAndStepsReachTheirControls()
+        {
+            var instance = (TormeToInstanceSingleton)Start().Resolve<ITormeToInstance>();
+            IBaseParamViewModel Parse(string type, string visualization, string defval) => instance.ParseParameter(JsonConvert.DeserializeObject<GeometryBackendParameterDto>(
+                $"{{id:'{Guid.NewGuid()}', name:'p', type:'{type}', visualization:'{visualization}', defval:{defval}, min:1, max:9, decimalplaces:0, choices:['a','b']}}"));
+            Assert.Equal(7, ((IntegerInputParamViewModel)Parse("sInteger", "text", "'7'")).Value);
+            // odd and even values step by two on either path
+            Assert.Equal(2, ((SliderParamViewModel)Parse("Odd", "text", "'3'")).Step);
+            Assert.Equal(2, ((SliderParamViewModel)Parse("Even", "slider", "'4'")).Step);
+            // a checklist without a default checks nothing
+            foreach (var none in new[] { "''", "null" })
+                Assert.DoesNotContain(((CheckListParamViewModel)Parse("StringList", "checklist", none)).Items, i => i.IsChecked);
+            Assert.Equal(new[] { false, true }, ((CheckListParamViewModel)Parse("StringList", "checklist", "'1'")).Items.Select(i => i.IsChecked));
+        }
+
+        [Fact]
         public async Task CardsBookmarkAndUnbookmark()
         {
             var container = Start();
