@@ -195,8 +195,8 @@ namespace ElviDex.Public.Gltf
                 }
 
                 // The index accessor comes first, then the attributes, for each primitive. A
-                // primitive without indices adds a null entry that still gets a serial.
-                var output = MeshPrimitives.SelectMany(p => (new List<IGltfV1Accessor>(1) { p.Indices }).Concat(p.Attributes)).Distinct().ToList();
+                // primitive without indices adds no entry.
+                var output = MeshPrimitives.SelectMany(p => (new List<IGltfV1Accessor>(1) { p.Indices }).Concat(p.Attributes)).Where(a => a != null).Distinct().ToList();
 
                 EnumerateProperties(output);
 

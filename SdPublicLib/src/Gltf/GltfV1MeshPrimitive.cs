@@ -36,7 +36,7 @@ namespace ElviDex.Public.Gltf
             return JObject.FromObject(
                 new
                 {
-                    indices = Indices.Id.VersionSpecificRepresentation(glTFv1),
+                    indices = Indices?.Id.VersionSpecificRepresentation(glTFv1),
                     mode = Mode,
                     attributes = Attributes.Select(a => a).ToDictionary(
                                 a => a.GetAttributeTypeName(glTFv1),

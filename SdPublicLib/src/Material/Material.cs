@@ -443,9 +443,9 @@ namespace ElviDex.Public.Material
             // Metalness
             //
             JToken metalness;
-            // Only JSON floats are read, so an integer such as 1 (as opposed to 1.0) is silently
-            // ignored. The same holds for roughness, transparency and alphacutoff.
-            if (content.TryGetValue("metalness", out metalness) && metalness.Type == JTokenType.Float)
+            // JSON floats and integers such as 1 (as opposed to 1.0) are read. The same holds for
+            // roughness, transparency and alphacutoff.
+            if (content.TryGetValue("metalness", out metalness) && (metalness.Type == JTokenType.Float || metalness.Type == JTokenType.Integer))
                 Metalness = metalness.ToObject<double>();
 
             //
@@ -462,7 +462,7 @@ namespace ElviDex.Public.Material
             // Roughness
             //
             JToken roughness;
-            if (content.TryGetValue("roughness", out roughness) && roughness.Type == JTokenType.Float)
+            if (content.TryGetValue("roughness", out roughness) && (roughness.Type == JTokenType.Float || roughness.Type == JTokenType.Integer))
                 Roughness = roughness.ToObject<double>();
 
             //
@@ -499,7 +499,7 @@ namespace ElviDex.Public.Material
             // Transparency
             //
             JToken transparency;
-            if (content.TryGetValue("transparency", out transparency) && transparency.Type == JTokenType.Float)
+            if (content.TryGetValue("transparency", out transparency) && (transparency.Type == JTokenType.Float || transparency.Type == JTokenType.Integer))
                 Transparency = transparency.ToObject<double>();
 
             //
@@ -563,7 +563,7 @@ namespace ElviDex.Public.Material
             // AlphaCutoff
             //
             JToken alphaCutoff;
-            if (content.TryGetValue("alphacutoff", out alphaCutoff) && alphaCutoff.Type == JTokenType.Float)
+            if (content.TryGetValue("alphacutoff", out alphaCutoff) && (alphaCutoff.Type == JTokenType.Float || alphaCutoff.Type == JTokenType.Integer))
                 AlphaCutoff = alphaCutoff.ToObject<double>();
 
             //

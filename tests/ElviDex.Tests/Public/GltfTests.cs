@@ -68,6 +68,20 @@ namespace ElviDex.Tests.Public
             Assert.Equal(1, (int)v2["nodes"][0]["children"][0]);
             Assert.Equal(0, (int)v2["nodes"][1]["mesh"]);
             Assert.Equal("Gruppe Süd", (string)v2["nodes"][1]["name"]);
+
+            // a primitive without indices is written without them
+            IGltfV1Asset Unindexed()
+            {
+                var buffer = factory.GltfV1Buffer();
+                var positions = factory.GltfV1AttributeAccessor(View(factory, buffer, new float[] { 0, 0, 0 }, GltfBufferViewTarget.ARRAY_BUFFER), 0, GltfAccessorComponentType.FLOAT, 1, GltfAccessorType.VEC3, GltfAccessorAttributeType.POSITION);
+                return factory.GltfV1Asset(new[] { factory.GltfV1Node(factory.GltfV1Mesh(new[] { factory.GltfV1MeshPrimitive(null, null, new[] { positions }, GltfMeshPrimitiveMode.POINTS) }), null, "points") });
+            }
+            var points1 = ReadGlb(Unindexed().CreateBinaryGltfV1(), out _, out _);
+            Assert.Single((JObject)points1["accessors"]);
+            Assert.Null(points1["meshes"].First.First["primitives"][0]["indices"]);
+            var points2 = ReadGlb(Unindexed().CreateBinaryGltfV2(), out _, out _);
+            Assert.Single((JArray)points2["accessors"]);
+            Assert.Null(points2["meshes"][0]["primitives"][0]["indices"]);
         }
 
         [Fact]
@@ -117,6 +131,11 @@ namespace ElviDex.Tests.Public
                 loaded.LoadFromElviDexJObject(material.ToElviDexJObject(false));
                 Assert.True(loaded.Equals(material));
             }
+
+            // whole numbers are read as well as fractions
+            var whole = factory.CreateDefault();
+            whole.LoadFromElviDexJObject(JObject.Parse("{version:'2.0', metalness:1, roughness:0, transparency:1, alphacutoff:1}"));
+            Assert.Equal((1d, 0d, 1d, 1d), (whole.Metalness, whole.Roughness, whole.Transparency, whole.AlphaCutoff));
         }
     }
 }
