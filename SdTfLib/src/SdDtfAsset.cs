@@ -174,7 +174,7 @@ namespace ElviDex.Public.SdDtf
                 var hints   = ChunksAndNodes.Where(c => c.TypeHint != null).Select(c => c.TypeHint)
                     .Distinct().Concat(Items.Where(c => c.TypeHint != null)
                         .Select(c => c.TypeHint).Distinct()).Concat(
-                        Attributes.SelectMany(att => att.Items).Where(item => item != null)
+                        Attributes.Where(a => a.Items != null).SelectMany(att => att.Items).Where(item => item != null)
                             .Select(item => item.TypeHint).Distinct()).ToList().Distinct().ToList();
                 if (CacheToplevelProperties)
                 {
@@ -243,9 +243,8 @@ namespace ElviDex.Public.SdDtf
 
             // Only the Buffers entry is dropped here. Callers that also need fresh views,
             // accessors or serials must clear the whole cache, as CreateBinarySdDtf does.
-            // ToplevelPropertyCache is null when the parameterless constructor was used, so this
-            // line then throws.
-            if (ToplevelPropertyCache.ContainsKey(nameof(Buffers)) == true)
+            // ToplevelPropertyCache is null when the parameterless constructor was used.
+            if (ToplevelPropertyCache?.ContainsKey(nameof(Buffers)) == true)
                 ToplevelPropertyCache.Remove(nameof(Buffers));
 
             return true;
@@ -440,9 +439,9 @@ namespace ElviDex.Public.SdDtf
                 return false;
 
             foundChunk  = Chunks.Where(chunk => chunk.Name == name).FirstOrDefault();
-            // When no chunk name matches, chunks whose attribute "Name" (compared without case)
-            // equals the value are searched.
-            return foundChunk != null || TryGetChunkByAttribute("Name", name, out foundChunk);
+            // When no chunk name matches and checkAttributes is set, chunks whose attribute "Name"
+            // (compared without case) equals the value are searched.
+            return foundChunk != null || (checkAttributes && TryGetChunkByAttribute("Name", name, out foundChunk));
         }
 
         public bool TryGetChunkByAttribute(string key, string value, out ISdDtfChunk foundChunk)

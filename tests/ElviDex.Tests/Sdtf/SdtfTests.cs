@@ -173,7 +173,8 @@ namespace ElviDex.Tests.Sdtf
             var chunkRead = read.Chunks.Single();
             Assert.Equal(Color.Red.ToArgb(), ((Color)chunkRead.Attributes.ToDictionary()["colour"]).ToArgb());
             Assert.True(chunkRead.Attributes.TryGetValue("none", out var none) && none is INullSdtfDataItem);
-            Assert.True(read.TryGetChunkByName("Nice", false, out var byName) && byName == chunkRead);
+            Assert.True(read.TryGetChunkByName("Nice", true, out var byName) && byName == chunkRead);
+            Assert.False(read.TryGetChunkByName("Nice", false, out _));
             Assert.True(read.TryGetChunkByAttribute("name", "Nice", out var byAttribute) && byAttribute == chunkRead);
 
             var wrapper = container.Resolve<ISdtfUtils>().CreateChunkWrappers(new[] { new MemoryStream(bytes) }).Single();
