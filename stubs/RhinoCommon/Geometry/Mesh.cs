@@ -248,6 +248,13 @@ namespace Rhino.Geometry.Collections
       return _mesh.N.Count - 1;
     }
 
+    public bool SetNormal(int index, Vector3d normal)
+    {
+      if (index < 0 || index >= _mesh.N.Count) return false;
+      _mesh.N[index] = new Vector3f((float)normal.X, (float)normal.Y, (float)normal.Z);
+      return true;
+    }
+
     public void Clear() => _mesh.N.Clear();
 
     /// <summary>One unit normal per vertex: the area-weighted sum of the normals of its faces.</summary>
@@ -279,6 +286,13 @@ namespace Rhino.Geometry.Collections
     {
       _mesh.T.Add(new Point2f((float)s, (float)t));
       return _mesh.T.Count - 1;
+    }
+
+    public bool SetTextureCoordinate(int index, Point2f tc)
+    {
+      if (index < 0 || index >= _mesh.T.Count) return false;
+      _mesh.T[index] = tc;
+      return true;
     }
   }
 

@@ -175,6 +175,18 @@ namespace ElviDex.Tests.RhinoPublic
             Assert.Equal(3, loader.Load(pentagon).Faces.Count);
             Assert.True(loader.LoadMultiple(pentagon, out meshes, out names));
             Assert.Equal((3, 0), (meshes.Single().Faces.Count, meshes.Single().VertexColors.Count));
+
+            // normals and texture coordinates are numbered through the file and reach the vertices their faces name
+            var shaded = "g a\nv 0 0 0\nv 1 0 0\nv 0 1 0\nvt 0 0\nvt 1 1\nvn 0 0 1\nf 1/2/1 2/1/1 3/2/1\n"
+                + "g b\nv 0 0 1\nv 1 0 1\nv 0 1 1\nvn 1 0 0\nf 4/1/2 5/2/2 6/1/-1\n";
+            Assert.True(loader.LoadMultiple(shaded, out meshes, out names));
+            Assert.Equal(new[] { 1f, 0f, 1f }, Enumerable.Range(0, 3).Select(i => meshes[0].TextureCoordinates[i].X));
+            Assert.Equal(new[] { 1f, 1f, 1f }, Enumerable.Range(0, 3).Select(i => meshes[0].Normals[i].Z));
+            Assert.Equal(new[] { 0f, 1f, 0f }, Enumerable.Range(0, 3).Select(i => meshes[1].TextureCoordinates[i].X));
+            Assert.Equal(new[] { 1f, 1f, 1f }, Enumerable.Range(0, 3).Select(i => meshes[1].Normals[i].X));
+            var whole = loader.Load(shaded);
+            Assert.Equal((6, 6), (whole.Normals.Count, whole.TextureCoordinates.Count));
+            Assert.Equal(new[] { 0f, 0f, 0f, 1f, 1f, 1f }, Enumerable.Range(0, 6).Select(i => whole.Normals[i].X));
         }
 
         [Fact]

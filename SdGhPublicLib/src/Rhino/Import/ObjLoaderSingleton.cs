@@ -42,6 +42,10 @@ namespace ElviDex.Public.Rhino.Import
             int vertexIndexOffset = 0;
             // Vertex colours are kept only while every vertex so far carried a valid colour.
             var addColors = true;
+            // Normals and texture coordinates are numbered through the whole file; the faces give
+            // them to their vertices.
+            var fileNormals = new List<Vector3d>();
+            var fileUvs = new List<Point2f>();
             foreach (var line in lineData)
             {
                 var parts = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -118,17 +122,16 @@ namespace ElviDex.Public.Rhino.Import
                         if (!Double.TryParse(parts[3], NumberStyles.Any, CultureInfo.InvariantCulture, out z))
                             throw new ArgumentException("Could not parse Z parameter as double");
 
-                        objMesh.Normals.Add(new Vector3d(x, y, z));
+                        fileNormals.Add(new Vector3d(x, y, z));
                         break;
                     case ("f"):
                         if (parts.Length < 4)
                             throw new ArgumentException("Input array for faces must be of minimum length 4", "data");
 
-                        // The uvs and normals arrays are filled in but never passed to the mesh.
                         var indexCount = parts.Count() - 1;
                         var indices = new int[indexCount];
-                        var uvs = new int[indexCount];
-                        var normals = new int[indexCount];
+                        var uvs = Enumerable.Repeat(-1, indexCount).ToArray();
+                        var normals = Enumerable.Repeat(-1, indexCount).ToArray();
 
                         for (int i = 0; i < indexCount; i++)
                         {
@@ -144,11 +147,12 @@ namespace ElviDex.Public.Rhino.Import
                             if (subparts.Count() > 1)
                             {
                                 if(Int32.TryParse(subparts[1], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
-                                    uvs[i] = result < 0 ? objMesh.TextureCoordinates.Count + result : result - 1 - vertexIndexOffset;
+                                    uvs[i] = result < 0 ? fileUvs.Count + result : result - 1;
 
                                 if (subparts.Count() > 2 && Int32.TryParse(subparts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
-                                    normals[i] = result < 0 ? objMesh.Normals.Count + result : result - 1 - vertexIndexOffset;
+                                    normals[i] = result < 0 ? fileNormals.Count + result : result - 1;
                             }
+                            SetCornerNormalAndUv(objMesh, indices[i], normals[i], uvs[i], fileNormals, fileUvs);
                         }
 
                         // Triangles and quads are added directly; faces with five or more corners
@@ -172,9 +176,7 @@ namespace ElviDex.Public.Rhino.Import
                         if (!Double.TryParse(parts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out v))
                             throw new ArgumentException("Could not parse V parameter as double");
 
-                        // Texture coordinates are not offset per group and are appended to the
-                        // current mesh in file order.
-                        objMesh.TextureCoordinates.Add(u, v);
+                        fileUvs.Add(new Point2f((float)u, (float)v));
                         break;
                 }
             }
@@ -236,6 +238,26 @@ namespace ElviDex.Public.Rhino.Import
         }
 
         /// <summary>
+        /// The corner's vertex takes the normal and texture coordinate it names; vertices that no
+        /// face gives one get zero.
+        /// </summary>
+        private static void SetCornerNormalAndUv(Mesh objMesh, int vertex, int normal, int uv, List<Vector3d> fileNormals, List<Point2f> fileUvs)
+        {
+            if (normal >= 0 && normal < fileNormals.Count)
+            {
+                while (objMesh.Normals.Count < objMesh.Vertices.Count)
+                    objMesh.Normals.Add(new Vector3d(0, 0, 0));
+                objMesh.Normals.SetNormal(vertex, fileNormals[normal]);
+            }
+            if (uv >= 0 && uv < fileUvs.Count)
+            {
+                while (objMesh.TextureCoordinates.Count < objMesh.Vertices.Count)
+                    objMesh.TextureCoordinates.Add(0, 0);
+                objMesh.TextureCoordinates.SetTextureCoordinate(vertex, fileUvs[uv]);
+            }
+        }
+
+        /// <summary>
         /// Loads one obj group into a rhino mesh.
         /// </summary>
         /// <param name="lineData"></param>
@@ -246,6 +268,10 @@ namespace ElviDex.Public.Rhino.Import
             // 1-based and shifted down by one, or negative and counted back from the last one read.
             var objMesh = new Mesh();
             var addColors = true;
+            // Normals and texture coordinates are numbered through the whole file; the faces give
+            // them to their vertices.
+            var fileNormals = new List<Vector3d>();
+            var fileUvs = new List<Point2f>();
             foreach (var line in lineData)
             {
                 var parts = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -305,7 +331,7 @@ namespace ElviDex.Public.Rhino.Import
                         if (!Double.TryParse(parts[3], NumberStyles.Any, CultureInfo.InvariantCulture, out z))
                             throw new ArgumentException("Could not parse Z parameter as double");
 
-                        objMesh.Normals.Add(new Vector3d(x, y, z));
+                        fileNormals.Add(new Vector3d(x, y, z));
                         break;
                     case ("f"):
                         if (parts.Length < 4)
@@ -313,8 +339,8 @@ namespace ElviDex.Public.Rhino.Import
 
                         var indexCount = parts.Count() - 1;
                         var indices = new int[indexCount];
-                        var uvs = new int[indexCount];
-                        var normals = new int[indexCount];
+                        var uvs = Enumerable.Repeat(-1, indexCount).ToArray();
+                        var normals = Enumerable.Repeat(-1, indexCount).ToArray();
 
                         for (int i = 0; i < indexCount; i++)
                         {
@@ -329,11 +355,12 @@ namespace ElviDex.Public.Rhino.Import
                             if (subparts.Count() > 1)
                             {
                                 if (Int32.TryParse(subparts[1], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
-                                    uvs[i] = result < 0 ? objMesh.TextureCoordinates.Count + result : result - 1;
+                                    uvs[i] = result < 0 ? fileUvs.Count + result : result - 1;
 
                                 if (subparts.Count() > 2 && Int32.TryParse(subparts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
-                                    normals[i] = result < 0 ? objMesh.Normals.Count + result : result - 1;
+                                    normals[i] = result < 0 ? fileNormals.Count + result : result - 1;
                             }
+                            SetCornerNormalAndUv(objMesh, indices[i], normals[i], uvs[i], fileNormals, fileUvs);
                         }
 
                         if (indexCount == 3)
@@ -355,7 +382,7 @@ namespace ElviDex.Public.Rhino.Import
                         if (!Double.TryParse(parts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out v))
                             throw new ArgumentException("Could not parse V parameter as double");
 
-                        objMesh.TextureCoordinates.Add(u, v);
+                        fileUvs.Add(new Point2f((float)u, (float)v));
                         break;
                     // Material lines are named explicitly but have no effect, the same as any
                     // other unknown keyword.
