@@ -176,6 +176,14 @@ namespace ElviDex.Tests.RhinoPublic
             Assert.True(loader.LoadMultiple(pentagon, out meshes, out names));
             Assert.Equal((3, 0), (meshes.Single().Faces.Count, meshes.Single().VertexColors.Count));
 
+            // groups may share one vertex list read before them: each takes the vertices, with their colours, its faces name
+            var shared = "v 0 0 0 255 0 0\nv 1 0 0 0 255 0\nv 0 1 0 0 0 255\nv 1 1 0 9 9 9\ng a\nf 1 2 3\ng b\nf 2 4 3\n";
+            Assert.True(loader.LoadMultiple(shared, out meshes, out names));
+            Assert.Equal(new[] { "a", "b" }, names);
+            Assert.All(meshes, m => Assert.True(m.IsValid));
+            Assert.Equal(new[] { 1f, 1f, 0f }, Enumerable.Range(0, 3).Select(i => meshes[1].Vertices[i].X));
+            Assert.Equal(Color.FromArgb(9, 9, 9).ToArgb(), meshes[1].VertexColors[1].ToArgb());
+
             // normals and texture coordinates are numbered through the file and reach the vertices their faces name
             var shaded = "g a\nv 0 0 0\nv 1 0 0\nv 0 1 0\nvt 0 0\nvt 1 1\nvn 0 0 1\nf 1/2/1 2/1/1 3/2/1\n"
                 + "g b\nv 0 0 1\nv 1 0 1\nv 0 1 1\nvn 1 0 0\nf 4/1/2 5/2/2 6/1/-1\n";

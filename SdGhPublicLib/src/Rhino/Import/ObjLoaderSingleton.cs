@@ -31,7 +31,7 @@ namespace ElviDex.Public.Rhino.Import
         public bool LoadMultiple(IEnumerable<string> lineData, out List<Mesh> meshes, out List<string> names)
         {
             // Splits the input into one mesh per g line that follows vertices. Faces use global
-            // 1-based indices, which are shifted by the count of vertices held in earlier meshes.
+            // 1-based indices; a vertex read before the current mesh is copied into it once.
             meshes = new List<Mesh>();
             names = new List<string>();
 
@@ -39,13 +39,15 @@ namespace ElviDex.Public.Rhino.Import
             var nextName = "";
 
             int vertexCounter = 0;
-            int vertexIndexOffset = 0;
             // Vertex colours are kept only while every vertex so far carried a valid colour.
             var addColors = true;
             // Normals and texture coordinates are numbered through the whole file; the faces give
             // them to their vertices.
             var fileNormals = new List<Vector3d>();
             var fileUvs = new List<Point2f>();
+            // The mesh and index that hold each vertex read so far, and the current mesh's copies.
+            var vertexHolders = new List<Tuple<Mesh, int>>();
+            var copiedVertices = new Dictionary<Tuple<Mesh, int>, int>();
             foreach (var line in lineData)
             {
                 var parts = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -57,14 +59,18 @@ namespace ElviDex.Public.Rhino.Import
                 {
                     case ("g"):
                         // A new mesh starts only when the current one has vertices, so consecutive
-                        // g lines just replace the pending name.
-                        if(vertexIndexOffset < vertexCounter)
+                        // g lines just replace the pending name. Vertices without faces, such as
+                        // a list that the groups after it share, give no mesh of their own.
+                        if(objMesh.Vertices.Count > 0)
                         {
-                            meshes.Add(objMesh);
-                            names.Add(nextName);
+                            if (objMesh.Faces.Count > 0)
+                            {
+                                meshes.Add(objMesh);
+                                names.Add(nextName);
+                            }
                             objMesh = new Mesh();
+                            copiedVertices.Clear();
                             nextName = "";
-                            vertexIndexOffset = vertexCounter;
                             addColors = true;
                         }
                         // A g line without a name leaves nextName empty, or keeps the earlier name
@@ -87,7 +93,7 @@ namespace ElviDex.Public.Rhino.Import
                         if (!Double.TryParse(parts[3], NumberStyles.Any, CultureInfo.InvariantCulture, out z))
                             throw new ArgumentException("Could not parse Z parameter as double");
 
-                        objMesh.Vertices.Add(new Point3d(x, y, z));
+                        vertexHolders.Add(Tuple.Create(objMesh, objMesh.Vertices.Add(new Point3d(x, y, z))));
 
                         Color color;
                         // One vertex without a colour clears all colours gathered so far and stops
@@ -141,8 +147,20 @@ namespace ElviDex.Public.Rhino.Import
                             // A negative index is relative: it counts back from the last one read.
                             if (!Int32.TryParse(subparts[0], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
                                 throw new ArgumentException("Could not parse parameter as int");
-                            else
-                                indices[i] = result < 0 ? objMesh.Vertices.Count + result : result - 1 - vertexIndexOffset;
+                            var vertex = vertexHolders[result < 0 ? vertexCounter + result : result - 1];
+                            if (vertex.Item1 == objMesh)
+                                indices[i] = vertex.Item2;
+                            else if (!copiedVertices.TryGetValue(vertex, out indices[i]))
+                            {
+                                indices[i] = copiedVertices[vertex] = objMesh.Vertices.Add(vertex.Item1.Vertices[vertex.Item2]);
+                                if (addColors && vertex.Item1.VertexColors.Count > vertex.Item2)
+                                    objMesh.VertexColors.Add(vertex.Item1.VertexColors[vertex.Item2]);
+                                else
+                                {
+                                    objMesh.VertexColors.Clear();
+                                    addColors = false;
+                                }
+                            }
 
                             if (subparts.Count() > 1)
                             {
@@ -183,7 +201,7 @@ namespace ElviDex.Public.Rhino.Import
 
             // The trailing mesh is kept only when it has vertices, so an input with no vertices
             // gives empty lists and still returns true.
-            if(vertexIndexOffset < vertexCounter)
+            if(objMesh.Vertices.Count > 0)
             {
                 meshes.Add(objMesh);
                 names.Add(nextName);
