@@ -195,6 +195,13 @@ namespace ElviDex.Tests.RhinoPublic
             var whole = loader.Load(shaded);
             Assert.Equal((6, 6), (whole.Normals.Count, whole.TextureCoordinates.Count));
             Assert.Equal(new[] { 0f, 0f, 0f, 1f, 1f, 1f }, Enumerable.Range(0, 6).Select(i => whole.Normals[i].X));
+            // a cube's eight corners and six normals give each face four vertices of its own normal
+            var cube = loader.Load("v 0 0 0\nv 1 0 0\nv 1 1 0\nv 0 1 0\nv 0 0 1\nv 1 0 1\nv 1 1 1\nv 0 1 1\n"
+                + "vn 0 0 -1\nvn 0 0 1\nvn 0 -1 0\nvn 1 0 0\nvn 0 1 0\nvn -1 0 0\n"
+                + "f 1//1 4//1 3//1 2//1\nf 5//2 6//2 7//2 8//2\nf 1//3 2//3 6//3 5//3\nf 2//4 3//4 7//4 6//4\nf 3//5 4//5 8//5 7//5\nf 4//6 1//6 5//6 8//6\n");
+            Assert.Equal((24, 24, true), (cube.Vertices.Count, cube.Normals.Count, cube.IsValid));
+            var faceNormals = Enumerable.Range(0, 6).Select(f => new[] { cube.Faces[f].A, cube.Faces[f].B, cube.Faces[f].C, cube.Faces[f].D }.Select(i => cube.Normals[i]).Distinct().Single());
+            Assert.Equal(6, faceNormals.Distinct().Count());
         }
 
         [Fact]

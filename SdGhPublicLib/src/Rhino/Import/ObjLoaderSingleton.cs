@@ -45,6 +45,7 @@ namespace ElviDex.Public.Rhino.Import
             // them to their vertices.
             var fileNormals = new List<Vector3d>();
             var fileUvs = new List<Point2f>();
+            var corners = new Dictionary<int, Dictionary<Tuple<int, int>, int>>();
             // The mesh and index that hold each vertex read so far, and the current mesh's copies.
             var vertexHolders = new List<Tuple<Mesh, int>>();
             var copiedVertices = new Dictionary<Tuple<Mesh, int>, int>();
@@ -70,6 +71,7 @@ namespace ElviDex.Public.Rhino.Import
                             }
                             objMesh = new Mesh();
                             copiedVertices.Clear();
+                            corners.Clear();
                             nextName = "";
                             addColors = true;
                         }
@@ -170,7 +172,7 @@ namespace ElviDex.Public.Rhino.Import
                                 if (subparts.Count() > 2 && Int32.TryParse(subparts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
                                     normals[i] = result < 0 ? fileNormals.Count + result : result - 1;
                             }
-                            SetCornerNormalAndUv(objMesh, indices[i], normals[i], uvs[i], fileNormals, fileUvs);
+                            indices[i] = SetCornerNormalAndUv(objMesh, indices[i], normals[i], uvs[i], fileNormals, fileUvs, corners);
                         }
 
                         // Triangles and quads are added directly; faces with five or more corners
@@ -256,23 +258,43 @@ namespace ElviDex.Public.Rhino.Import
         }
 
         /// <summary>
-        /// The corner's vertex takes the normal and texture coordinate it names; vertices that no
-        /// face gives one get zero.
+        /// Gives the corner's vertex the normal and texture coordinate it names and returns the
+        /// vertex index for the face. A vertex that an earlier corner gave another normal or
+        /// texture coordinate is copied, so a cube's corner gets one vertex for each face normal.
+        /// Vertices that no face gives one get zero.
         /// </summary>
-        private static void SetCornerNormalAndUv(Mesh objMesh, int vertex, int normal, int uv, List<Vector3d> fileNormals, List<Point2f> fileUvs)
+        private static int SetCornerNormalAndUv(Mesh objMesh, int vertex, int normal, int uv, List<Vector3d> fileNormals, List<Point2f> fileUvs, Dictionary<int, Dictionary<Tuple<int, int>, int>> corners)
         {
-            if (normal >= 0 && normal < fileNormals.Count)
+            normal = normal < fileNormals.Count ? normal : -1;
+            uv = uv < fileUvs.Count ? uv : -1;
+            var normalAndUv = Tuple.Create(normal, uv);
+            if ((normal < 0 && uv < 0) || vertex < 0 || vertex >= objMesh.Vertices.Count)
+                return vertex;
+            if (!corners.TryGetValue(vertex, out var given))
+                corners[vertex] = given = new Dictionary<Tuple<int, int>, int>();
+            else if (given.TryGetValue(normalAndUv, out var index))
+                return index;
+            else
+            {
+                var original = vertex;
+                vertex = objMesh.Vertices.Add(objMesh.Vertices[original]);
+                if (objMesh.VertexColors.Count == vertex)
+                    objMesh.VertexColors.Add(objMesh.VertexColors[original]);
+            }
+            given[normalAndUv] = vertex;
+            if (normal >= 0)
             {
                 while (objMesh.Normals.Count < objMesh.Vertices.Count)
                     objMesh.Normals.Add(new Vector3d(0, 0, 0));
                 objMesh.Normals.SetNormal(vertex, fileNormals[normal]);
             }
-            if (uv >= 0 && uv < fileUvs.Count)
+            if (uv >= 0)
             {
                 while (objMesh.TextureCoordinates.Count < objMesh.Vertices.Count)
                     objMesh.TextureCoordinates.Add(0, 0);
                 objMesh.TextureCoordinates.SetTextureCoordinate(vertex, fileUvs[uv]);
             }
+            return vertex;
         }
 
         /// <summary>
@@ -290,6 +312,7 @@ namespace ElviDex.Public.Rhino.Import
             // them to their vertices.
             var fileNormals = new List<Vector3d>();
             var fileUvs = new List<Point2f>();
+            var corners = new Dictionary<int, Dictionary<Tuple<int, int>, int>>();
             foreach (var line in lineData)
             {
                 var parts = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -378,7 +401,7 @@ namespace ElviDex.Public.Rhino.Import
                                 if (subparts.Count() > 2 && Int32.TryParse(subparts[2], NumberStyles.Any, CultureInfo.InvariantCulture, out result))
                                     normals[i] = result < 0 ? fileNormals.Count + result : result - 1;
                             }
-                            SetCornerNormalAndUv(objMesh, indices[i], normals[i], uvs[i], fileNormals, fileUvs);
+                            indices[i] = SetCornerNormalAndUv(objMesh, indices[i], normals[i], uvs[i], fileNormals, fileUvs, corners);
                         }
 
                         if (indexCount == 3)
