@@ -1,6 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Net.WebSockets;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading.Tasks;
 using ElviDex.SDK.Stargate;
 using ElviDex.SDK.Stargate.Client;
@@ -105,6 +110,34 @@ namespace ElviDex.Tests.Geometry
             var request = client.SendAsync(new StargateMessage());
             Assert.Same(request, await Task.WhenAny(request, Task.Delay(10000)));
             await Assert.ThrowsAsync<WebSocketException>(() => request);
+        }
+
+        [Fact]
+        public async Task AConnectionDroppedWithoutACloseFrameIsReportedClosed()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var server = Task.Run(() =>
+            {
+                // answers the upgrade, then drops the connection
+                using (var connection = listener.AcceptTcpClient())
+                {
+                    var stream = connection.GetStream();
+                    var reader = new StreamReader(stream);
+                    string line, key = null;
+                    while ((line = reader.ReadLine()) != "")
+                        if (line.StartsWith("Sec-WebSocket-Key:")) key = line.Substring(18).Trim();
+                    var accept = Convert.ToBase64String(SHA1.Create().ComputeHash(Encoding.ASCII.GetBytes(key + "258EAFA5-E914-47DA-95CA-C5AB0DC85B11")));
+                    var head = Encoding.ASCII.GetBytes("HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\nConnection: Upgrade\r\nSec-WebSocket-Accept: " + accept + "\r\n\r\n");
+                    stream.Write(head, 0, head.Length);
+                }
+                listener.Stop();
+            });
+            var closed = new TaskCompletionSource<bool>();
+            var socket = new WebSocketFacade { OnClose = s => closed.TrySetResult(true) };
+            await socket.ConnectAsync("ws://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/");
+            Assert.True(await Within(closed));
+            await server;
         }
 
         [Fact]

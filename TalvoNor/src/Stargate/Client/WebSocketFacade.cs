@@ -132,7 +132,8 @@ namespace ElviDex.SDK.Stargate.Client
             try
             {
                 // The loop ends when the socket is closed through CloseAsync (which sets cts to
-                // null), when the token is cancelled, or when a Close frame arrives.
+                // null), when the token is cancelled, when a Close frame arrives or when the
+                // connection drops.
                 while (cts != null && !cts.Token.IsCancellationRequested)
                 {
                     // Each message gets a fresh buffer because a message may arrive in several
@@ -190,6 +191,8 @@ namespace ElviDex.SDK.Stargate.Client
                 }
             }
             catch (TaskCanceledException) { }
+            // A connection that the server drops without a Close frame is closed as well.
+            catch (WebSocketException) { OnCloseExceptionsHandled(); }
             finally
             {
                 messageInProgressBuffer?.Dispose();
