@@ -926,10 +926,9 @@ namespace TormeTo.ViewModels
                 case ParameterVisualisationEnum.XyPad:
                     double defXyPad = 0;
                     double.TryParse(param.Defval, out defXyPad);
-                    // The XY pad goes through the slider factory and gets DecimalPaces itself as
-                    // its fourth argument, not the snap step computed for SLIDER.
+                    // The XY pad goes through the slider factory with the step SLIDER computes.
                     return ParamViewModelFactory.CreateSliderParam(new Guid(param.Id), default(Guid), param.Name, tooltip, displayMode, uiOrder, typeFamily,
-                        (double)param.Min, (double)param.Max, (double)param.DecimalPaces, defXyPad);
+                        (double)param.Min, (double)param.Max, param.Type == ParameterTypeEnum.Even || param.Type == ParameterTypeEnum.Odd ? 2 : Math.Pow(10, -param.DecimalPaces.Value), defXyPad);
 
                 default:
                     // Any visualisation not listed above falls back to picking the control from

@@ -227,9 +227,11 @@ namespace ElviDex.Tests.TormeTo
             IBaseParamViewModel Parse(string type, string visualization, string defval) => instance.ParseParameter(JsonConvert.DeserializeObject<GeometryBackendParameterDto>(
                 $"{{id:'{Guid.NewGuid()}', name:'p', type:'{type}', visualization:'{visualization}', defval:{defval}, min:1, max:9, decimalplaces:0, choices:['a','b']}}"));
             Assert.Equal(7, ((IntegerInputParamViewModel)Parse("sInteger", "text", "'7'")).Value);
-            // odd and even values step by two on either path
+            // odd and even values step by two on every path, others by their decimal places
             Assert.Equal(2, ((SliderParamViewModel)Parse("Odd", "text", "'3'")).Step);
             Assert.Equal(2, ((SliderParamViewModel)Parse("Even", "slider", "'4'")).Step);
+            Assert.Equal(2, ((SliderParamViewModel)Parse("Odd", "xypad", "'3'")).Step);
+            Assert.Equal(1, ((SliderParamViewModel)Parse("Float", "xypad", "'3'")).Step);
             // a checklist without a default checks nothing
             foreach (var none in new[] { "''", "null" })
                 Assert.DoesNotContain(((CheckListParamViewModel)Parse("StringList", "checklist", none)).Items, i => i.IsChecked);
