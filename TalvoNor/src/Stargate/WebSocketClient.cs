@@ -135,7 +135,11 @@ namespace ElviDex.SDK.Stargate
       var json = JsonConvert.SerializeObject(wrapper, this.JsonSerializerSettings);
       var request = this.openRequests[wrapper.RequestId] = new TaskCompletionSource<object>();
       // A failed send fails the request, so its caller does not wait for an answer that never comes.
-      this.ws.SendAsync(json).ContinueWith(send => { if (this.openRequests.TryRemove(wrapper.RequestId, out var _)) request.TrySetException(send.Exception.InnerException); }, TaskContinuationOptions.OnlyOnFaulted);
+      this.ws.SendAsync(json).ContinueWith(send =>
+      {
+        if (this.openRequests.TryRemove(wrapper.RequestId, out var _))
+          request.TrySetException(send.Exception.InnerException);
+      }, TaskContinuationOptions.OnlyOnFaulted);
       // Any outgoing message counts as activity, so the ping is pushed back by a full interval.
       this.UpdateKeepAlive();
       return request.Task;

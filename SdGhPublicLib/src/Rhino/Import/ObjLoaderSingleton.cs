@@ -45,6 +45,7 @@ namespace ElviDex.Public.Rhino.Import
             // them to their vertices.
             var fileNormals = new List<Vector3d>();
             var fileUvs = new List<Point2f>();
+            // For each vertex of the mesh, the vertex that each normal and coordinate pair uses.
             var corners = new Dictionary<int, Dictionary<Tuple<int, int>, int>>();
             // The mesh and index that hold each vertex read so far, and the current mesh's copies.
             var vertexHolders = new List<Tuple<Mesh, int>>();
@@ -312,6 +313,7 @@ namespace ElviDex.Public.Rhino.Import
             // them to their vertices.
             var fileNormals = new List<Vector3d>();
             var fileUvs = new List<Point2f>();
+            // For each vertex of the mesh, the vertex that each normal and coordinate pair uses.
             var corners = new Dictionary<int, Dictionary<Tuple<int, int>, int>>();
             foreach (var line in lineData)
             {
